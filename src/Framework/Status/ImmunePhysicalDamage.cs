@@ -1,0 +1,36 @@
+using Framework.Character;
+using Framework.Damage;
+using UnityEngine;
+
+namespace Framework.Status
+{
+    /// <summary>
+    /// Grants physical damage immunity for the duration; on end it is switched off, not restored.
+    /// </summary>
+    public class ImmunePhysicalDamage : BaseStatus
+    {
+        private Actor _actor;
+
+        public override void StartStatus()
+        {
+            base.StartStatus();
+
+            _actor = GetComponentInParent<Actor>();
+
+            if (_actor != null)
+            {
+                _actor.DamageCalculator.SetImmuneDamageType(DamageType.PHYSICAL, true);
+            }
+        }
+
+        protected override void End()
+        {
+            base.End();
+
+            if (_actor != null)
+            {
+                _actor.DamageCalculator.SetImmuneDamageType(DamageType.PHYSICAL, false);
+            }
+        }
+    }
+}
