@@ -32,7 +32,7 @@ public class CSVReader : MonoBehaviour
     /// </summary>
     public static DataMission[] dataMission;
     public static Items[] dataItems;
-    public static SpawnEnemiesData[] dataSpawns;
+    public static SpawnEnemiesStg[] dataSpawns;
     public static StageData[] dataStage;
     public static StatHeroes[] dataStatHr;
     public static StatEnemies[] dataStatEnemies;
@@ -114,9 +114,9 @@ public class CSVReader : MonoBehaviour
         return result.ToArray();
     }
 
-    public SpawnEnemiesData[] GetDataSpawns()
+    public SpawnEnemiesStg[] GetDataSpawns()
     {
-        List<SpawnEnemiesData> result = new List<SpawnEnemiesData>();
+        List<SpawnEnemiesStg> result = new List<SpawnEnemiesStg>();
         for (int i = 1; i < gridDataSpawn.GetUpperBound(1); i++)
         {
             // Only rows whose first column holds a value are built; this also filters a trailing
@@ -125,7 +125,7 @@ public class CSVReader : MonoBehaviour
             {
                 // Eighteen columns are read; columns 13, 15, 16 and 17 stay as raw strings and the
                 // rest must parse as integers.
-                SpawnEnemiesData item = new SpawnEnemiesData(int.Parse(gridDataSpawn[0, i]), int.Parse(gridDataSpawn[1, i]), int.Parse(gridDataSpawn[2, i]), int.Parse(gridDataSpawn[3, i]), int.Parse(gridDataSpawn[4, i]), int.Parse(gridDataSpawn[5, i]), int.Parse(gridDataSpawn[6, i]), int.Parse(gridDataSpawn[7, i]), int.Parse(gridDataSpawn[8, i]), int.Parse(gridDataSpawn[9, i]), int.Parse(gridDataSpawn[10, i]), int.Parse(gridDataSpawn[11, i]), int.Parse(gridDataSpawn[12, i]), (gridDataSpawn[13, i]), int.Parse(gridDataSpawn[14, i]), (gridDataSpawn[15, i]),(gridDataSpawn[16, i]), (gridDataSpawn[17, i]));
+                SpawnEnemiesStg item = new SpawnEnemiesStg(int.Parse(gridDataSpawn[0, i]), int.Parse(gridDataSpawn[1, i]), int.Parse(gridDataSpawn[2, i]), int.Parse(gridDataSpawn[3, i]), int.Parse(gridDataSpawn[4, i]), int.Parse(gridDataSpawn[5, i]), int.Parse(gridDataSpawn[6, i]), int.Parse(gridDataSpawn[7, i]), int.Parse(gridDataSpawn[8, i]), int.Parse(gridDataSpawn[9, i]), int.Parse(gridDataSpawn[10, i]), int.Parse(gridDataSpawn[11, i]), int.Parse(gridDataSpawn[12, i]), (gridDataSpawn[13, i]), int.Parse(gridDataSpawn[14, i]), (gridDataSpawn[15, i]),(gridDataSpawn[16, i]), (gridDataSpawn[17, i]));
                 result.Add(item);
             }
         }

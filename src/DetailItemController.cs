@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using I2.Loc;
-using TMPro;
 
 /// <summary>
 /// Fills the equipment detail panel for one picked item. SetInfomationItem must run before the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using I2.Loc;
 using UnityEngine.UI;
-using TMPro;
 using DG.Tweening;
 using DarkTonic.MasterAudio;
 

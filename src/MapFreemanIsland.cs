@@ -1,7 +1,6 @@
 using UnityEngine;
 using Spine.Unity;
 using Spine;
-using MySpace;
 using UnityEngine.UI;
 using DarkTonic.MasterAudio;
 

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
-using CodeStage.AntiCheat.Common;
 
 /// <summary>
 /// Confirmation dialog for spending energy bottles on one hero; it destroys itself after its close

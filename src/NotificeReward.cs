@@ -3,11 +3,8 @@ using UnityEngine.UI;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
 using Facebook.Unity;
-using Stores;
 using Firebase.Analytics;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
-using CodeStage.AntiCheat.Common;
 
 /// <summary>
 /// Reward popup; SetReward picks which panel in AllObject is shown by reward type.

@@ -5,7 +5,6 @@ using Spine;
 using Spine.Unity;
 using DG.Tweening;
 using DarkTonic.MasterAudio;
-using Spine.Unity.Playables;
 
 /// <summary>
 /// Plays the chest animation and reveals numberBuy reward cards; numberBuy must not exceed the Card

@@ -6,14 +6,9 @@ using TelraNor.EventSystem;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Spine.Unity;
-using Framework.Extension;
 using Framework.Attributes;
 using Framework.Character;
 using Framework.Status;
-using Core.Bill;
-using Common;
-using MovementEffects;
-using ResourceLoader.Common;
 using Facebook.Unity;
 using Random = UnityEngine.Random;
 

@@ -264,7 +264,7 @@ public class SummonController : MonoBehaviour
             // pull is refused.
             if(TimeCheatingDetector.Instance != null)
             {
-                if (TimeCheatingDetector.Instance.LastError != TimeCheatingDetector.ErrorKind.None)
+                if (TimeCheatingDetector.Instance.LastError != TimeCheatingDetector.ErrorKind.NoError)
                 {
                     isTimeCheating = true;
                 }

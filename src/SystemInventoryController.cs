@@ -929,7 +929,7 @@ public class SystemInventoryController : MonoBehaviour {
         _effectCraftBG.SetActive(false);
     }
 
-    public void ShowNoti(int type, int typeNoti) {
+    public void ShowNoti(int type, int typeNoti = 0) {
         _ShopInventory.ShowNotifice(type, typeNoti);
     }
     void AfterUpgradeSuccess() {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using TMPro;
 using DarkTonic.MasterAudio;
 
 public class SystemLanguageController : MonoBehaviour

@@ -82,7 +82,7 @@ public class SystemShopInventory : MonoBehaviour {
         Destroy(gameObject);
     }
     #endregion
-    public void ShowNotifice(int type, int typeNoti, GameObject _obj)
+    public void ShowNotifice(int type, int typeNoti, GameObject _obj = null)
     {
         // Only one notice exists at a time. A new call destroys the one before it.
         if (Noti != null)

@@ -1,7 +1,6 @@
 using Framework.Attributes;
 using Framework.Character;
 using Framework.Damage;
-using Framework.Equipments.Abilities;
 using Framework.Status;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using DarkTonic.MasterAudio;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine.UI;
-using Libs;
 using UnityEngine.SceneManagement;
 using Facebook.Unity;
 

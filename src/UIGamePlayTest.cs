@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BaseFramework;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DarkTonic.MasterAudio;
 using DG.Tweening;

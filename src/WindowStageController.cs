@@ -759,7 +759,7 @@ public class WindowStageController : MonoBehaviour
 						// 1)) minus current energy, turned into bottles at 5 energy each. The
 						// second term, numberBottle % 5 / 5, is always 0 in integer math. Example:
 						// a shortfall of 12 gives 2 bottles.
-						int numberBottle = (int)heroStat.curEnergy + ((int)heroStat.iEnergy * (GameManager.levelHero[idHeroNotEnoughEnergy] - 1)) - heroINFO.energy;
+						int numberBottle = (int)heroStat.curEnergy + ((int)heroStat.iEnergy * (GameManager.levelHero[idHeroNotEnoughEnergy] - 1)) - (int)heroINFO.energy;
 						numberBottle = numberBottle / 5 + numberBottle % 5 / 5;
 						if ((int)GameManager.totalEnergy >= numberBottle)
 						{

@@ -7,7 +7,6 @@ using TelraNor.Extensions;
 using TelraNor.Inspector;
 using TelraNor.StateMachine;
 using TelraNor.TaskManagement;
-using TelraNor.TimeTracking;
 using TelraNor.Util;
 using Framework.Attributes;
 using Framework.Damage;

@@ -282,7 +282,7 @@ namespace Framework.Character
             _skeletonAnimation.ChangeAnimation(name, loop);
         }
 
-        public bool EnsureSetAnimation(string name, bool loop)
+        public bool EnsureSetAnimation(string name, bool loop = false)
         {
             if (Lock)
             {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework.Core;
 using Framework.Character;
 using Framework.Damage;
 using TelraNor.EventSystem;

@@ -1,4 +1,3 @@
-using ECM.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

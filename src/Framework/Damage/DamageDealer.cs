@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Core;
 using TelraNor.Attributes;
 using TelraNor.EventSystem;
 using TelraNor.Inspector;

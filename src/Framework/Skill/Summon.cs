@@ -2,6 +2,7 @@ using UnityEngine;
 using Framework.Character;
 using TelraNor.Extensions;
 using TelraNor.Util;
+using TelraNor.EventSystem;
 using Framework.Attributes;
 using Spine.Unity;
 using Spine;

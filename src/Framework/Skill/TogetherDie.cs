@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Framework.Character;
 using TelraNor.EventSystem;
 using UnityEngine;
-using TelraNor.Collection;
 
 namespace Framework.Skill
 {

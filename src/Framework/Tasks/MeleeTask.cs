@@ -245,9 +245,9 @@ namespace Framework.Tasks
                 return;
             }
 
-            // Nudges the caster _moveForwardDistance along its facing in 0.1 s, ignoring bounds.
+            // Nudges the caster _moveForwardDistance along its facing in 0.1 s, without the obstacle check.
             var pos = Caster.CachedTransform.position + Caster.MovementEngine.FacingDirection * _moveForwardDistance;
-            Caster.MovementEngine.ForceMoveTweening(pos, 0.1f, null, ignoreCheckingBound: true);
+            Caster.MovementEngine.ForceMoveTweening(pos, 0.1f, null, checkingObstacle: false);
         }
 
         private void OnAttack(TrackEntry trackEntry, Spine.Event e)

@@ -1,14 +1,11 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Overlap2D.Runtime;
 using System;
 using Framework.Attributes;
 using DG.Tweening;
 using Framework.Character;
-using Framework.Sound;
 using TelraNor.Extensions;
 using TelraNor.Util;
-using Framework.Trap;
 
 namespace Framework.Tasks
 {

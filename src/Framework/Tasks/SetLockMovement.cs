@@ -1,11 +1,9 @@
 using Framework.Character;
 using Framework.Skill;
-using TelraNor.Camera;
 using TelraNor.EventSystem;
 using TelraNor.Extensions;
 using TelraNor.Inspector;
 using TelraNor.Util;
-using Overlap2D.Runtime;
 using Spine;
 using UnityEngine;
 using UnityEngine.Events;

@@ -13,7 +13,7 @@ namespace Framework.UAI
         [SerializeField]
         private Brain _brain;
 
-        private AI _ai;
+        private UtilityAI.AI _ai;
         private ActorContext _context;
 
         private Actor _actor;
@@ -23,7 +23,7 @@ namespace Framework.UAI
         void Awake()
         {
             // An Actor component on this object is required, since Update reads it every frame.
-            _ai = new AI(_brain);
+            _ai = new UtilityAI.AI(_brain);
             _actor = GetComponent<Actor>();
             _context = new ActorContext()
             {

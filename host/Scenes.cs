@@ -1,0 +1,49 @@
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The scenes' root objects, as the engine's scene files would make them, with the inspector data that the
+    /// code cannot run without. Each builder holds what the code shows in that scene (shared/jobs.md section 0).
+    /// </summary>
+    public static class Scenes
+    {
+        public const string First = "LoadingFirst";
+
+        public static void Register()
+        {
+            Engine.RegisterScene("LoadingFirst", LoadingFirst);
+            Engine.RegisterScene("Login", () => { });
+            Engine.RegisterScene("Loading", () => Add<LoadingController>().typeOfLoading = 1);
+        }
+
+        private static void LoadingFirst()
+        {
+            Add<SaveGameController>();
+            Add<LoadingController>().typeOfLoading = 0;
+            Add<SocialController>();
+            Add<AdsVideoController>();
+            Add<AllMissionManager>();
+            Add<EventManager>();
+            CSVReader csv = Add<CSVReader>();
+            csv.csvDataMission = Table("DataMission");
+            csv.csvDataItems = Table("DataItems");
+            csv.csvDataSpawn = Table("DataSpawn");
+            csv.csvDataStage = Table("DataStage");
+            csv.csvDataStatHero = Table("DataStatHero");
+            csv.csvDataStatEnemies = Table("DataStatEnemies");
+            csv.csvDataAttributeHeroes = Table("DataAttributeHeroes");
+            csv.csvDataQualityAttribute = Table("DataQualityAttribute");
+        }
+
+        private static T Add<T>() where T : Component
+        {
+            return new GameObject(typeof(T).Name).AddComponent<T>();
+        }
+
+        private static TextAsset Table(string name)
+        {
+            return Resources.Load<TextAsset>(name);
+        }
+    }
+}

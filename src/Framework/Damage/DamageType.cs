@@ -1,0 +1,8 @@
+namespace Framework.Damage
+{
+    public enum DamageType
+    {
+        PHYSICAL,
+        MAGIC
+    }
+}

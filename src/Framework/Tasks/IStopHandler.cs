@@ -1,0 +1,10 @@
+namespace Framework.Tasks
+{
+    /// <summary>
+    /// Told when the MultiTaskSkill above it is stopped.
+    /// </summary>
+    public interface IStopHandler
+    {
+        void OnStop();
+    }
+}

@@ -1,0 +1,5 @@
+public enum MoneyGold
+{
+    SmallGold,
+    BigGold
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+
+/// <summary>
+/// The Chaos Gate shop: DataController.ListItemChaoGate shown on its cards and bought with Chaos
+/// Gate coins.
+/// </summary>
+public class ShopChaoGateController : MonoBehaviour
+{
+    /// <summary>
+    /// Fragment sprites by fragment type.
+    /// </summary>
+    public Sprite[] SpriteFragment;
+    public ItemShop[] itemShops;
+
+    private void Start()
+    {
+        CheckBtnBuy();
+    }
+
+    private void CheckBtnBuy()
+    {
+        for (int i = 0; i < itemShops.Length && i < DataController.ListItemChaoGate.Count; i++)
+        {
+            itemShops[i]._shopChaoGate = this;
+            itemShops[i].SetImageShopChaoGate(DataController.ListItemChaoGate[i]);
+        }
+    }
+
+    /// <summary>
+    /// Buys the entry when there are enough Chaos Gate coins. typeShop follows the card layout:
+    /// 0 coins, 1 hero fragments, 2 energy, 3 upgrade materials, 4 and up special materials.
+    /// </summary>
+    public void ShowUIBuyItem(ItemsRefresh itemRf)
+    {
+        if (itemRf.soldOut != 0 || GameManager.totalCoinChao < itemRf.valuePrice)
+        {
+            return;
+        }
+        GameManager.totalCoinChao -= itemRf.valuePrice;
+        switch (itemRf.typeShop)
+        {
+            case 0:
+                GameManager.totalCoin += itemRf.numberShop;
+                break;
+            case 1:
+                GameManager.MaterialFragment[itemRf.type] += itemRf.numberShop;
+                break;
+            case 2:
+                GameManager.totalEnergy += itemRf.numberShop;
+                break;
+            case 3:
+                GameManager.MaterialUpgrade[itemRf.type] += itemRf.numberShop;
+                break;
+            default:
+                GameManager.MaterialCondition[itemRf.type] += itemRf.numberShop;
+                break;
+        }
+        itemRf.soldOut = 1;
+        CheckBtnBuy();
+    }
+}

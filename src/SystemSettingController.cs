@@ -1,0 +1,61 @@
+using DarkTonic.MasterAudio;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The settings dialog, also the battle pause dialog (type 5 in Chaos Gate): sound and music on or
+/// off, the language, resume and leave.
+/// </summary>
+public class SystemSettingController : MonoBehaviour
+{
+    public UIGamePlayTest _UIGamePlay;
+    public Transform pointMid;
+    public int type;
+    /// <summary>
+    /// Shown while sound or music is off.
+    /// </summary>
+    public GameObject soundOff, musicOff;
+
+    private void Start()
+    {
+        Refresh();
+    }
+
+    /// <summary>
+    /// Applies the saved volumes and language, as SaveGameController does on loading.
+    /// </summary>
+    public void Refresh()
+    {
+        MasterAudio.MasterVolumeLevel = GameManager.key_sound;
+        MasterAudio.PlaylistMasterVolume = GameManager.key_music / 1.4f;
+        LocalizationManager.CurrentLanguage = GameManager.languageSave;
+        soundOff.SetActive(GameManager.key_sound == 0);
+        musicOff.SetActive(GameManager.key_music == 0);
+    }
+
+    public void OnclickSound()
+    {
+        GameManager.key_sound = GameManager.key_sound == 0 ? 1f : 0f;
+        Refresh();
+    }
+
+    public void OnclickMusic()
+    {
+        GameManager.key_music = GameManager.key_music == 0 ? 1f : 0f;
+        Refresh();
+    }
+
+    public void OnclickClose()
+    {
+        Time.timeScale = 1f;
+        Destroy(gameObject);
+    }
+
+    public void OnclickHome()
+    {
+        Time.timeScale = 1f;
+        GameManager.indexLoading = 0;
+        SceneManager.LoadScene("Loading");
+    }
+}

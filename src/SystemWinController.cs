@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The stage win screen, opened by UIGamePlayTest.ShowUIWin.
+/// </summary>
+public class SystemWinController : MonoBehaviour
+{
+    public UIGamePlayTest _UIGamePlay;
+    public StageInfo _stageInfo;
+    public int curStage;
+    /// <summary>
+    /// 1 for each of the stage's three missions that was completed.
+    /// </summary>
+    public int[] isCompleteMission = new int[3];
+
+    public void BtnHomeComback()
+    {
+        Time.timeScale = 1f;
+        GameManager.indexLoading = 0;
+        SceneManager.LoadScene("Loading");
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelraNor.AI
+{
+    public enum BooleanOperator
+    {
+        NONE,
+        AND,
+        OR
+    }
+}

@@ -1,0 +1,8 @@
+namespace TelraNor.Attributes
+{
+    public enum AttributeModType
+    {
+        Flat,
+        PercentAdd
+    }
+}

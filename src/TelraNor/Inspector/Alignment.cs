@@ -1,0 +1,7 @@
+namespace TelraNor.Inspector
+{
+    public enum Alignment
+    {
+        Left
+    }
+}

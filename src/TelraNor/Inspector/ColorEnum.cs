@@ -1,0 +1,9 @@
+namespace TelraNor.Inspector
+{
+    public enum ColorEnum
+    {
+        White,
+        Red,
+        Blue
+    }
+}

@@ -1,0 +1,8 @@
+namespace TelraNor.Inspector
+{
+    public enum Style
+    {
+        Box,
+        Line
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for the Spine runtime (spine-csharp): animation tracks that advance in time and raise Complete.
+using System.Collections.Generic;
+
+namespace Spine
+{
+    public class AnimationState
+    {
+        public delegate void TrackEntryDelegate(TrackEntry trackEntry);
+
+        public delegate void TrackEntryEventDelegate(TrackEntry trackEntry, Spine.Event e);
+
+        public event TrackEntryDelegate Complete;
+
+        /// <summary>
+        /// Never raised: placeholder skeletons have no events.
+        /// </summary>
+        public event TrackEntryEventDelegate Event;
+
+        private readonly SkeletonData _data;
+        private readonly List<TrackEntry> _tracks = new List<TrackEntry>();
+
+        public AnimationState(SkeletonData data)
+        {
+            _data = data;
+        }
+
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            while (_tracks.Count <= trackIndex)
+            {
+                _tracks.Add(null);
+            }
+            TrackEntry entry = new TrackEntry(_data.FindAnimation(animationName), loop);
+            _tracks[trackIndex] = entry;
+            return entry;
+        }
+
+        public TrackEntry GetCurrent(int trackIndex)
+        {
+            return trackIndex < _tracks.Count ? _tracks[trackIndex] : null;
+        }
+
+        public void ClearTracks()
+        {
+            _tracks.Clear();
+        }
+
+        /// <summary>
+        /// Advances every track; an entry that reaches its animation's end raises Complete, a looping
+        /// one on every loop.
+        /// </summary>
+        public void Update(float delta)
+        {
+            for (int i = 0; i < _tracks.Count; i++)
+            {
+                TrackEntry entry = _tracks[i];
+                if (entry == null)
+                {
+                    continue;
+                }
+                float last = entry.trackTime;
+                entry.trackTime += delta;
+                float duration = entry.animation.duration;
+                bool complete = entry.loop
+                    ? duration <= 0f || (int)(entry.trackTime / duration) > (int)(last / duration)
+                    : last < duration && entry.trackTime >= duration;
+                if (complete && Complete != null)
+                {
+                    Complete(entry);
+                }
+            }
+        }
+    }
+
+    public class TrackEntry
+    {
+        internal Animation animation;
+        internal bool loop;
+        internal float trackTime;
+
+        public TrackEntry(Animation animation, bool loop)
+        {
+            this.animation = animation;
+            this.loop = loop;
+        }
+
+        public Animation Animation
+        {
+            get { return animation; }
+        }
+
+        public bool Loop
+        {
+            get { return loop; }
+            set { loop = value; }
+        }
+
+        public float TrackTime
+        {
+            get { return trackTime; }
+            set { trackTime = value; }
+        }
+
+        public bool IsComplete
+        {
+            get { return trackTime >= animation.duration; }
+        }
+    }
+}

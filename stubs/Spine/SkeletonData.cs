@@ -1,0 +1,183 @@
+// Stand-in for the Spine runtime (spine-csharp): skeleton data with placeholder animations and bones, no events.
+using System;
+using System.Collections.Generic;
+
+namespace Spine
+{
+    public class ExposedList<T>
+    {
+        public T[] Items = new T[4];
+        public int Count;
+
+        public void Add(T item)
+        {
+            if (Count == Items.Length)
+            {
+                Array.Resize(ref Items, Count * 2);
+            }
+            Items[Count++] = item;
+        }
+    }
+
+    /// <summary>
+    /// The art is missing, so every skeleton is a placeholder: it answers any animation name with an
+    /// animation of DefaultDuration seconds and has no events.
+    /// </summary>
+    public class SkeletonData
+    {
+        public static float DefaultDuration = 1f;
+
+        internal ExposedList<Animation> animations = new ExposedList<Animation>();
+
+        public ExposedList<Animation> Animations
+        {
+            get { return animations; }
+        }
+
+        public Animation FindAnimation(string animationName)
+        {
+            if (animationName == null)
+            {
+                throw new ArgumentNullException("animationName");
+            }
+            for (int i = 0; i < animations.Count; i++)
+            {
+                if (animations.Items[i].name == animationName)
+                {
+                    return animations.Items[i];
+                }
+            }
+            Animation animation = new Animation(animationName, DefaultDuration);
+            animations.Add(animation);
+            return animation;
+        }
+
+        public EventData FindEvent(string eventDataName)
+        {
+            return null;
+        }
+    }
+
+    public class Animation
+    {
+        internal string name;
+        internal float duration;
+
+        public Animation(string name, float duration)
+        {
+            this.name = name;
+            this.duration = duration;
+        }
+
+        public string Name
+        {
+            get { return name; }
+        }
+
+        public float Duration
+        {
+            get { return duration; }
+            set { duration = value; }
+        }
+    }
+
+    public class EventData
+    {
+        internal string name;
+
+        public EventData(string name)
+        {
+            this.name = name;
+        }
+
+        public string Name
+        {
+            get { return name; }
+        }
+    }
+
+    public class Event
+    {
+        internal EventData data;
+
+        public Event(EventData data)
+        {
+            this.data = data;
+        }
+
+        public EventData Data
+        {
+            get { return data; }
+        }
+    }
+
+    public class Bone
+    {
+        public float X { get; set; }
+        public float Y { get; set; }
+    }
+
+    public class Skeleton
+    {
+        internal SkeletonData data;
+        internal float a = 1f;
+        private readonly Dictionary<string, Bone> _bones = new Dictionary<string, Bone>();
+
+        public Skeleton(SkeletonData data)
+        {
+            this.data = data;
+        }
+
+        public SkeletonData Data
+        {
+            get { return data; }
+        }
+
+        public float A
+        {
+            get { return a; }
+            set { a = value; }
+        }
+
+        public bool FlipX { get; set; }
+        public bool FlipY { get; set; }
+
+        /// <summary>
+        /// A placeholder skeleton has every bone asked for, at the origin.
+        /// </summary>
+        public Bone FindBone(string boneName)
+        {
+            Bone bone;
+            if (!_bones.TryGetValue(boneName, out bone))
+            {
+                bone = new Bone();
+                _bones.Add(boneName, bone);
+            }
+            return bone;
+        }
+
+        public void SetToSetupPose()
+        {
+            foreach (Bone bone in _bones.Values)
+            {
+                bone.X = 0f;
+                bone.Y = 0f;
+            }
+        }
+
+        public void UpdateWorldTransform()
+        {
+        }
+
+        /// <summary>
+        /// A placeholder skeleton has no slots or attachments, so no skin changes how it looks.
+        /// </summary>
+        public void SetSkin(string skinName)
+        {
+        }
+
+        public void SetSlotsToSetupPose()
+        {
+        }
+    }
+}

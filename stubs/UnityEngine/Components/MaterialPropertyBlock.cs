@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine (UnityEngine): per-renderer shader values
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class MaterialPropertyBlock
+    {
+        internal readonly Dictionary<string, float> Floats = new Dictionary<string, float>();
+
+        public void SetFloat(string name, float value)
+        {
+            Floats[name] = value;
+        }
+    }
+}

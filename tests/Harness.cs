@@ -1,0 +1,25 @@
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Starts the program as the host does, on a fresh data folder (or the one given, for a second run).</summary>
+    public static class Harness
+    {
+        public static string Start(string dataPath = null)
+        {
+            Engine.Reset();
+            dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
+            Engine.DataPath = dataPath;
+            Scenes.Register();
+            SceneManager.LoadScene(Scenes.First);
+            Engine.Tick(Commands.FrameTime);
+            return dataPath;
+        }
+    }
+}
