@@ -6,7 +6,7 @@ namespace Host
     /// The scenes' root objects, as the engine's scene files would make them, with the inspector data that the
     /// code cannot run without. Each builder holds what the code shows in that scene (shared/jobs.md section 0).
     /// </summary>
-    public static class Scenes
+    public static partial class Scenes
     {
         public const string First = "LoadingFirst";
 
@@ -15,7 +15,19 @@ namespace Host
             Engine.RegisterScene("LoadingFirst", LoadingFirst);
             Engine.RegisterScene("Login", () => { });
             Engine.RegisterScene("Loading", () => Add<LoadingController>().typeOfLoading = 1);
+            RegisterMain();
+            RegisterSelectMap();
+            RegisterBattles();
+            RegisterServices();
         }
+
+        static partial void RegisterMain();
+
+        static partial void RegisterSelectMap();
+
+        static partial void RegisterBattles();
+
+        static partial void RegisterServices();
 
         private static void LoadingFirst()
         {
@@ -36,12 +48,12 @@ namespace Host
             csv.csvDataQualityAttribute = Table("DataQualityAttribute");
         }
 
-        private static T Add<T>() where T : Component
+        internal static T Add<T>() where T : Component
         {
             return new GameObject(typeof(T).Name).AddComponent<T>();
         }
 
-        private static TextAsset Table(string name)
+        internal static TextAsset Table(string name)
         {
             return Resources.Load<TextAsset>(name);
         }
