@@ -12,7 +12,8 @@ public class DailyRewards : MonoBehaviour
 
     private void OnEnable()
     {
-        // A new calendar day moves on to the next event day once the current one is collected.
+        // On a new calendar day a collected event day gives way to the next one, which starts
+        // uncollected (the event wraps round).
         int today = DateTime.Now.DayOfYear;
         if (GameManager._saveDay != today)
         {

@@ -10,7 +10,7 @@ public class ShopChaoGateController : MonoBehaviour
     /// Fragment sprites by fragment type.
     /// </summary>
     public Sprite[] SpriteFragment;
-    public ItemShop[] itemShops;
+    public ItemShop[] itemShops = new ItemShop[0];
 
     private void Start()
     {

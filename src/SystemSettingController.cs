@@ -1,11 +1,10 @@
 using DarkTonic.MasterAudio;
 using I2.Loc;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The settings dialog, also the battle pause dialog (type 5 in Chaos Gate): sound and music on or
-/// off, the language, resume and leave.
+/// off, the language, and resume.
 /// </summary>
 public class SystemSettingController : MonoBehaviour
 {
@@ -50,12 +49,5 @@ public class SystemSettingController : MonoBehaviour
     {
         Time.timeScale = 1f;
         Destroy(gameObject);
-    }
-
-    public void OnclickHome()
-    {
-        Time.timeScale = 1f;
-        GameManager.indexLoading = 0;
-        SceneManager.LoadScene("Loading");
     }
 }

@@ -16,7 +16,7 @@ public class SystemShopController : MonoBehaviour
     /// Price icon by idPrice (0 coins, 1 gems).
     /// </summary>
     public Sprite[] spriteBonus;
-    public ItemShop[] itemShops;
+    public ItemShop[] itemShops = new ItemShop[0];
     private GameObject Noti;
 
     private void Start()
