@@ -19,6 +19,7 @@ namespace Host
             RegisterSelectMap();
             RegisterBattles();
             RegisterServices();
+            RegisterFlash();
         }
 
         static partial void RegisterMain();
@@ -29,14 +30,9 @@ namespace Host
 
         static partial void RegisterServices();
 
+        /// <summary>CSVReader first: its Awake makes the first-run lists that SaveGameController's Awake saves or replaces.</summary>
         private static void LoadingFirst()
         {
-            Add<SaveGameController>();
-            Add<LoadingController>().typeOfLoading = 0;
-            Add<SocialController>();
-            Add<AdsVideoController>();
-            Add<AllMissionManager>();
-            Add<EventManager>();
             CSVReader csv = Add<CSVReader>();
             csv.csvDataMission = Table("DataMission");
             csv.csvDataItems = Table("DataItems");
@@ -46,6 +42,12 @@ namespace Host
             csv.csvDataStatEnemies = Table("DataStatEnemies");
             csv.csvDataAttributeHeroes = Table("DataAttributeHeroes");
             csv.csvDataQualityAttribute = Table("DataQualityAttribute");
+            Add<SaveGameController>();
+            Add<LoadingController>().typeOfLoading = 0;
+            Add<SocialController>();
+            Add<AdsVideoController>();
+            // The events the quests count come from every scene, so the manager stays with the kept listener.
+            Add<AllMissionManager>().gameObject.AddComponent<EventManager>();
         }
 
         internal static T Add<T>() where T : Component

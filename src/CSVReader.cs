@@ -53,6 +53,17 @@ public class CSVReader : MonoBehaviour
         dataStatEnemies = GetDataStatEnemies();
         dataAttributeHeroes = GetDataAttributeHeroes();
         dataQualityAttribute = GetDataQualityAttribute();
+        DataController.Items = dataItems.Select(x => ItemController.Create(x.id, x.itemType, x.level, x.color, x.heroID, 0, x.levelWear, -1, 0, x.nameImage, x.hp, x.attack, x.armor, x.antimagic, x.speed, x.atkspeed, x.dodge, x.crit, x.critdamage, 0, 0, 0, 0, 0, 0, 0, 0, x.hpSub, x.attackSub, x.armorSub, x.antimagicSub, x.speedSub, x.atkSpeedSub, x.dodgeSub, x.critSub, x.upgradeCost, x.upgradeGem, x.priceSell, 0, 0, 0, 0, x.idMaterial, x.numberMaterial, x.priceCraft, 0)).ToList();
+        DataController.ListDataSpawnEnemies = dataSpawns.ToList();
+        DataController.ListStageInfo = dataStage.Select(x => new StageInfo { idStage = x.idStage, energy = x.energy, energyHard = x.energyHard, energyHell = x.energyHell }).ToList();
+        DataController.ListHeroStat = dataStatHr.Select(x => HeroStat.Create(x.id, x.curAtk, x.curHP, x.curArmor, x.curAtkSpeed, x.curSpeed, x.curArmorPene, x.curCrit, x.curDodge, x.curTimecd, x.curAntiMagic, x.curAtk, x.curHP, x.curArmor, x.curAtkSpeed, x.curSpeed, x.curArmorPene, x.curCrit, x.curDodge, x.curTimecd, x.curAntiMagic, x.curEnergy, 0, x.iAtk, x.iHP, x.iArmor, x.iAtkSpeed, x.iSpeed, x.iCrit, x.iDodge, x.iTimecd, x.iAntiMagic, x.iEnergy)).ToList();
+        DataController.ListStatEnemies = dataStatEnemies.Select(x => EnemiesStat.Create(x.id, x.curAtk, x.curHP, x.curArmor, x.curAtkSpeed, x.curSpeed, x.curCrit, x.curDodge, x.curArmorPene, x.curTimecd, x.curAntiMagic, x.iAtk, x.iHP, x.iArmor, x.iAtkSpeed, x.iSpeed, x.iCrit, x.iDodge, x.iTimecd, x.iAntiMagic, x.TimeAtk, x.percentMove)).ToList();
+        DataController.ListHeroAttribute = dataAttributeHeroes.Select(x => HeroAttribute.Create(x.id, x.iatkB, x.iatkA, x.iatkS, x.ihpB, x.ihpA, x.ihpS, x.iarmorB, x.iarmorA, x.iarmorS)).ToList();
+        DataController.ListHeroQualityAttribute = dataQualityAttribute.Select(x => HeroQualityAttribute.Create(x.id, x.quality, x.levelquality, x.attack, x.armor, x.hp, x.atkSpeed, x.speed, x.crit, x.dodge)).ToList();
+        // First-run progress; SaveGameController.LoadGame replaces these with the saved lists.
+        DataController.ListHeroInfo = dataStatHr.Select(x => HeroInfo.Create(x.id, 1, x.curEnergy, 0, 0, 0, new int[6])).ToList();
+        DataController.ListMissionSystem = dataMission.Where(x => x.type == 0 && x.star == 0).Select(x => new MissionMain { idMission = x.id }).ToList();
+        DataController.ListMissionDaily = dataMission.Where(x => x.type == 1).Select(x => new MissionMain { idMission = x.id, typeMission = 1 }).ToList();
     }
 
     /// <summary>

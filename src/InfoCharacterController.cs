@@ -452,7 +452,7 @@ public class InfoCharacterController : MonoBehaviour
         }
         else
         {
-            if (w.text == "1")
+            if (w.text != "1")
             {
                 GameManager.ShowNotification(ScriptLocalization.Get("Notification/networkProblems"), transform);
             }

@@ -134,25 +134,25 @@ public class ShopFacility : MonoBehaviour {
 	}
 	public void OnclickReceiveGold()
 	{
-		if (!isReceiveGold) {
+		if (isReceiveGold) {
 			StartCoroutine (CheckCheat (0));
 		}
 	}
 	public void OnclickReceiveGemSmall()
 	{
-		if (!isReceiveSmallGem) {
+		if (isReceiveSmallGem) {
 			StartCoroutine (CheckCheat (3));
 		}
 	}
 	public void OnclickReceiveGemBig()
 	{
-		if (!isReceiveBigGem) {
+		if (isReceiveBigGem) {
 			StartCoroutine (CheckCheat (4));
 		}
 	}
 	public void OnclickReceiveSoul()
 	{
-		if (!isReceiveSoul) {
+		if (isReceiveSoul) {
 			StartCoroutine (CheckCheat (2));
 		}
 	}
@@ -245,23 +245,27 @@ public class ShopFacility : MonoBehaviour {
 		case 0:
 			GameManager.totalCoin += 1000;
 			timeCDGold = 14400;
+			isReceiveGold = false;
 			GameManager._saveTimeGoldMine = System.DateTime.Now.ToBinary().ToString();
 			break;
 		case 1:
 
 			break;
 		case 2:
-			SetTimeNew (GameManager._saveTimeSoulMine, _timeCDSoul);
+			SetTimeNew (ref GameManager._saveTimeSoulMine, ref _timeCDSoul);
+			isReceiveSoul = false;
 			break;
 		case 3:
-			SetTimeNew (GameManager._saveTimeSmallGemMine, _timeCDSmallGem);
+			SetTimeNew (ref GameManager._saveTimeSmallGemMine, ref _timeCDSmallGem);
+			isReceiveSmallGem = false;
 			break;
 		case 4:
-			SetTimeNew (GameManager._saveTimeBigGemMine, _timeCDBigGem);
+			SetTimeNew (ref GameManager._saveTimeBigGemMine, ref _timeCDBigGem);
+			isReceiveBigGem = false;
 			break;
 		}
 	}
-	void SetTimeNew(string timeSave,int _timecd)
+	void SetTimeNew(ref string timeSave,ref int _timecd)
 	{
 		
 		System.DateTime current = System.DateTime.Now;

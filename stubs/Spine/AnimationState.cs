@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (spine-csharp): animation tracks that advance in time and raise Complete.
+// Stand-in for the Spine runtime (spine-csharp): animation tracks that advance in time and raise Event and Complete.
 using System.Collections.Generic;
 
 namespace Spine
@@ -12,7 +12,7 @@ namespace Spine
         public event TrackEntryDelegate Complete;
 
         /// <summary>
-        /// Never raised: placeholder skeletons have no events.
+        /// Raised as a track passes an event key of its animation (placeholder animations have none).
         /// </summary>
         public event TrackEntryEventDelegate Event;
 
@@ -64,6 +64,16 @@ namespace Spine
                 bool complete = entry.loop
                     ? duration <= 0f || (int)(entry.trackTime / duration) > (int)(last / duration)
                     : last < duration && entry.trackTime >= duration;
+                foreach (Event e in entry.animation.Events)
+                {
+                    bool passed = entry.loop && duration > 0f
+                        ? System.Math.Floor((entry.trackTime - e.Time) / duration) > System.Math.Floor((last - e.Time) / duration)
+                        : last < e.Time && entry.trackTime >= e.Time;
+                    if (passed && Event != null)
+                    {
+                        Event(entry, e);
+                    }
+                }
                 if (complete && Complete != null)
                 {
                     Complete(entry);

@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (spine-csharp): skeleton data with placeholder animations and bones, no events.
+// Stand-in for the Spine runtime (spine-csharp): skeleton data with placeholder animations and bones; events only where the host gives them.
 using System;
 using System.Collections.Generic;
 
@@ -21,7 +21,7 @@ namespace Spine
 
     /// <summary>
     /// The art is missing, so every skeleton is a placeholder: it answers any animation name with an
-    /// animation of DefaultDuration seconds and has no events.
+    /// animation of DefaultDuration seconds; it has no events unless the host adds them to an animation.
     /// </summary>
     public class SkeletonData
     {
@@ -62,6 +62,8 @@ namespace Spine
     {
         internal string name;
         internal float duration;
+        /// <summary>The art's event keys, each at its Time into the animation.</summary>
+        public readonly List<Event> Events = new List<Event>();
 
         public Animation(string name, float duration)
         {
@@ -104,6 +106,13 @@ namespace Spine
         {
             this.data = data;
         }
+
+        public Event(float time, EventData data) : this(data)
+        {
+            Time = time;
+        }
+
+        public float Time { get; }
 
         public EventData Data
         {

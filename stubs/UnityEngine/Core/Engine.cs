@@ -216,9 +216,16 @@ namespace UnityEngine
             SendToRunning("OnApplicationFocus", new object[] { focused });
         }
 
-        /// <summary>For tests: drops every object, scene, asset, timer and handler and resets time and input.</summary>
+        /// <summary>For tests: ends every object (OnDisable, OnDestroy), drops scenes, assets, timers and handlers and resets time and input.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in _objects.ToArray())
+            {
+                if (!go._destroyed)
+                {
+                    End(go);
+                }
+            }
             foreach (GameObject go in _objects)
             {
                 go._destroyed = true;

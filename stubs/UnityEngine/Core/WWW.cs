@@ -22,7 +22,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A request started at construction; a coroutine that yields it waits until it is done.</summary>
+    /// <summary>A request started at construction; a coroutine that yields it holds the next frame until it is done, as the host's frames take no real time.</summary>
     public class WWW : CustomYieldInstruction
     {
         private static readonly HttpClient _http = new HttpClient();
@@ -65,7 +65,7 @@ namespace UnityEngine
 
         public string text => isDone ? _text : string.Empty;
 
-        public override bool keepWaiting => !isDone;
+        public override bool keepWaiting => !_request.Wait(TimeSpan.FromSeconds(10));
 
         public static string EscapeURL(string s)
         {

@@ -1,0 +1,193 @@
+using System.Reflection;
+using Framework.Util;
+using Obreria;
+using Spine;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The map and stage picker, the island, and the shop, wheel, quest and lobby screens they and Main open.
+    /// </summary>
+    public static partial class Scenes
+    {
+        private const int Heroes = 8;
+
+        static partial void RegisterSelectMap()
+        {
+            for (int i = 0; i < 85; i++)
+            {
+                Engine.RegisterAsset("EnemySkeleton/" + i, ScriptableObject.CreateInstance<SkeletonDataAsset>());
+            }
+            GameObject window = Engine.RegisterPrefab(null, WindowStage);
+            Engine.RegisterPrefab("SelectMap/Stage", () => Under<Image>(null).gameObject.AddComponent<StageController>().gameObject);
+            Engine.RegisterPrefab("SelectMap/CollectCup", () => Cup().gameObject);
+            Engine.RegisterPrefab("SelectMap/NotificeEnergy", () => Under<NotificeEnergy>(null).gameObject);
+            Engine.RegisterPrefab("SelectMap/systemShop", () => Shop().gameObject);
+            Engine.RegisterPrefab("SelectMap/InfoBuyItem", () => Under<InfoBuyItem>(null).gameObject);
+            Engine.RegisterPrefab("SelectMap/OpenChest", () => Chest().gameObject);
+            Engine.RegisterPrefab("SelectMap/LuckyCircle", () => Wheel().gameObject);
+            GameObject row = Engine.RegisterPrefab(null, () => Under<MissionController>(null).gameObject);
+            Engine.RegisterPrefab("SelectMap/systemMission", () => Missions(row).gameObject);
+            Engine.RegisterPrefab("SelectMap/DeadCity", () => DeadCity().gameObject);
+            Engine.RegisterPrefab("SelectMap/ChaoGate", () => Under<ShopChaoGateController>(Under<ChaoGateController>(null)).transform.parent.gameObject);
+            Engine.RegisterScene("SelectMap", () => SelectMap(window));
+            Engine.RegisterScene("MapExtension", () =>
+            {
+                MapExtensionController island = Add<MapExtensionController>();
+                SetPrivate(Under<BuildingTrigger>(island), "_mapExtension", island);
+            });
+        }
+
+        private static void SelectMap(GameObject window)
+        {
+            SelectMapController select = Add<SelectMapController>();
+            select.WindowStage = window;
+            select.map = new GameObject[5];
+            for (int i = 0; i <= select.map.Length; i++)
+            {
+                MapController map = i < select.map.Length ? Under<MapController>(select) : Under<MapFreemanIsland>(select);
+                map.gameObject.AddComponent<Button>();
+                map._selectMap = select;
+                if (i < select.map.Length)
+                {
+                    select.map[i] = map.gameObject;
+                }
+                else
+                {
+                    select.mapFreemanIsland = map.gameObject;
+                }
+            }
+            Add<LoadingFlashController>().type = 1;
+        }
+
+        private static GameObject WindowStage()
+        {
+            WindowStageController stage = Under<WindowStageController>(null);
+            stage._infoStage = Under<InfoStage>(stage);
+            stage._pickhero = Pick(stage, 0);
+            stage._pickhero._window = stage;
+            stage.textMission = Under<TextMissionGamePlay>(stage);
+            stage.textMission.textMission = AllUnder<Text>(stage, 3);
+            stage.textMission.textChallenge = AllUnder<Text>(stage, 2);
+            return stage.gameObject;
+        }
+
+        private static PickHero Pick(Component parent, int board)
+        {
+            PickHero pick = Under<PickHero>(parent);
+            pick.typeBoard = board;
+            pick.FrameHero = AllUnder<Image>(pick, Heroes);
+            pick.ImageIconHero = AllUnder<Image>(pick, Heroes);
+            pick.clipEnergyHero = AllUnder<Image>(pick, Heroes);
+            pick.textEnergyHero = AllUnder<Text>(pick, Heroes);
+            return pick;
+        }
+
+        private static CollectCup Cup()
+        {
+            CollectCup cup = Under<CollectCup>(null);
+            cup._SetIt = Under<SetDataItemsInGame>(cup);
+            cup.card = AllUnder<Image>(cup, 3);
+            cup.IconBonus = AllUnder<Image>(cup, 3);
+            cup.textBonus = AllUnder<Text>(cup, 3);
+            cup.allHideCard = new GameObject[3];
+            cup.btnvideo = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                cup.allHideCard[i] = Under<Image>(cup).gameObject;
+                cup.btnvideo[i] = Under<Button>(cup).gameObject;
+            }
+            return cup;
+        }
+
+        private static SystemShopController Shop()
+        {
+            SystemShopController shop = Under<SystemShopController>(null);
+            Under<ShopChest>(shop)._ShopCon = shop;
+            Under<ShopBundle>(shop)._ShopCon = shop;
+            Under<ShopBundleHero>(shop)._ShopCon = shop;
+            Under<ShopFacility>(shop);
+            shop.itemShops = AllUnder<ItemShop>(shop, 6);
+            foreach (ItemShop item in shop.itemShops)
+            {
+                item.gameObject.AddComponent<Button>();
+            }
+            return shop;
+        }
+
+        /// <summary>The chest's art: each opening animation has its "open" key half way.</summary>
+        private static OpenChest Chest()
+        {
+            OpenChest chest = Under<OpenChest>(null);
+            chest.skeletonBox = Under<SkeletonGraphic>(chest);
+            chest.skeletonBox.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+            for (int i = 0; i < 8; i++)
+            {
+                chest.skeletonBox.skeletonDataAsset.GetSkeletonData(true).FindAnimation("attack" + i).Events
+                    .Add(new Spine.Event(SkeletonData.DefaultDuration / 2f, new EventData("open")));
+            }
+            chest.Card = AllUnder<CardChest>(chest, 10);
+            foreach (CardChest card in chest.Card)
+            {
+                card._SetIt = card.gameObject.AddComponent<SetDataItemsInGame>();
+            }
+            return chest;
+        }
+
+        private static LuckyCircle Wheel()
+        {
+            LuckyCircle wheel = Under<LuckyCircle>(null);
+            wheel.wheelPartsParent = Under<Transform>(wheel);
+            AllUnder<LuckyChild>(wheel.wheelPartsParent, FortuneWheelConfig.Instance.prizes.Length);
+            return wheel;
+        }
+
+        private static SystemMissionController Missions(GameObject row)
+        {
+            SystemMissionController missions = Under<SystemMissionController>(null);
+            MissionSystem system = Under<MissionSystem>(missions);
+            MissionDaily daily = Under<MissionDaily>(missions);
+            missions.systemAll = new[] { system.gameObject, daily.gameObject };
+            missions.btnOn = new[] { Under<Button>(missions).gameObject, Under<Button>(missions).gameObject };
+            missions.btnOff = new[] { Under<Button>(missions).gameObject, Under<Button>(missions).gameObject };
+            system._systemMissionCon = daily._systemMissionCon = missions;
+            system.bgMission = daily.bgMission = row;
+            system.content = AllUnder<Transform>(system, 6);
+            return missions;
+        }
+
+        private static DeadCityController DeadCity()
+        {
+            DeadCityController deadCity = Under<DeadCityController>(null);
+            deadCity._pickHero = Pick(deadCity, 1);
+            return deadCity;
+        }
+
+        /// <summary>A new object with a T, under parent (none: a root).</summary>
+        private static T Under<T>(Component parent) where T : Component
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.transform.SetParent(parent == null ? null : parent.transform);
+            return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+        }
+
+        private static T[] AllUnder<T>(Component parent, int count) where T : Component
+        {
+            T[] all = new T[count];
+            for (int i = 0; i < count; i++)
+            {
+                all[i] = Under<T>(parent);
+            }
+            return all;
+        }
+
+        /// <summary>Sets a private inspector field.</summary>
+        private static void SetPrivate(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+    }
+}

@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using EpPathFinding.cs;
+using Framework.AI;
+using Framework.Attributes;
+using Framework.Character;
+using Framework.Damage;
+using Framework.PathFinding;
+using Framework.Status;
+using Framework.Talent;
+using Framework.UAI;
+using Host;
+using TelraNor.AI;
+using TelraNor.Attributes;
+using TelraNor.EventSystem;
+using TelraNor.StateMachine;
+using TypeReferences;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FrameworkTests
+    {
+        private static Actor Hero(float attack = 10f)
+        {
+            Engine.Reset();
+            Actors.World();
+            return Actors.Spawn(Actors.Prefab("Hero", 0, 100f, attack), new Vector3(1f, 1f, 0f));
+        }
+
+        private static Actor Enemy(float hp = 100f)
+        {
+            Actor enemy = Actors.Spawn(Actors.Prefab("Enemy", 1, hp), new Vector3(3f, 1f, 0f));
+            Commands.Wait(0.3f);
+            return enemy;
+        }
+
+        [Fact]
+        public void ActorsOfOppositeTeamsFightUntilOneDies()
+        {
+            Actor hero = Hero(60f);
+            Actor enemy = Enemy();
+            GameObject stun = Actors.Status<Stun>("Stun", 1f);
+            List<Actor> killed = new List<Actor>();
+            Action<Actor, Actor, int> onKill = (target, by, skill) => killed.Add(by);
+            Messenger.AddListener("killby", onKill);
+
+            Assert.Same(enemy, hero.TargetFinder.CurrentTargetEnemy);
+            Assert.Same(hero, enemy.TargetFinder.CurrentTargetEnemy);
+
+            DamageDealer sword = hero.GetComponent<DamageDealer>();
+            Assert.True(sword.DealDamage(hero, enemy, -1));
+            enemy.StatusEngine.AddStatus(hero.gameObject, hero.gameObject.GetInstanceID(), stun);
+            Assert.Equal(40f, enemy.Health.CurrentHealth);
+            Assert.True(enemy.MovementEngine.BlockMovement);
+
+            Commands.Wait(1.1f);
+            Assert.False(enemy.StatusEngine.HasStatus<Stun>());
+            Assert.False(enemy.MovementEngine.BlockMovement);
+
+            sword.DealDamage(hero, enemy, -1);
+            Commands.Wait(0.1f);
+            Messenger.RemoveListener("killby", onKill);
+            Assert.Equal(new[] { hero }, killed);
+            Assert.True(enemy.Die);
+            Assert.False(enemy.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void PhysicalDamageFollowsArmorCritAndEvasion()
+        {
+            Actor hero = Hero(100f);
+            Actor enemy = Enemy(1000f);
+            DamageDealer sword = hero.GetComponent<DamageDealer>();
+            enemy.Attribute.SetBaseValue("armor", 50f);
+
+            sword.DealDamage(hero, enemy, -1);
+            Assert.Equal(1000f - 100f * 100f / 150f, enemy.Health.CurrentHealth, 3);
+
+            hero.Attribute.SetBaseValue("crit", 1f);
+            sword.DealDamage(hero, enemy, -1);
+            Assert.Equal(1000f - 3 * 100f * 100f / 150f, enemy.Health.CurrentHealth, 3);
+
+            enemy.Attribute.SetBaseValue("evasion", 1f);
+            float before = enemy.Health.CurrentHealth;
+            Assert.False(sword.DealDamage(hero, enemy, -1));
+            Assert.Equal(before, enemy.Health.CurrentHealth);
+        }
+
+        [Fact]
+        public void MagicDamageIgnoresArmorAndImmunityBlocksIt()
+        {
+            Actor hero = Hero(30f);
+            Actor enemy = Enemy();
+            DamageDealer wand = hero.GetComponent<DamageDealer>();
+            wand.DamageSource.Type = DamageType.MAGIC;
+            enemy.Attribute.SetBaseValue("armor", 50f);
+            enemy.Attribute.SetBaseValue("evasion", 1f);
+
+            Assert.True(wand.DealDamage(hero, enemy, -1));
+            Assert.Equal(70f, enemy.Health.CurrentHealth);
+
+            enemy.DamageCalculator.SetImmuneDamageType(DamageType.MAGIC, true);
+            Assert.True(wand.DealDamage(hero, enemy, -1));
+            Assert.Equal(70f, enemy.Health.CurrentHealth);
+        }
+
+        [Fact]
+        public void HealthAtZeroBroadcastsOnceAndTakesNoMoreDamage()
+        {
+            Actor hero = Hero();
+            Commands.Wait(0.1f);
+            int id = hero.gameObject.GetInstanceID();
+            int zeros = 0;
+            Action<int> onZero = i => zeros += i == id ? 1 : 0;
+            Messenger.AddListener("hzero", onZero);
+
+            Messenger.Broadcast("hchange", id, -150f);
+            Messenger.Broadcast("hchange", id, -10f);
+            Messenger.RemoveListener("hzero", onZero);
+
+            Assert.Equal(0f, hero.Health.CurrentHealth);
+            Assert.Equal(1, zeros);
+        }
+
+        [Fact]
+        public void StatusEngineStacksPerSourceAndHonoursItsLocks()
+        {
+            Actor hero = Hero();
+            Actor enemy = Enemy();
+            StatusEngine engine = enemy.StatusEngine;
+            GameObject stun = Actors.Status<Stun>("Stun", 4f, maxStack: 2);
+            GameObject rage = Actors.Status<Rage>("Rage", 4f);
+
+            Assert.NotNull(engine.AddStatus(hero.gameObject, 1, stun));
+            Assert.NotNull(engine.AddStatus(hero.gameObject, 1, stun));
+            Assert.Null(engine.AddStatus(hero.gameObject, 1, stun));
+            Assert.NotNull(engine.AddStatus(hero.gameObject, 1, stun, true));
+            Assert.NotNull(engine.AddStatus(hero.gameObject, 2, stun));
+
+            engine.ClearAllStatus();
+            engine.NegativeStatusDurationMul = 0.5f;
+            Assert.Equal(2f, engine.AddStatus(hero.gameObject, 1, stun).Duration);
+            Assert.Equal(4f, engine.AddStatus(hero.gameObject, 1, rage).Duration);
+
+            engine.IgnoreNegativeStatus = true;
+            Assert.Null(engine.AddStatus(hero.gameObject, 3, stun));
+            engine.IsLocked = true;
+            Assert.Null(engine.AddStatus(hero.gameObject, 3, rage));
+        }
+
+        [Fact]
+        public void TalentManagerAppliesATalentToItsActors()
+        {
+            Actor hero = Hero(10f);
+            ModifierData mod = new ModifierData();
+            Actors.Set(mod, "_attributeName", (TelraNor.Inspector.Keyword)"attack");
+            Actors.Set(mod, "_mod", new AttributeModifier(5f, AttributeModType.Flat));
+            GameObject prefab = Engine.RegisterPrefab("Talent", () =>
+            {
+                AttributeTalent talent = new GameObject("Talent").AddComponent<AttributeTalent>();
+                Actors.Set(talent, "_modifierData", new[] { mod });
+                return talent.gameObject;
+            });
+            TalentData data = ScriptableObject.CreateInstance<TalentData>();
+            Actors.Set(data, "_talentPrefab", prefab);
+            Type groupType = typeof(TalentManager).GetNestedType("TalentGroup", System.Reflection.BindingFlags.NonPublic);
+            object group = Activator.CreateInstance(groupType);
+            groupType.GetField("Talents").SetValue(group, new[] { data });
+            Array groups = Array.CreateInstance(groupType, 1);
+            groups.SetValue(group, 0);
+
+            GameObject go = new GameObject("TalentManager");
+            go.SetActive(false);
+            TalentManager manager = go.AddComponent<TalentManager>();
+            Actors.Set(manager, "_folderPaths", new string[0]);
+            Actors.Set(manager, "_talents", new List<BaseTalent>());
+            Actors.Set(manager, "_talentGroups", groups);
+            go.SetActive(true);
+
+            TalentManager.Instance.AddActor(hero);
+            TalentManager.Instance.AddTalent(0, 0);
+
+            Assert.Equal(15f, hero.Attribute.GetAttributeValue("attack"));
+        }
+
+        [Fact]
+        public void GridManagerAnswersAPathRequestOnTheNextFrame()
+        {
+            Engine.Reset();
+            Actors.World();
+            List<GridPos> path = null;
+
+            Assert.True(GridManager.Instance.RequestPath(7, AgentLayer.GROUND, new GridPos(0, 0), new GridPos(5, 3), p => path = p));
+            Assert.True(GridManager.Instance.RequestPath(7, AgentLayer.GROUND, new GridPos(0, 0), new GridPos(9, 9), p => path = null));
+            Assert.Null(path);
+            Engine.Tick(Commands.FrameTime);
+
+            Assert.Equal(new GridPos(0, 0), path[0]);
+            Assert.Equal(new GridPos(5, 3), path[path.Count - 1]);
+        }
+
+        [Fact]
+        public void UtilityAIRunsTheBestScoredAction()
+        {
+            Actor hero = Hero();
+            Idle idle = ScriptableObject.CreateInstance<Idle>();
+            Actors.Set(idle, "_scorers", new UtilityAI.ContextualScorer[] { ScriptableObject.CreateInstance<FoundEnemy>(), ScriptableObject.CreateInstance<FoundEnemy>() });
+            MoveToSafePosition move = ScriptableObject.CreateInstance<MoveToSafePosition>();
+            Actors.Set(move, "_scorers", new UtilityAI.ContextualScorer[] { ScriptableObject.CreateInstance<HealthScore>() });
+            UtilityAI.Brain brain = ScriptableObject.CreateInstance<UtilityAI.Brain>();
+            Actors.Set(brain, "_options", new UtilityAI.Action[] { move, idle });
+            hero.gameObject.SetActive(false);
+            Actors.Set(hero.gameObject.AddComponent<ActorUAI>(), "_brain", brain);
+            hero.gameObject.SetActive(true);
+            Commands.Wait(0.1f);
+            hero.ChangeToEmptyState();
+
+            Commands.Wait(0.1f);
+            Assert.True(hero.IsInEmptyState());
+
+            Enemy();
+            Assert.True(hero.IsCurrentState<ActorIdleState>());
+        }
+
+        [Fact]
+        public void MachineBrainSwitchesStatesOnItsDecisions()
+        {
+            Actor hero = Hero();
+            MachineBrain brain = Actors.Brain(Actors.Transition<AIDead>(typeof(ActorDeathState)));
+            MachineNeuron neuron = new MachineNeuron();
+            Actors.Set(neuron, "_state", new ClassTypeReference(typeof(ActorIdleState)));
+            Actors.Set(neuron, "_transitions", new[] { Actors.Transition<AIEnemyFound>(typeof(EmptyState)) });
+            Actors.Set(brain, "_localTransitions", new[] { neuron });
+            Actors.Set(hero, "_brain", brain);
+            Commands.Wait(0.1f);
+            Assert.True(hero.IsCurrentState<ActorIdleState>());
+
+            Enemy();
+            Assert.True(hero.IsInEmptyState());
+
+            hero.LockStateTransitions = true;
+            hero.Health.CurrentHealth = 0f;
+            Commands.Wait(0.1f);
+            Assert.True(hero.IsInEmptyState());
+            hero.LockStateTransitions = false;
+            Commands.Wait(0.1f);
+            Assert.True(hero.IsCurrentState<ActorDeathState>());
+        }
+    }
+}

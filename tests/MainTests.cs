@@ -1,0 +1,197 @@
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The Main scene's jobs, each through the screen MainController.BtnBack opens, as its buttons call it.</summary>
+    public class MainTests
+    {
+        /// <summary>Starts on a fresh save in English and goes on to Main.</summary>
+        private static MainController Main()
+        {
+            GameManager.languageSave = "English";
+            Harness.Start();
+            Commands.Wait(3f);
+            SceneManager.LoadScene("Main");
+            Engine.Tick(Commands.FrameTime);
+            return Object.FindObjectOfType<MainController>();
+        }
+
+        /// <summary>Opens menu screen `screen` of Main.</summary>
+        private static T Open<T>(int screen) where T : Component
+        {
+            Main().BtnBack(screen);
+            Commands.Wait(1f);
+            return Object.FindObjectOfType<T>();
+        }
+
+        private static bool Shows(string text)
+        {
+            return Object.FindObjectsOfType<Text>().Any(t => t.text == text);
+        }
+
+        private static int[] Pulled(SummonController summon, string field)
+        {
+            return (int[])typeof(SummonController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(summon);
+        }
+
+        [Fact]
+        public void SummonOneCostsGemsAndAddsToAHero()
+        {
+            SummonController summon = Open<SummonController>(6);
+            GameManager.totalGem = 149;
+            summon.OnclickSummonHeroOne();
+            Engine.Tick(Commands.FrameTime);
+            Assert.Equal(149, (int)GameManager.totalGem);
+            Assert.True(Shows("Not enough gems"));
+
+            int before = DataController.ListHeroInfo.Sum(h => h.soul + h.quality) + GameManager.levelHero.Count(l => l > 0);
+            GameManager.totalGem = 150;
+            summon.OnclickSummonHeroOne();
+            Assert.Equal(0, (int)GameManager.totalGem);
+            Assert.True(DataController.ListHeroInfo.Sum(h => h.soul + h.quality) + GameManager.levelHero.Count(l => l > 0) > before);
+        }
+
+        [Fact]
+        public void SummonFollowsTheOddsTableAndTenPullsEndInGold()
+        {
+            SummonController summon = Open<SummonController>(6);
+            int pulls = 0, common = 0;
+            for (int i = 0; i < 300; i++)
+            {
+                GameManager.totalGem = 1400;
+                summon.OnclickSummonHeroTen();
+                int[] stone = Pulled(summon, "idStone"), hero = Pulled(summon, "idHero");
+                Assert.Equal(1, stone[9]);
+                Assert.InRange(hero[9], 3, 5);
+                for (int slot = 0; slot < 9; slot++, pulls++)
+                {
+                    Assert.Contains(hero[slot], stone[slot] == 0 ? new[] { 0, 1, 2, 3, 4, 5 } : stone[slot] == 1 ? new[] { 3, 4, 5 } : new[] { 6 });
+                    common += stone[slot] == 0 ? 1 : 0;
+                }
+            }
+            Assert.InRange(common / (float)pulls, 0.92f, 0.97f);
+        }
+
+        [Fact]
+        public void StonesLevelAHeroUpToTheCap()
+        {
+            GameManager.levelHero[0] = 1;
+            GameManager.expHero[0] = 0;
+            GameManager.totalStone = 100;
+            SystemHeroController hero = Open<SystemHeroController>(0);
+            hero.OnclickUpgradeLevelHero();
+            Commands.Wait(1f);
+            Assert.Equal(90, (int)GameManager.totalStone);
+            Assert.Equal(2, GameManager.levelHero[0]);
+            Assert.Equal(2, DataController.GetHeroByID(0).pointLevel);
+            Assert.True(Shows("Level 2"));
+
+            GameManager.levelHero[0] = 35;
+            hero.OnclickUpgradeLevelHero();
+            Assert.Equal(90, (int)GameManager.totalStone);
+            Assert.Equal(35, GameManager.levelHero[0]);
+        }
+
+        [Fact]
+        public void SkillPointsBuySkillLevelsAndAResetReturnsThem()
+        {
+            GameManager.levelHero[0] = 1;
+            GameManager.totalGem = 150;
+            SystemHeroController hero = Open<SystemHeroController>(0);
+            HeroInfo info = DataController.GetHeroByID(0);
+            hero.OnclickSkillHero(0);
+            hero.OnclickUpgradeSkillHero();
+            hero.OnclickUpgradeSkillHero();
+            Assert.Equal(0, info.pointLevel);
+            Assert.Equal(1, info.lvlSk[0]);
+
+            hero.OnclickResetSkill();
+            hero.OnclickOKReset();
+            Assert.Equal(0, (int)GameManager.totalGem);
+            Assert.Equal(1, info.pointLevel);
+            Assert.All(info.lvlSk, level => Assert.Equal(0, level));
+        }
+
+        [Fact]
+        public void EnhanceSpendsCoinsAndEitherRaisesTheItemOrCountsTheFailure()
+        {
+            GameManager.totalCoin = 1000;
+            ItemController item = new ItemController { levelID = 1, isUse = -1, numberFailed = -100, ATK = 20 };
+            DataController.ItemBags.Clear();
+            DataController.ItemBags.Add(item);
+            EnhanceController enhance = Open<EnhanceController>(8);
+            Object.FindObjectOfType<ItemEnhance>().OnclickMySelf();
+            enhance.OnclickUpgrade(0);
+            Commands.Wait(2f);
+            Assert.Equal(900, (int)GameManager.totalCoin);
+            Assert.Equal(0, item.levelItem);
+            Assert.Equal(-99, item.numberFailed);
+
+            item.numberFailed = 0;
+            Object.FindObjectOfType<ItemEnhance>().OnclickMySelf();
+            enhance.OnclickUpgrade(0);
+            Commands.Wait(2f);
+            Assert.Equal(800, (int)GameManager.totalCoin);
+            Assert.Equal(1, item.levelItem);
+            Assert.Equal(22f, item.ATK);
+        }
+
+        [Fact]
+        public void CraftAddsAnItemUnlessTheBagIsFull()
+        {
+            GameManager.totalCoin = 1000;
+            GameManager.NumberMaterial[0] = 4;
+            DataController.ItemBags.Clear();
+            SystemCraftItem craft = Open<SystemCraftItem>(8);
+            Object.FindObjectOfType<ItemCraft>().OnclickMyseft();
+            craft.OnclickCraft();
+            Assert.Equal(800, (int)GameManager.totalCoin);
+            Assert.Equal(2, GameManager.NumberMaterial[0]);
+            Assert.Equal(0, DataController.ItemBags.Single().type);
+
+            Commands.Wait(5f);
+            GameManager.totalSlotBag = 1;
+            craft.OnclickCraft();
+            GameManager.totalSlotBag = 30;
+            Assert.Single(DataController.ItemBags);
+            Assert.Equal(800, (int)GameManager.totalCoin);
+        }
+
+        [Fact]
+        public void AnItemIsEquippedThenSold()
+        {
+            GameManager.levelHero[0] = 1;
+            GameManager.totalCoin = 0;
+            ItemController item = new ItemController { levelID = 1, isUse = -1, nameImage = "Weapon_0_1" };
+            DataController.ItemBags.Clear();
+            DataController.ItemBags.Add(item);
+            SystemInventoryController inventory = Open<SystemInventoryController>(3);
+            Object.FindObjectOfType<ItemNotEquip>().OnclickMyseft();
+            inventory.OnclickEquip();
+            Assert.Equal(0, item.isUse);
+
+            inventory.OnclickSell();
+            Engine.Tick(Commands.FrameTime);
+            Object.FindObjectsOfType<NotificeController>().Single(n => n.type == 1).OnclickYes();
+            Assert.Empty(DataController.ItemBags);
+            Assert.Equal(5, (int)GameManager.totalCoin);
+        }
+
+        [Fact]
+        public void PickingALanguageChangesTheTextsShownAfter()
+        {
+            MainController main = Main();
+            Object.FindObjectOfType<SystemLanguageController>().OnclickPickLanguage(1);
+            main.BtnBack(0);
+            Commands.Wait(1f);
+            Assert.True(Shows("Cấp 1"));
+            Object.FindObjectOfType<SystemLanguageController>().OnclickPickLanguage(0);
+        }
+    }
+}
