@@ -41,12 +41,36 @@ namespace Host
             {
                 ActorPrefab("BaseFramework/Prefabs/Heroes-Fixed/" + heroes[i], i, 0);
             }
-            string[] monsters = (string[])typeof(SpawnEnemiesTest).GetField("_nameResourcePrefabs", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(Activator.CreateInstance(typeof(SpawnEnemiesTest)));
+            foreach (string drop in new[] { "GoldDrop", "goldSmallDrop", "gemDrop", "soulDrop" })
+            {
+                Engine.RegisterPrefab("UIGP/" + drop, () =>
+                {
+                    GameObject go = new GameObject(drop);
+                    go.tag = char.ToUpper(drop[0]) + drop.Substring(1);
+                    go.AddComponent<CircleCollider2D>().isTrigger = true;
+                    go.AddComponent<AllDrop>();
+                    return go;
+                });
+            }
+            string[] monsters = Names("_nameResourcePrefabs");
             for (int i = 0; i < monsters.Length; i++)
             {
-                ActorPrefab("BaseFramework/Prefabs/Monsters_Story/" + monsters[i], i, 1);
+                ActorPrefab(Monsters + monsters[i], i, 1);
             }
+            string[] elites = Names("_nameResourceElte");
+            for (int i = 0; i < elites.Length; i++)
+            {
+                ActorPrefab(Monsters + elites[i], 50 + i, 1);
+            }
+        }
+
+        private const string Monsters = "BaseFramework/Prefabs/Monsters_Story/";
+
+        /// <summary>A name table of the story spawner (the monster prefabs it loads).</summary>
+        private static string[] Names(string table)
+        {
+            return (string[])typeof(SpawnEnemiesTest).GetField(table, BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(Activator.CreateInstance(typeof(SpawnEnemiesTest)));
         }
 
         private static void Battle<TMode, TSpawn>() where TMode : MonoBehaviour where TSpawn : SpawnEnemiesTest
@@ -67,9 +91,10 @@ namespace Host
             Add<EventManager>();
             TMode mode = Add<TMode>();
             mode.gameObject.AddComponent<ShowUI>();
+            SetField(mode, "TextLevelHero", Enumerable.Range(0, 3).Select(i => Add<UnityEngine.UI.Text>()).ToArray());
             TSpawn spawn = Add<TSpawn>();
             spawn.AllPrefab = new GameObject[85];
-            spawn.AllElite = new GameObject[5];
+            spawn.AllElite = Names("_nameResourceElte").Select(name => Resources.Load<GameObject>(Monsters + name)).ToArray();
             spawn.AllGhost = Enumerable.Repeat(ActorPrefab(null, 200, 1), 6).ToArray();
             spawn.AllGhostWhite = Enumerable.Repeat(ActorPrefab(null, 201, 1), 4).ToArray();
             TalentManager talents = Add<TalentManager>();
@@ -79,17 +104,18 @@ namespace Host
             SetField(Add<ItemManager>(), "_items", new GameObject[0]);
             SetSkillGamePlay skills = Add<SetSkillGamePlay>();
             skills._actors = new Actor[3];
+            skills.ImageSkill = Enumerable.Range(0, 6).Select(i => Add<UnityEngine.UI.Image>()).ToArray();
             GameObject mission = new GameObject("MissionGP");
             TextMissionGamePlay texts = mission.AddComponent<TextMissionGamePlay>();
             texts.textMission = Enumerable.Range(0, 3).Select(i => Add<UnityEngine.UI.Text>()).ToArray();
             texts.textChallenge = Enumerable.Range(0, 2).Select(i => Add<UnityEngine.UI.Text>()).ToArray();
-            mission.AddComponent<UIMissionChallenge>();
+            mission.AddComponent<UIMissionChallenge>().tickComplete = Enumerable.Range(0, 3).Select(i => new GameObject("Tick")).ToArray();
             UIGamePlayTest story = mode as UIGamePlayTest;
             if (story != null)
             {
                 story._MissionGP = mission;
             }
-            List<MonoBehaviour> parts = new List<MonoBehaviour> { mode, spawn, mission.GetComponent<UIMissionChallenge>(), skills,
+            List<MonoBehaviour> parts = new List<MonoBehaviour> { mode, mode.GetComponent<ShowUI>(), spawn, mission.GetComponent<UIMissionChallenge>(), skills,
                 Add<SetDataHeroesGamePlay>(), Add<SetDataEnemiesGamePlay>(), Add<DropAllGamePlay>(), Add<SetTextTimeBattle>(),
                 Add<RunReadyGo>(), Add<StatusGamePlay>(), Add<PrefabGamePlay>(), Add<LootJobManager>(), Add<ETCJoystick>(),
                 Add<TextHealthBar>(), Add<TextHealthBar>(), Add<TextHealthBar>() };

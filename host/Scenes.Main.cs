@@ -21,7 +21,7 @@ namespace Host
             Engine.RegisterPrefab("SelectMap/Notifice", () => Notice(1));
             Engine.RegisterPrefab("SelectMap/systemSummon", () =>
             {
-                SummonController summon = Under<SummonController>(null);
+                SummonController summon = Add<SummonController>();
                 summon._allCardEnd = AllUnder<CardSummon>(summon, 10);
                 return summon.gameObject;
             });
@@ -32,6 +32,10 @@ namespace Host
                 InfoSkillHeroController info = Under<InfoSkillHeroController>(hero);
                 info._systemHero = hero;
                 hero.InfoSkill = info.gameObject;
+                CommentListController comments = Under<CommentListController>(hero);
+                comments._systemHero = hero;
+                hero.UIShowComment = comments.gameObject;
+                hero.UIShowComment.SetActive(false);
                 hero.FrameIcon = hero.FrameIcon.Take(Heroes).ToArray();
                 hero.ImageIconHr = hero.ImageIconHr.Take(Heroes).ToArray();
                 hero.textTitleInfo = hero.textTitleInfo.Take(9).ToArray();

@@ -587,12 +587,11 @@ public class DeadCityGamePlay : MonoBehaviour
         }
     }
     /// <summary>
-    /// isWin starts false and is never set true here, so the clear screen receives false unless it
-    /// was set elsewhere.
+    /// Surviving the countdown is a win: isWin is set here, and the clear screen receives it.
     /// </summary>
     public void ShowUIWin()
     {
-        isWinLose = true;
+        isWinLose = isWin = true;
         _SpawnEnemy.StopSpawn();
         MakeWinHeroes();
         // Living enemies have their Actor disabled to freeze them at the win.

@@ -1,8 +1,8 @@
 /// <summary>
-/// Item colours; 0 is the white colour.
+/// Item colours; 2 is red (two sub stats).
 /// </summary>
 public enum ItemColor
 {
-    Blue = 1,
-    Gold = 2
+    Blue = 0,
+    Gold = 1
 }

@@ -1,8 +1,12 @@
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The stage win screen, opened by UIGamePlayTest.ShowUIWin.
+/// The stage win screen, opened by UIGamePlayTest.ShowUIWin. It records the stage's stars on the
+/// difficulty played (2 for the win and 1 for each completed mission, so all three missions make
+/// the 5 a cup needs), opens the next stage when this was the last one open, and gives the team
+/// exp equal to the energy the stage cost.
 /// </summary>
 public class SystemWinController : MonoBehaviour
 {
@@ -13,6 +17,38 @@ public class SystemWinController : MonoBehaviour
     /// 1 for each of the stage's three missions that was completed.
     /// </summary>
     public int[] isCompleteMission = new int[3];
+
+    private void Start()
+    {
+        int stars = 2 + isCompleteMission[0] + isCompleteMission[1] + isCompleteMission[2];
+        switch ((int)GameManager.key_EasyHardHelll)
+        {
+            case 1:
+                Record(GameManager.key_starHard, ref GameManager.key_stageHard, stars, _stageInfo.energyHard);
+                break;
+            case 2:
+                Record(GameManager.key_starHell, ref GameManager.key_stageHell, stars, _stageInfo.energyHell);
+                break;
+            default:
+                Record(GameManager.key_starEasy, ref GameManager.key_stageEasy, stars, _stageInfo.energy);
+                break;
+        }
+    }
+
+    private void Record(int[] starStage, ref ObscuredInt keyStage, int stars, int exp)
+    {
+        starStage[curStage] = Mathf.Max(starStage[curStage], stars);
+        if (keyStage == curStage)
+        {
+            keyStage = curStage + 1;
+        }
+        GameManager.expTeam += exp;
+        while (GameManager.levelTeam < GameManager.maxExpLevelTeam.Length && GameManager.expTeam >= GameManager.maxExpLevelTeam[GameManager.levelTeam - 1])
+        {
+            GameManager.expTeam -= (int)GameManager.maxExpLevelTeam[GameManager.levelTeam - 1];
+            GameManager.levelTeam++;
+        }
+    }
 
     public void BtnHomeComback()
     {

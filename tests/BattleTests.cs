@@ -1,40 +1,185 @@
-using System.Linq;
+using System;
 using Framework.Character;
+using Framework.Damage;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
+    /// <summary>The battle scenes from the host: story stage, Dead City, Chaos Gate, and the rules they rest on.</summary>
     public class BattleTests
     {
-        [Fact]
-        public void StoryStageScratch()
+        /// <summary>A second-run player (tutorial done, monsters seen, no support dragon) loads a battle scene.</summary>
+        private static T Battle<T>(string scene) where T : MonoBehaviour
         {
             Harness.Start();
             Commands.Wait(3f);
             GameManager.stage = 0;
             GameManager.Tutorial = 10;
+            GameManager._saveSupportStartGame = 2;
+            GameManager.key_stageEasy = 0;
+            GameManager.isAuto = false;
+            GameManager.levelHero = new[] { 1, 1, 1, 0, 0, 0, 0, 0 };
+            GameManager.expHero = new int[8];
+            GameManager.key_starEasy = new int[60];
             GameManager.heroesBattle = new[] { 0, 1, -1 };
-            SceneManager.LoadScene("GamePlay");
+            DataController.ListNewMonster.AddRange(new[] { 0, 1 });
+            SceneManager.LoadScene(scene);
             Engine.Tick(Commands.FrameTime);
-            for (int i = 0; i < 10; i++)
+            Engine.Tick(Commands.FrameTime);
+            return Object.FindObjectOfType<T>();
+        }
+
+        private static void WaitFor(Func<bool> done, float seconds = 30f)
+        {
+            for (float t = 0f; t < seconds && !done(); t += Commands.FrameTime)
             {
-                Commands.Wait(1f);
-                System.Console.WriteLine("t" + i + " enemies " + GameManager.AllEnemies.Count + " heroes " + GameManager.AllHeroes.Count + " time " + Object.FindObjectOfType<UIGamePlayTest>().curTimeBattle);
+                Engine.Tick(Commands.FrameTime);
             }
-            Actor hero = GameManager.AllHeroes[0].GetComponent<Actor>();
-            foreach (GameObject e in GameManager.AllEnemies.ToArray())
+            Assert.True(done());
+        }
+
+        /// <summary>Hits the target with the attacker's damage dealer until its health is gone.</summary>
+        private static void Kill(GameObject attacker, GameObject target)
+        {
+            Actor by = attacker.GetComponent<Actor>();
+            Actor victim = target.GetComponent<Actor>();
+            while (victim.Health.CurrentHealth > 0f)
             {
-                hero.GetComponent<Framework.Damage.DamageDealer>().DealDamage(hero, e.GetComponent<Actor>(), 0);
-                System.Console.WriteLine("hp " + e.GetComponent<Actor>().Health.CurrentHealth);
+                by.GetComponent<DamageDealer>().DealDamage(by, victim, 0);
             }
-            for (int i = 0; i < 15; i++)
+        }
+
+        private static void ClearWave(SpawnEnemiesTest spawn, int wave)
+        {
+            for (int turn = 0; turn < 2; turn++)
             {
-                Commands.Wait(1f);
-                System.Console.WriteLine("t" + i + " enemies " + GameManager.AllEnemies.Count + " heroes " + GameManager.AllHeroes.Count + " wave " + Object.FindObjectOfType<SpawnEnemiesTest>().countWave + " coin " + GameManager.totalCoin + " exp " + GameManager.expHero[0]);
+                WaitFor(() => GameManager.AllEnemies.Count == 2 && spawn.countWave == wave);
+                Commands.Wait(0.1f);
+                Kill(GameManager.AllHeroes[0], GameManager.AllEnemies[0]);
+                Kill(GameManager.AllHeroes[0], GameManager.AllEnemies[1]);
+                WaitFor(() => GameManager.AllEnemies.Count == 0);
             }
+        }
+
+        [Fact]
+        public void StoryStageClearsItsWavesThenWinsAndSavesTheNextStage()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            SpawnEnemiesTest spawn = ui._SpawnEnemy;
+            Assert.Equal(2, GameManager.AllHeroes.Count);
+
+            ClearWave(spawn, 0);
+            WaitFor(() => spawn.TextWave.text == "Wave 2/2");
+            ClearWave(spawn, 1);
+            WaitFor(() => Object.FindObjectOfType<SystemWinController>() != null, 10f);
+            ui.Lose(0f);
+            Commands.Wait(1f);
+
+            Assert.Null(Object.FindObjectOfType<SystemLoseController>());
+            Assert.Equal(2, GameManager.key_starEasy[0]);
+            Assert.Equal(1, (int)GameManager.key_stageEasy);
+            Assert.True(GameManager.expHero[0] > 0);
+            Object.FindObjectOfType<SystemWinController>().BtnHomeComback();
+            Commands.Wait(3f);
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            Assert.Equal(1, CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("key_stageEasy"));
+        }
+
+        [Fact]
+        public void StoryStageIsLostWhenItsTimerRunsOut()
+        {
+            Battle<UIGamePlayTest>("GamePlay");
+            for (int i = 0; i < 320 && Object.FindObjectOfType<SystemLoseController>() == null; i++)
+            {
+                Engine.Tick(1f);
+            }
+
+            Assert.NotNull(Object.FindObjectOfType<SystemLoseController>());
+            Assert.Null(Object.FindObjectOfType<SystemWinController>());
+            Assert.Equal(0, (int)GameManager.key_stageEasy);
+        }
+
+        [Fact]
+        public void DeadCityIsWonWhenTheTowerOutlastsTheCountdown()
+        {
+            Battle<DeadCityGamePlay>("DeadCity");
+            for (int i = 0; i < 140 && Object.FindObjectOfType<SystemClearDeadCity>() == null; i++)
+            {
+                Engine.Tick(1f);
+            }
+
+            SystemClearDeadCity clear = Object.FindObjectOfType<SystemClearDeadCity>();
+            Assert.True(clear.isWin);
+            Assert.Equal(0, clear._time);
+        }
+
+        [Fact]
+        public void ChaosGateEndsWhenEveryHeroIsDead()
+        {
+            UIChaoGateController ui = Battle<UIChaoGateController>("ChaoGate");
+            WaitFor(() => GameManager.AllEnemies.Count > 0);
+            foreach (GameObject hero in GameManager.AllHeroes.ToArray())
+            {
+                Kill(GameManager.AllEnemies[0], hero);
+            }
+            WaitFor(() => Object.FindObjectOfType<SystemClearChaoGate>() != null, 10f);
+
+            Assert.Same(ui, Object.FindObjectOfType<SystemClearChaoGate>()._UIGamePlay);
+        }
+            [Fact]
+        public void AutoPauseAndMissionButtonsDriveTheBattle()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            Commands.Wait(1f);
+            Actor main = ui._PlayerMain.GetComponent<Actor>();
+
+            ui.OnclickAutoMode();
+            Assert.True(GameManager.isAuto);
+            Assert.False(main.PlayerInput.Active);
+            Assert.True(main.SkillEngine.GetSkillById(6).IsLocked);
+
+            ui.OnclickShowMission();
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(ui._MissionGP.activeSelf);
+            ui.OnclickShowMission();
+            Assert.Equal(1f, Time.timeScale);
+
+            ui.OnclickPause();
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Same(ui, Object.FindObjectOfType<SystemSettingController>()._UIGamePlay);
+        }
+
+        [Fact]
+        public void WinStarsCountTheCompletedMissionsAndKeepTheBest()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            ui.isFinishMission = new[] { 1, 0, 1 };
+            ui.ShowUIWin();
+            Commands.Wait(0.1f);
+            ui.isFinishMission = new[] { 0, 0, 0 };
+            ui.ShowUIWin();
+            Commands.Wait(0.1f);
+
+            Assert.Equal(4, GameManager.key_starEasy[0]);
+            Assert.Equal(1, (int)GameManager.key_stageEasy);
+        }
+
+        [Fact]
+        public void KillExpIsSharedAndLevelsTheHeroUp()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            ui.SetExpAllHeroes(0, 15);
+            Assert.Equal(10, GameManager.expHero[0]);
+            Assert.Equal(5, GameManager.expHero[1]);
+
+            ui.SetExpAllHeroes(0, 2 * (int)GameManager.maxExpLevelHero[0]);
+            Commands.Wait(0.5f);
+            Assert.Equal(2, GameManager.levelHero[0]);
+            Assert.Equal(0, GameManager.expHero[0]);
         }
     }
 }
