@@ -154,6 +154,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void JoystickMovesTheControlledHero()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            WaitFor(() => GameManager.AllEnemies.Count == 2);
+            Commands.Wait(0.5f);
+            Transform hero = ui._PlayerMain.transform;
+            float x = hero.position.x;
+
+            ui._joystick.onMoveStart.Invoke();
+            for (int i = 0; i < 10; i++)
+            {
+                ui._joystick.onMove.Invoke(new Vector2(-1f, 0f));
+                Engine.Tick(Commands.FrameTime);
+            }
+            ui._joystick.onMoveEnd.Invoke();
+
+            Assert.True(hero.position.x < x - 0.1f);
+        }
+
+        [Fact]
+        public void BlackGhostSpawnsWithItsTableStats()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            WaitFor(() => GameManager.AllEnemies.Count == 2);
+            ui._SpawnEnemy.InstanceGhostBlack();
+
+            Assert.Equal(3, GameManager.AllEnemies.Count);
+            Assert.True(Object.FindObjectOfType<SetDataEnemiesGamePlay>().hp >= 300f);
+        }
+
+        [Fact]
         public void WinStarsCountTheCompletedMissionsAndKeepTheBest()
         {
             UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
