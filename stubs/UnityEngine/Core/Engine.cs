@@ -199,10 +199,11 @@ namespace UnityEngine
             return _assets.TryGetValue(path, out asset) ? asset : null;
         }
 
-        /// <summary>Sends OnApplicationQuit to every running behaviour and sets HasQuit.</summary>
+        /// <summary>Sends OnApplicationQuit to every running behaviour, writes the PlayerPrefs and sets HasQuit.</summary>
         public static void Quit()
         {
             SendToRunning("OnApplicationQuit", null);
+            PlayerPrefs.Save();
             HasQuit = true;
         }
 

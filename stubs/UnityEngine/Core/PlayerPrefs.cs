@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): PlayerPrefs, kept in a JSON file in Engine.DataPath and written on every change.
+// Stand-in for the Unity engine (UnityEngine): PlayerPrefs, kept in a JSON file in Engine.DataPath, written by Save and when the program quits.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,7 +42,6 @@ namespace UnityEngine
         private static void Set(string key, char type, string value)
         {
             Values[key] = type + value;
-            Save();
         }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -84,16 +83,12 @@ namespace UnityEngine
 
         public static void DeleteKey(string key)
         {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
+            Values.Remove(key);
         }
 
         public static void DeleteAll()
         {
             Values.Clear();
-            Save();
         }
 
         public static void Save()
