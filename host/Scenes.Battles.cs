@@ -176,6 +176,7 @@ namespace Host
                 los.transform.SetParent(go.transform);
                 los.isTrigger = true;
                 los.radius = 10f;
+                los.gameObject.AddComponent<Rigidbody2D>().isKinematic = true; // its own body, so sight contacts miss the hero's CollectAllItems (the engine's layer matrix)
                 AttributeGroup attributes = go.AddComponent<AttributeGroup>();
                 SetField(attributes, "_attributes", new[] { "hp", "attack", "armor", "antimagic", "evasion", "crit", "crit mul",
                     "dmg receive mul", "backstab mul", "speed", "attack speed", "cd mod", "time cd" }.Select(n => new AttributeData(n, n == "hp" ? 100f : 1f)).ToArray());

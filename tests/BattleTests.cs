@@ -1,6 +1,7 @@
 using System;
 using Framework.Character;
 using Framework.Damage;
+using TelraNor.EventSystem;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,7 +14,7 @@ namespace Game.Tests
     public class BattleTests
     {
         /// <summary>A second-run player (tutorial done, monsters seen, no support dragon) loads a battle scene.</summary>
-        private static T Battle<T>(string scene) where T : MonoBehaviour
+        private static T Battle<T>(string scene, Action setup = null) where T : MonoBehaviour
         {
             Harness.Start();
             Commands.Wait(3f);
@@ -27,6 +28,7 @@ namespace Game.Tests
             GameManager.key_starEasy = new int[60];
             GameManager.heroesBattle = new[] { 0, 1, -1 };
             DataController.ListNewMonster.AddRange(new[] { 0, 1 });
+            setup?.Invoke();
             SceneManager.LoadScene(scene);
             Engine.Tick(Commands.FrameTime);
             Engine.Tick(Commands.FrameTime);
@@ -211,6 +213,50 @@ namespace Game.Tests
             Commands.Wait(0.5f);
             Assert.Equal(2, GameManager.levelHero[0]);
             Assert.Equal(0, GameManager.expHero[0]);
+        }
+
+        [Fact]
+        public void GoldPickedUpOnceAddsItsValueWithTheGoldBonus()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => GameManager.levelTalentSupportFake[1] = 1);
+            WaitFor(() => GameManager.AllEnemies.Count == 2);
+            Commands.Wait(0.5f);
+            int coins = GameManager.totalCoin;
+            GameObject gold = PoolFactory.Spawn(Resources.Load<GameObject>("UIGP/GoldDrop"), ui._PlayerMain.transform.position, Quaternion.identity);
+            gold.GetComponent<AllDrop>().number = 25;
+            Commands.Wait(0.2f);
+
+            Assert.Equal(coins + 27, (int)GameManager.totalCoin);
+            Assert.Equal(27, (int)GameManager.coinStage);
+        }
+
+        [Fact]
+        public void KillsDropGoldWorthTheMonsterLevelButMinionsDropNothing()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            WaitFor(() => GameManager.AllEnemies.Count == 2);
+            Actor hero = GameManager.AllHeroes[0].GetComponent<Actor>();
+            Actor enemy = GameManager.AllEnemies[0].GetComponent<Actor>();
+            Actor minion = GameManager.AllEnemies[1].GetComponent<Actor>();
+            minion.gameObject.AddComponent<Minion>();
+            for (int i = 0; i < 300; i++)
+            {
+                Messenger.Broadcast(EventKey.KILLED_BY, minion, hero, -1);
+            }
+            Assert.Empty(Gold());
+
+            for (int i = 0; i < 300 && Gold().Length == 0; i++)
+            {
+                Messenger.Broadcast(EventKey.KILLED_BY, enemy, hero, -1);
+            }
+            int level = ui._SpawnEnemy.Monsterlevel;
+            Assert.NotEmpty(Gold());
+            Assert.All(Gold(), d => Assert.Equal(d.CompareTag("GoldDrop") ? 30 * level : Math.Max(1, 3 * level), d.number));
+        }
+
+        private static AllDrop[] Gold()
+        {
+            return Array.FindAll(Object.FindObjectsOfType<AllDrop>(), d => d.CompareTag("GoldDrop") || d.CompareTag("GoldSmallDrop"));
         }
     }
 }

@@ -46,12 +46,13 @@ namespace UnityEngine
             return Cast(start, 0f, end - start, (end - start).magnitude, results, layerMask);
         }
 
+        /// <summary>The enabled colliders of active objects on the mask; blank placeholders take no part.</summary>
         private static List<Collider2D> Live(int layerMask)
         {
             List<Collider2D> live = new List<Collider2D>();
             foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
             {
-                if (c != null && c.enabled && c.gameObject.activeInHierarchy && (layerMask & (1 << c.gameObject.layer)) != 0)
+                if (c != null && c.enabled && c.gameObject.activeInHierarchy && !c.gameObject._placeholder && (layerMask & (1 << c.gameObject.layer)) != 0)
                 {
                     live.Add(c);
                 }
