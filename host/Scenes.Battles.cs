@@ -116,9 +116,13 @@ namespace Host
                 story._MissionGP = mission;
             }
             List<MonoBehaviour> parts = new List<MonoBehaviour> { mode, mode.GetComponent<ShowUI>(), spawn, mission.GetComponent<UIMissionChallenge>(), skills,
-                Add<SetDataHeroesGamePlay>(), Add<SetDataEnemiesGamePlay>(), Add<DropAllGamePlay>(), Add<SetTextTimeBattle>(),
+                Add<SetDataHeroesGamePlay>(), Add<SetDataEnemiesGamePlay>(), Add<SetTextTimeBattle>(),
                 Add<RunReadyGo>(), Add<StatusGamePlay>(), Add<PrefabGamePlay>(), Add<LootJobManager>(), Add<ETCJoystick>(),
                 Add<TextHealthBar>(), Add<TextHealthBar>(), Add<TextHealthBar>() };
+            if (story != null)
+            {
+                parts.Add(Add<DropAllGamePlay>()); // the story stage's drops and exp; the other modes have none
+            }
             foreach (MonoBehaviour part in parts.Distinct())
             {
                 Link(part, parts);
