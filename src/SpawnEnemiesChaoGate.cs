@@ -1,6 +1,27 @@
+using TelraNor.EventSystem;
+
 /// <summary>
-/// The Chaos Gate spawner: the story spawner's waves, ready-go start and black ghosts.
+/// The Chaos Gate spawner: the roster of the furthest easy stage reached comes back round after
+/// round in one arena, with the story spawner's ready-go start and black ghosts.
 /// </summary>
 public class SpawnEnemiesChaoGate : SpawnEnemiesTest
 {
+    /// <summary>
+    /// Rounds cleared, shown on the clear screen; the story spawner's own wave counter stays on the
+    /// first arena.
+    /// </summary>
+    public new int countWave;
+
+    void Awake()
+    {
+        GameManager.stage = GameManager.key_stageEasy;
+    }
+
+    protected override void EnemyDeath(EventParam param)
+    {
+        if (NextRound(param))
+        {
+            countWave++;
+        }
+    }
 }

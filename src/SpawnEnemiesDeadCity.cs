@@ -1,11 +1,23 @@
+using TelraNor.EventSystem;
 using UnityEngine;
 
 /// <summary>
-/// The Dead City spawner: the story spawner plus the elite that DeadCityGamePlay calls in when
-/// 40 seconds are left.
+/// The Dead City spawner: the roster of the furthest easy stage reached comes in rounds in one
+/// arena until the countdown ends, plus the elite that DeadCityGamePlay calls in when 40 seconds
+/// are left.
 /// </summary>
 public class SpawnEnemiesDeadCity : SpawnEnemiesTest
 {
+    void Awake()
+    {
+        GameManager.stage = GameManager.key_stageEasy;
+    }
+
+    protected override void EnemyDeath(EventParam param)
+    {
+        NextRound(param);
+    }
+
     /// <summary>
     /// Spawns one of AllElite where the story spawner places elites and counts it among the
     /// enemies.

@@ -142,19 +142,7 @@ public class SpawnEnemiesTest : MonoBehaviour
                     ListStringTam2.Add(IDAndQltEnemy[k]);
                 }
             }
-            for (int j = 0; j < ListStringTam2.Count; j++)
-            {
-                // Even positions after flattening are ids and odd ones are counts; an entry
-                // without exactly one underscore shifts every later pair.
-                if (j % 2 == 0)
-                {
-                    ListIDMonster.Add(int.Parse(ListStringTam2[j]));
-                }
-                else
-                {
-                    ListNumberMonster.Add(int.Parse(ListStringTam2[j]));
-                }
-            }
+            ReadRoster();
             
             // Loading runs alongside the rest of Start, so prefabs may not be assigned yet when
             // Start returns. Spawning is only started later through RunReadyGo or InstanceEnemy.
@@ -225,6 +213,42 @@ public class SpawnEnemiesTest : MonoBehaviour
         }
 
         SetTextWave();
+    }
+
+    void ReadRoster()
+    {
+        for (int j = 0; j < ListStringTam2.Count; j++)
+        {
+            // Even positions after flattening are ids and odd ones are counts; an entry
+            // without exactly one underscore shifts every later pair.
+            if (j % 2 == 0)
+            {
+                ListIDMonster.Add(int.Parse(ListStringTam2[j]));
+            }
+            else
+            {
+                ListNumberMonster.Add(int.Parse(ListStringTam2[j]));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Dead City and Chaos Gate hold one arena with no end: once everyone is dead and the wave has
+    /// fully spawned, the roster is filled again and the first wave comes back in place. True when
+    /// a new round began.
+    /// </summary>
+    protected bool NextRound(EventParam param)
+    {
+        if (int.Parse(param.data.ToString()) == 0 || !checkListEnemyDie() || countEnemyofTurn < numberInWave[0])
+        {
+            return false;
+        }
+        countEnemyofTurn = 0;
+        ListIDMonster.Clear();
+        ListNumberMonster.Clear();
+        ReadRoster();
+        InstanceEnemy();
+        return true;
     }
 
     IEnumerator _LoadingResource()
@@ -603,7 +627,7 @@ public class SpawnEnemiesTest : MonoBehaviour
         }
     }
 
-    private void EnemyDeath(EventParam param)
+    protected virtual void EnemyDeath(EventParam param)
     {
         if (crrStage >= 0)
         {

@@ -63,7 +63,7 @@ namespace Game.Tests
                 Commands.Wait(0.1f);
                 Kill(GameManager.AllHeroes[0], GameManager.AllEnemies[0]);
                 Kill(GameManager.AllHeroes[0], GameManager.AllEnemies[1]);
-                WaitFor(() => GameManager.AllEnemies.Count == 0);
+                WaitFor(() => GameManager.AllEnemies.TrueForAll(enemy => enemy.GetComponent<Actor>().Health.CurrentHealth > 0f));
             }
         }
 
@@ -120,10 +120,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChaosGateEndsWhenEveryHeroIsDead()
+        public void ChaosGateRoundsComeBackInPlaceUntilEveryHeroIsDead()
         {
-            UIChaoGateController ui = Battle<UIChaoGateController>("ChaoGate");
-            WaitFor(() => GameManager.AllEnemies.Count > 0);
+            UIChaoGateController ui = Battle<UIChaoGateController>("ChaoGate", () => GameManager.stage = -1);
+            ClearWave(ui._SpawnEnemy, 0);
+            WaitFor(() => ui._SpawnEnemy.countWave == 1 && GameManager.AllEnemies.Count > 0);
+            Assert.InRange(GameManager.AllEnemies[0].transform.position.x, -6.5f, 6.5f);
             foreach (GameObject hero in GameManager.AllHeroes.ToArray())
             {
                 Kill(GameManager.AllEnemies[0], hero);
@@ -131,6 +133,7 @@ namespace Game.Tests
             WaitFor(() => Object.FindObjectOfType<SystemClearChaoGate>() != null, 10f);
 
             Assert.Same(ui, Object.FindObjectOfType<SystemClearChaoGate>()._UIGamePlay);
+            Assert.Equal(1, Object.FindObjectOfType<SystemClearChaoGate>().numberRound);
         }
             [Fact]
         public void AutoPauseAndMissionButtonsDriveTheBattle()
