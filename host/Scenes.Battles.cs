@@ -156,7 +156,7 @@ namespace Host
         /// <summary>
         /// An actor prefab as the game's would hold it: actor, health, attributes, engines, the closest-target
         /// query, a damage dealer, skills 0-2 and 6, idle, loot, win and death states and a brain that dies at
-        /// zero health; heroes (team 0) also have the player input, path finder, loot collector and upgrader.
+        /// zero health; heroes (team 0) also have the player input, path finder, loot collector, upgrader and cast state.
         /// </summary>
         private static GameObject ActorPrefab(string path, int id, int team)
         {
@@ -171,9 +171,13 @@ namespace Host
                 graphic.transform.SetParent(go.transform);
                 foreach (int skillId in new[] { 0, 1, 2, 6 })
                 {
-                    BaseSkill skill = new GameObject("Skill" + skillId).AddComponent<BaseSkill>();
+                    BaseSkill skill = new GameObject("Skill" + skillId).AddComponent<InstantSkill>();
                     SetField(skill, "_id", skillId);
                     SetField(skill, "_cooldown", new Attribute());
+                    foreach (string unityEvent in new[] { "_onCasting", "_onExit", "_onInterrupt" })
+                    {
+                        SetField(skill, unityEvent, new UnityEngine.Events.UnityEvent());
+                    }
                     skill.transform.SetParent(go.transform);
                 }
                 CircleCollider2D los = new GameObject("LOS").AddComponent<CircleCollider2D>();
@@ -216,6 +220,7 @@ namespace Host
                     SetField(actor.PlayerInput, "_ignoreTasks", new TelraNor.TaskManagement.Task[0]);
                     go.AddComponent<CollectAllItems>();
                     go.AddComponent<Upgrader>();
+                    go.AddComponent<ActorCastSkillState>();
                 }
                 else
                 {
@@ -246,6 +251,15 @@ namespace Host
                 type = type.BaseType;
             }
             type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        /// <summary>The prefab's skill: a placeholder has no effect to play, so its cast ends at once and its cooldown runs.</summary>
+        private class InstantSkill : BaseSkill
+        {
+            protected override void OnCasting()
+            {
+                IsExecuting = false;
+            }
         }
 
         /// <summary>The prefab's per-hero skill upgrader; a placeholder hero has no skill values to upgrade.</summary>

@@ -159,9 +159,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void JoystickMovesTheControlledHero()
+        public void JoystickMovesTheControlledHeroAndASkillButtonShowsItsCooldown()
         {
-            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => DataController.GetHeroByID(0).lvlSk[0] = 1);
             WaitFor(() => GameManager.AllEnemies.Count == 2);
             Commands.Wait(0.5f);
             Transform hero = ui._PlayerMain.transform;
@@ -176,6 +176,16 @@ namespace Game.Tests
             ui._joystick.onMoveEnd.Invoke();
 
             Assert.True(hero.position.x < x - 0.1f);
+
+            SetSkillGamePlay skills = Object.FindObjectOfType<SetSkillGamePlay>();
+            ui._PlayerMain.GetComponent<Actor>().SkillEngine.GetSkillById(0).Cooldown = 5f;
+            Commands.Wait(0.5f);
+            skills._allBtnSkill[0].onClick.Invoke();
+            Commands.Wait(1.2f);
+            Assert.True(skills.clipCoolDown[0].gameObject.activeSelf);
+            Assert.Equal(Constants.NumberString1Digit[4], skills.TextTimeSkill[0].text);
+            Commands.Wait(4f);
+            Assert.False(skills.clipCoolDown[0].gameObject.activeSelf);
         }
 
         [Fact]
