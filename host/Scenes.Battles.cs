@@ -52,6 +52,23 @@ namespace Host
                     return go;
                 });
             }
+            GameObject runeStatus = Engine.RegisterPrefab(null, () =>
+            {
+                Healing healing = new GameObject("RuneHealing").AddComponent<Healing>();
+                healing.HealthPercentage = 0.1f;
+                SetField(healing, "_duration", 3f);
+                return healing.gameObject;
+            });
+            for (int i = 0; i < 6; i++)
+            {
+                Engine.RegisterPrefab("Rune/Rune" + i, () =>
+                {
+                    GameObject go = new GameObject("Rune");
+                    go.AddComponent<CircleCollider2D>().isTrigger = true;
+                    go.AddComponent<RuneController>().Status = runeStatus; // each rune's own status is prefab data: a heal stands in
+                    return go;
+                });
+            }
             string[] monsters = Names("_nameResourcePrefabs");
             for (int i = 0; i < monsters.Length; i++)
             {

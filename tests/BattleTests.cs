@@ -244,6 +244,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RuneTouchedByAHeroGivesItsStatusToEveryLivingHero()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            WaitFor(() => GameManager.AllEnemies.Count == 2);
+            IHealth[] team = GameManager.AllHeroes.ConvertAll(hero => hero.GetComponent<Actor>().Health).ToArray();
+            foreach (IHealth health in team)
+            {
+                health.CurrentHealth = health.MaxHealth / 2f;
+            }
+            GameObject rune = PoolFactory.Spawn(Resources.Load<GameObject>("Rune/Rune3"), ui._PlayerMain.transform.position, Quaternion.identity);
+            Commands.Wait(3f);
+
+            Assert.True(rune == null);
+            foreach (IHealth health in team)
+            {
+                Assert.True(health.CurrentHealth > health.MaxHealth / 2f);
+            }
+        }
+
+        [Fact]
         public void KillsDropGoldWorthTheMonsterLevelButMinionsDropNothing()
         {
             UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
