@@ -1,8 +1,10 @@
 using TelraNor.EventSystem;
+using UnityEngine;
 
 /// <summary>
-/// The Chaos Gate spawner: the roster of the furthest easy stage reached comes back round after
-/// round in one arena, with the story spawner's ready-go start and black ghosts.
+/// The Chaos Gate spawner: the roster of the furthest easy stage cleared (the first before any)
+/// comes back round after round in one arena, with the story spawner's ready-go start and black
+/// ghosts.
 /// </summary>
 public class SpawnEnemiesChaoGate : SpawnEnemiesTest
 {
@@ -14,7 +16,7 @@ public class SpawnEnemiesChaoGate : SpawnEnemiesTest
 
     void Awake()
     {
-        GameManager.stage = GameManager.key_stageEasy;
+        GameManager.stage = Mathf.Max(0, GameManager.key_stageEasy - 1);
     }
 
     protected override void EnemyDeath(EventParam param)

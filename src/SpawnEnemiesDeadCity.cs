@@ -2,15 +2,15 @@ using TelraNor.EventSystem;
 using UnityEngine;
 
 /// <summary>
-/// The Dead City spawner: the roster of the furthest easy stage reached comes in rounds in one
-/// arena until the countdown ends, plus the elite that DeadCityGamePlay calls in when 40 seconds
-/// are left.
+/// The Dead City spawner: the roster of the furthest easy stage cleared (the first before any)
+/// comes in rounds in one arena until the countdown ends, plus the elite that DeadCityGamePlay
+/// calls in when 40 seconds are left.
 /// </summary>
 public class SpawnEnemiesDeadCity : SpawnEnemiesTest
 {
     void Awake()
     {
-        GameManager.stage = GameManager.key_stageEasy;
+        GameManager.stage = Mathf.Max(0, GameManager.key_stageEasy - 1);
     }
 
     protected override void EnemyDeath(EventParam param)
