@@ -173,7 +173,8 @@ namespace Host
         /// <summary>
         /// An actor prefab as the game's would hold it: actor, health, attributes, engines, the closest-target
         /// query, a damage dealer, skills 0-2 and 6, idle, loot, win and death states and a brain that dies at
-        /// zero health; heroes (team 0) also have the player input, path finder, loot collector, upgrader and cast state.
+        /// zero health; heroes (team 0) also have the player input, path finder, loot collector, upgrader and
+        /// cast-skill state.
         /// </summary>
         private static GameObject ActorPrefab(string path, int id, int team)
         {

@@ -135,7 +135,8 @@ namespace Game.Tests
             Assert.Same(ui, Object.FindObjectOfType<SystemClearChaoGate>()._UIGamePlay);
             Assert.Equal(1, Object.FindObjectOfType<SystemClearChaoGate>().numberRound);
         }
-            [Fact]
+
+        [Fact]
         public void AutoPauseAndMissionButtonsDriveTheBattle()
         {
             UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
