@@ -261,7 +261,7 @@ namespace Host
         }
 
         /// <summary>Sets an inspector field, public or private, declared on the type or a base.</summary>
-        private static void SetField(object target, string name, object value)
+        public static void SetField(object target, string name, object value)
         {
             Type type = target.GetType();
             while (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)

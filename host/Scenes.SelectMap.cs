@@ -1,4 +1,3 @@
-using System.Reflection;
 using Framework.Util;
 using Obreria;
 using Spine;
@@ -37,7 +36,7 @@ namespace Host
             Engine.RegisterScene("MapExtension", () =>
             {
                 MapExtensionController island = Add<MapExtensionController>();
-                SetPrivate(Under<BuildingTrigger>(island), "_mapExtension", island);
+                SetField(Under<BuildingTrigger>(island), "_mapExtension", island);
             });
         }
 
@@ -182,12 +181,6 @@ namespace Host
                 all[i] = Under<T>(parent);
             }
             return all;
-        }
-
-        /// <summary>Sets a private inspector field.</summary>
-        private static void SetPrivate(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

@@ -1,11 +1,11 @@
 using System;
-using System.Reflection;
 using Framework.AI;
 using Framework.Attributes;
 using Framework.Character;
 using Framework.Damage;
 using Framework.PathFinding;
 using Framework.Status;
+using Host;
 using Spine.Unity;
 using TelraNor.AI;
 using TelraNor.StateMachine;
@@ -19,7 +19,7 @@ namespace Game.Tests
     /// Minimal battle objects as the game's scenes and prefabs would hold them: World() makes the target registry
     /// and a 10x10 ground grid; Prefab(name, teamId) registers an actor prefab (Actor, Health, AttributeGroup with
     /// the updater, engines, closest-target query, DamageDealer on "attack", idle and death states and a brain
-    /// that enters the death state at zero health); Set writes a serialized field as the inspector would.
+    /// that enters the death state at zero health).
     /// </summary>
     public static class Actors
     {
@@ -31,19 +31,19 @@ namespace Game.Tests
             BoxCollider2D field = registry.AddComponent<BoxCollider2D>();
             field.isTrigger = true;
             field.size = new Vector2(100f, 100f);
-            Set(registry.AddComponent<GlobalTargetFinder>(), "_actorMask", (LayerMask)(1 << Layer));
+            Scenes.SetField(registry.AddComponent<GlobalTargetFinder>(), "_actorMask", (LayerMask)(1 << Layer));
 
             GameObject grids = new GameObject("GridManager");
             grids.SetActive(false);
             GameObject ground = new GameObject("Ground");
             ground.transform.SetParent(grids.transform);
             GridContainer grid = ground.AddComponent<GridContainer>();
-            Set(grid, "_agentLayers", new[] { AgentLayer.GROUND });
-            Set(grid, "_widthCellNumber", 10);
-            Set(grid, "_heightCellNumber", 10);
+            Scenes.SetField(grid, "_agentLayers", new[] { AgentLayer.GROUND });
+            Scenes.SetField(grid, "_widthCellNumber", 10);
+            Scenes.SetField(grid, "_heightCellNumber", 10);
             GridManager manager = grids.AddComponent<GridManager>();
-            Set(manager, "_grids", new[] { grid });
-            Set(manager, "_obstacleRoot", new GameObject("Obstacles").transform);
+            Scenes.SetField(manager, "_grids", new[] { grid });
+            Scenes.SetField(manager, "_obstacleRoot", new GameObject("Obstacles").transform);
             grids.SetActive(true);
         }
 
@@ -60,7 +60,7 @@ namespace Game.Tests
                 los.radius = 10f;
 
                 AttributeGroup attributes = go.AddComponent<AttributeGroup>();
-                Set(attributes, "_attributes", new[]
+                Scenes.SetField(attributes, "_attributes", new[]
                 {
                     new AttributeData("hp", hp), new AttributeData("attack", attack), new AttributeData("armor", 0f),
                     new AttributeData("antimagic", 0f), new AttributeData("evasion", 0f), new AttributeData("crit", 0f),
@@ -68,23 +68,23 @@ namespace Game.Tests
                     new AttributeData("backstab mul", 1f), new AttributeData("speed", 1f)
                 });
                 DamageSource source = new DamageSource();
-                Set(source, "_damage", new Attribute());
+                Scenes.SetField(source, "_damage", new Attribute());
                 DamageDealer dealer = go.AddComponent<DamageDealer>();
-                Set(dealer, "_source", source);
+                Scenes.SetField(dealer, "_source", source);
                 dealer.BaseDamageAttribute = attributes;
 
                 Actor actor = go.AddComponent<Actor>();
                 actor.TeamId = teamId;
-                Set(actor, "_rigidBody", go.AddComponent<Rigidbody2D>());
-                Set(actor, "_collider", go.AddComponent<CircleCollider2D>());
-                Set(actor, "_losTrigger", los);
-                Set(actor, "_attribute", attributes);
-                Set(actor, "_statusEngine", go.AddComponent<StatusEngine>());
-                Set(actor, "_damageCalculator", go.AddComponent<DamageCalculator>());
-                Set(actor, "_animationEngine", go.AddComponent<AnimationEngine>());
-                Set(actor, "_skillEngine", go.AddComponent<SkillEngine>());
-                Set(actor, "_targetFinder", go.AddComponent<TargetFinder>());
-                Set(actor, "_brain", Brain(Transition<AIDead>(typeof(ActorDeathState))));
+                Scenes.SetField(actor, "_rigidBody", go.AddComponent<Rigidbody2D>());
+                Scenes.SetField(actor, "_collider", go.AddComponent<CircleCollider2D>());
+                Scenes.SetField(actor, "_losTrigger", los);
+                Scenes.SetField(actor, "_attribute", attributes);
+                Scenes.SetField(actor, "_statusEngine", go.AddComponent<StatusEngine>());
+                Scenes.SetField(actor, "_damageCalculator", go.AddComponent<DamageCalculator>());
+                Scenes.SetField(actor, "_animationEngine", go.AddComponent<AnimationEngine>());
+                Scenes.SetField(actor, "_skillEngine", go.AddComponent<SkillEngine>());
+                Scenes.SetField(actor, "_targetFinder", go.AddComponent<TargetFinder>());
+                Scenes.SetField(actor, "_brain", Brain(Transition<AIDead>(typeof(ActorDeathState))));
                 go.AddComponent<DefaultMovementEngine>();
                 go.AddComponent<ClosestTargetQuery>();
                 go.AddComponent<Health>();
@@ -117,31 +117,17 @@ namespace Game.Tests
         public static MachineBrain Brain(params BrainTransition[] core)
         {
             MachineBrain brain = ScriptableObject.CreateInstance<MachineBrain>();
-            Set(brain, "_coreTransitions", core);
+            Scenes.SetField(brain, "_coreTransitions", core);
             return brain;
         }
 
         public static BrainTransition Transition<T>(Type trueState, Type falseState = null) where T : BrainDecision
         {
             BrainTransition transition = new BrainTransition();
-            Set(transition, "_decision", ScriptableObject.CreateInstance<T>());
-            Set(transition, "_trueState", new ClassTypeReference(trueState));
-            Set(transition, "_falseState", new ClassTypeReference(falseState));
+            Scenes.SetField(transition, "_decision", ScriptableObject.CreateInstance<T>());
+            Scenes.SetField(transition, "_trueState", new ClassTypeReference(trueState));
+            Scenes.SetField(transition, "_falseState", new ClassTypeReference(falseState));
             return transition;
-        }
-
-        public static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

@@ -155,16 +155,16 @@ namespace Game.Tests
         {
             Actor hero = Hero(10f);
             ModifierData mod = new ModifierData();
-            Actors.Set(mod, "_attributeName", (TelraNor.Inspector.Keyword)"attack");
-            Actors.Set(mod, "_mod", new AttributeModifier(5f, AttributeModType.Flat));
+            Scenes.SetField(mod, "_attributeName", (TelraNor.Inspector.Keyword)"attack");
+            Scenes.SetField(mod, "_mod", new AttributeModifier(5f, AttributeModType.Flat));
             GameObject prefab = Engine.RegisterPrefab("Talent", () =>
             {
                 AttributeTalent talent = new GameObject("Talent").AddComponent<AttributeTalent>();
-                Actors.Set(talent, "_modifierData", new[] { mod });
+                Scenes.SetField(talent, "_modifierData", new[] { mod });
                 return talent.gameObject;
             });
             TalentData data = ScriptableObject.CreateInstance<TalentData>();
-            Actors.Set(data, "_talentPrefab", prefab);
+            Scenes.SetField(data, "_talentPrefab", prefab);
             Type groupType = typeof(TalentManager).GetNestedType("TalentGroup", System.Reflection.BindingFlags.NonPublic);
             object group = Activator.CreateInstance(groupType);
             groupType.GetField("Talents").SetValue(group, new[] { data });
@@ -174,9 +174,9 @@ namespace Game.Tests
             GameObject go = new GameObject("TalentManager");
             go.SetActive(false);
             TalentManager manager = go.AddComponent<TalentManager>();
-            Actors.Set(manager, "_folderPaths", new string[0]);
-            Actors.Set(manager, "_talents", new List<BaseTalent>());
-            Actors.Set(manager, "_talentGroups", groups);
+            Scenes.SetField(manager, "_folderPaths", new string[0]);
+            Scenes.SetField(manager, "_talents", new List<BaseTalent>());
+            Scenes.SetField(manager, "_talentGroups", groups);
             go.SetActive(true);
 
             TalentManager.Instance.AddActor(hero);
@@ -206,13 +206,13 @@ namespace Game.Tests
         {
             Actor hero = Hero();
             Idle idle = ScriptableObject.CreateInstance<Idle>();
-            Actors.Set(idle, "_scorers", new UtilityAI.ContextualScorer[] { ScriptableObject.CreateInstance<FoundEnemy>(), ScriptableObject.CreateInstance<FoundEnemy>() });
+            Scenes.SetField(idle, "_scorers", new UtilityAI.ContextualScorer[] { ScriptableObject.CreateInstance<FoundEnemy>(), ScriptableObject.CreateInstance<FoundEnemy>() });
             MoveToSafePosition move = ScriptableObject.CreateInstance<MoveToSafePosition>();
-            Actors.Set(move, "_scorers", new UtilityAI.ContextualScorer[] { ScriptableObject.CreateInstance<HealthScore>() });
+            Scenes.SetField(move, "_scorers", new UtilityAI.ContextualScorer[] { ScriptableObject.CreateInstance<HealthScore>() });
             UtilityAI.Brain brain = ScriptableObject.CreateInstance<UtilityAI.Brain>();
-            Actors.Set(brain, "_options", new UtilityAI.Action[] { move, idle });
+            Scenes.SetField(brain, "_options", new UtilityAI.Action[] { move, idle });
             hero.gameObject.SetActive(false);
-            Actors.Set(hero.gameObject.AddComponent<ActorUAI>(), "_brain", brain);
+            Scenes.SetField(hero.gameObject.AddComponent<ActorUAI>(), "_brain", brain);
             hero.gameObject.SetActive(true);
             Commands.Wait(0.1f);
             hero.ChangeToEmptyState();
@@ -230,10 +230,10 @@ namespace Game.Tests
             Actor hero = Hero();
             MachineBrain brain = Actors.Brain(Actors.Transition<AIDead>(typeof(ActorDeathState)));
             MachineNeuron neuron = new MachineNeuron();
-            Actors.Set(neuron, "_state", new ClassTypeReference(typeof(ActorIdleState)));
-            Actors.Set(neuron, "_transitions", new[] { Actors.Transition<AIEnemyFound>(typeof(EmptyState)) });
-            Actors.Set(brain, "_localTransitions", new[] { neuron });
-            Actors.Set(hero, "_brain", brain);
+            Scenes.SetField(neuron, "_state", new ClassTypeReference(typeof(ActorIdleState)));
+            Scenes.SetField(neuron, "_transitions", new[] { Actors.Transition<AIEnemyFound>(typeof(EmptyState)) });
+            Scenes.SetField(brain, "_localTransitions", new[] { neuron });
+            Scenes.SetField(hero, "_brain", brain);
             Commands.Wait(0.1f);
             Assert.True(hero.IsCurrentState<ActorIdleState>());
 

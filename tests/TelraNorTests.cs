@@ -88,7 +88,7 @@ namespace Game.Tests
             task.transform.SetParent(runner.transform);
             for (int i = 0; i < fields.Length; i += 2)
             {
-                Actors.Set(task, (string)fields[i], fields[i + 1]);
+                Scenes.SetField(task, (string)fields[i], fields[i + 1]);
             }
             return task;
         }
@@ -141,7 +141,7 @@ namespace Game.Tests
             {
                 GameObject go = new GameObject("Bullet");
                 go.AddComponent<Bullet2D>().MaxDistance = 1f;
-                Actors.Set(go.AddComponent<MoveStraightForward>(), "_speed", 10f);
+                Scenes.SetField(go.AddComponent<MoveStraightForward>(), "_speed", 10f);
                 go.AddComponent<Bullet2DPooling>();
                 return go;
             });
