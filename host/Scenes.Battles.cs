@@ -139,6 +139,7 @@ namespace Host
             if (story != null)
             {
                 parts.Add(Add<DropAllGamePlay>()); // the story stage's drops and exp; the other modes have none
+                parts.Add(Add<MissionGamePlayController>());
             }
             foreach (MonoBehaviour part in parts.Distinct())
             {

@@ -82,7 +82,7 @@ namespace Game.Tests
             Commands.Wait(1f);
 
             Assert.Null(Object.FindObjectOfType<SystemLoseController>());
-            Assert.Equal(2, GameManager.key_starEasy[0]);
+            Assert.Equal(5, GameManager.key_starEasy[0]);
             Assert.Equal(1, (int)GameManager.key_stageEasy);
             Assert.True(GameManager.expHero[0] > 0);
             Object.FindObjectOfType<SystemWinController>().BtnHomeComback();
@@ -204,14 +204,18 @@ namespace Game.Tests
         public void WinStarsCountTheCompletedMissionsAndKeepTheBest()
         {
             UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
-            ui.isFinishMission = new[] { 1, 0, 1 };
+            Commands.Wait(1f);
             ui.ShowUIWin();
             Commands.Wait(0.1f);
-            ui.isFinishMission = new[] { 0, 0, 0 };
+            for (int i = 0; i < 130; i++)
+            {
+                Engine.Tick(1f); // past the stage's 120 s mission
+            }
             ui.ShowUIWin();
             Commands.Wait(0.1f);
 
-            Assert.Equal(4, GameManager.key_starEasy[0]);
+            Assert.Equal(0, ui.isFinishMission[2]);
+            Assert.Equal(5, GameManager.key_starEasy[0]);
             Assert.Equal(1, (int)GameManager.key_stageEasy);
         }
 
