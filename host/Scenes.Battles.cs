@@ -36,6 +36,7 @@ namespace Host
             Engine.RegisterScene("GamePlay", () => Battle<UIGamePlayTest, SpawnEnemiesTest>());
             Engine.RegisterScene("DeadCity", () => Battle<DeadCityGamePlay, SpawnEnemiesDeadCity>());
             Engine.RegisterScene("ChaoGate", () => Battle<UIChaoGateController, SpawnEnemiesChaoGate>());
+            Engine.RegisterPrefab("UIGP/systemSetting", () => Add<SystemSettingController>().gameObject);
             string[] heroes = GameManager.nameLoadResourceHeroes;
             for (int i = 0; i < heroes.Length; i++)
             {

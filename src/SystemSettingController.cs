@@ -1,10 +1,12 @@
 using DarkTonic.MasterAudio;
 using I2.Loc;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The settings dialog, also the battle pause dialog (type 5 in Chaos Gate): sound and music on or
-/// off, the language, and resume.
+/// The settings dialog, also the battle pause dialog (handed the story stage's controller, or type
+/// 5 in Chaos Gate and Dead City): sound and music on or off, the language, and resume. In battle
+/// it also leaves for Main, and in a story stage it replays the stage.
 /// </summary>
 public class SystemSettingController : MonoBehaviour
 {
@@ -15,9 +17,12 @@ public class SystemSettingController : MonoBehaviour
     /// Shown while sound or music is off.
     /// </summary>
     public GameObject soundOff, musicOff;
+    public GameObject btnHome, btnReplay;
 
     private void Start()
     {
+        btnHome.SetActive(_UIGamePlay != null || type == 5);
+        btnReplay.SetActive(_UIGamePlay != null);
         Refresh();
     }
 
@@ -49,5 +54,33 @@ public class SystemSettingController : MonoBehaviour
     {
         Time.timeScale = 1f;
         Destroy(gameObject);
+    }
+
+    public void OnclickHome()
+    {
+        Leave(0);
+    }
+
+    /// <summary>
+    /// The team pays the stage's energy again, as on the stage window; a hero short of it shows
+    /// the notice instead.
+    /// </summary>
+    public void OnclickReplay()
+    {
+        if (_UIGamePlay.checkEnergyListHero(_UIGamePlay.crrStage))
+        {
+            _UIGamePlay.ShowNotifice(18);
+        }
+        else
+        {
+            Leave(1);
+        }
+    }
+
+    private void Leave(int indexLoading)
+    {
+        Time.timeScale = 1f;
+        GameManager.indexLoading = indexLoading;
+        SceneManager.LoadScene("Loading");
     }
 }

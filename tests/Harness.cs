@@ -21,5 +21,15 @@ namespace Game.Tests
             Engine.Tick(Commands.FrameTime);
             return dataPath;
         }
+
+        /// <summary>The player's taps, one command a line, as piped into the host.</summary>
+        public static void Run(params string[] lines)
+        {
+            Commands commands = new Commands(TextWriter.Null);
+            foreach (string line in lines)
+            {
+                commands.Execute(line);
+            }
+        }
     }
 }

@@ -8,6 +8,7 @@ using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Harness;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -33,15 +34,6 @@ namespace Game.Tests
             _server.Stop();
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", _oldUrl);
             Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", null);
-        }
-
-        private static void Run(params string[] lines)
-        {
-            Commands commands = new Commands(TextWriter.Null);
-            foreach (string line in lines)
-            {
-                commands.Execute(line);
-            }
         }
 
         private static void Begin(string signInUser = null)

@@ -1,11 +1,11 @@
 using System;
-using System.IO;
 using Host;
 using Obreria;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Harness;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -13,15 +13,6 @@ namespace Game.Tests
     /// <summary>Shop, wheel, quests, the map and stage picker and the lobbies, run by the player's taps.</summary>
     public class ShopMapTests
     {
-        private static void Run(params string[] lines)
-        {
-            Commands commands = new Commands(TextWriter.Null);
-            foreach (string line in lines)
-            {
-                commands.Execute(line);
-            }
-        }
-
         /// <summary>Starts the program and lets the first scene hand on to Login.</summary>
         private static void Begin()
         {
