@@ -18,8 +18,29 @@ namespace Game.Tests
             GameManager.key_stageEasy = 0;
             GameManager.heroesBattle = new[] { 0, -1, -1 };
             Run("scene Main", "wait 2", "call MainController.OnclickStart", "wait 3", "call SelectMapController.OnclickMap 0", "wait 1",
-                "call StageController.OnclickMySelf", "call WindowStageController.OnclickStart", "call WindowStageController.OnclickStart", "wait 5");
+                "call StageController.OnclickMySelf", "call WindowStageController.OnclickStart", "call WindowStageController.OnclickStart");
+            for (int i = 0; i < 30 && GameManager.AllEnemies.Count == 0; i++)
+            {
+                Run("wait 1");
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                Run("wait 1", "call NewMonster.OnclickClose"); // the first sight of each monster pauses the battle
+            }
             return Object.FindObjectOfType<UIGamePlayTest>();
+        }
+
+        [Fact]
+        public void MissionPanelTicksTheKeptMissionsAndDropsTheTimeMissionOnceItsTimeHasPassed()
+        {
+            StartStage();
+            GameObject[] ticks = Object.FindObjectOfType<UIMissionChallenge>().tickComplete;
+            Run("call UIGamePlayTest.OnclickShowMission", "wait 1");
+            Assert.All(ticks, tick => Assert.True(tick.activeSelf));
+
+            Run("call UIGamePlayTest.OnclickShowMission", "wait 125", "call UIGamePlayTest.OnclickShowMission", "wait 1");
+            Assert.True(ticks[0].activeSelf);
+            Assert.False(ticks[2].activeSelf);
         }
 
         [Fact]
