@@ -112,6 +112,7 @@ namespace Host
             TSpawn spawn = Add<TSpawn>();
             spawn.AllPrefab = new GameObject[85];
             spawn.AllElite = Names("_nameResourceElte").Select(name => Resources.Load<GameObject>(Monsters + name)).ToArray();
+            spawn.AllElite.CopyTo(spawn.AllPrefab, 50); // elite ids 50-54 are under 80, so InstanceChild takes them from AllPrefab
             spawn.AllGhost = Enumerable.Repeat(ActorPrefab(null, 200, 1), 6).ToArray();
             spawn.AllGhostWhite = Enumerable.Repeat(ActorPrefab(null, 201, 1), 4).ToArray();
             TalentManager talents = Add<TalentManager>();

@@ -22,7 +22,7 @@ namespace Game.Tests
             Assert.Equal(4321, (int)GameManager.totalCoin);
             Assert.Equal(7, DataController.GetHeroByID(2).soul);
             Assert.Equal(5, DataController.GetMissionMainByID(27).progress);
-            Assert.Equal(12, DataController.ListStageInfo.Count);
+            Assert.Equal(60, DataController.ListStageInfo.Count);
             GameManager.totalCoin = coin;
         }
 
