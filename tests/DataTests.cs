@@ -1,9 +1,7 @@
-using System;
 using Framework.Character;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -19,6 +17,29 @@ namespace Game.Tests
             {
                 commands.Execute(line);
             }
+        }
+
+        /// <summary>
+        /// The Archer's first skill on the hero screen: its info term is split into label and level values,
+        /// and a language without the term shows the English one.
+        /// </summary>
+        [Fact]
+        public void SkillTextOfAnotherHeroIsShownInEveryLanguage()
+        {
+            GameManager.languageSave = "English";
+            Harness.Start();
+            Run("wait 3", "scene Main", "call MainController.BtnBack 0", "wait 1", "call SystemHeroController.OnclickHero 1",
+                "call SystemHeroController.OnclickSkillHero 0");
+            InfoSkillHeroController info = Object.FindObjectOfType<InfoSkillHeroController>();
+            Assert.Equal("Power Shot Level 1", info.NameSkill.text);
+            Assert.StartsWith("DAMAGE: <color=black>110</color> / <color=#939393>130</color> / ", info.textInfoSkill.text);
+
+            Run("call SystemLanguageController.OnclickPickLanguage 1", "call MainController.BtnBack 0", "wait 1",
+                "call SystemHeroController.OnclickHero 1", "call SystemHeroController.OnclickSkillHero 0");
+            info = Object.FindObjectOfType<InfoSkillHeroController>();
+            Run("call SystemLanguageController.OnclickPickLanguage 0");
+            Assert.StartsWith("Power Shot Cấp 1", info.NameSkill.text);
+            Assert.StartsWith("DAMAGE: <color=black>110</color>", info.textInfoSkill.text);
         }
 
         [Fact]

@@ -16,8 +16,9 @@ namespace I2.Loc
         private static Dictionary<string, List<string>> _terms;
 
         /// <summary>
-        /// The text of the term in CurrentLanguage (or overrideLanguage); a missing term or text
-        /// returns the term itself. The right-to-left and parameter options do not apply.
+        /// The text of the term in CurrentLanguage (or overrideLanguage), else its English text (the
+        /// first language); a missing term returns the term itself. The right-to-left and parameter
+        /// options do not apply.
         /// </summary>
         public static string Get(string term, bool fixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true,
             bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
@@ -32,7 +33,7 @@ namespace I2.Loc
                 return term;
             }
             int column = _languages.IndexOf(overrideLanguage ?? LocalizationManager.CurrentLanguage) + 1;
-            return column > 0 && column < row.Count && row[column].Length > 0 ? row[column] : term;
+            return column > 0 && column < row.Count && row[column].Length > 0 ? row[column] : row[1];
         }
 
         private static void Load()
