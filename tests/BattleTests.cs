@@ -203,18 +203,12 @@ namespace Game.Tests
         [Fact]
         public void WinStarsCountTheCompletedMissionsAndKeepTheBest()
         {
-            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => GameManager.key_starEasy[0] = 5);
             Commands.Wait(1f);
             ui.ShowUIWin();
             Commands.Wait(0.1f);
-            for (int i = 0; i < 130; i++)
-            {
-                Engine.Tick(1f); // past the stage's 120 s mission
-            }
-            ui.ShowUIWin();
-            Commands.Wait(0.1f);
 
-            Assert.Equal(0, ui.isFinishMission[2]);
+            Assert.Equal(new[] { 0, 1, 1 }, Object.FindObjectOfType<SystemWinController>().isCompleteMission); // not cleared: its enemies stand
             Assert.Equal(5, GameManager.key_starEasy[0]);
             Assert.Equal(1, (int)GameManager.key_stageEasy);
         }

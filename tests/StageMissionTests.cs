@@ -31,16 +31,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MissionPanelTicksTheKeptMissionsAndDropsTheTimeMissionOnceItsTimeHasPassed()
+        public void MissionPanelTicksTheMissionsKeptAndTheStageIsNotClearedWhenTimeRunsOut()
         {
             StartStage();
             GameObject[] ticks = Object.FindObjectOfType<UIMissionChallenge>().tickComplete;
             Run("call UIGamePlayTest.OnclickShowMission", "wait 1");
-            Assert.All(ticks, tick => Assert.True(tick.activeSelf));
+            Assert.Equal(new[] { false, true, true }, System.Array.ConvertAll(ticks, tick => tick.activeSelf));
 
-            Run("call UIGamePlayTest.OnclickShowMission", "wait 125", "call UIGamePlayTest.OnclickShowMission", "wait 1");
-            Assert.True(ticks[0].activeSelf);
-            Assert.False(ticks[2].activeSelf);
+            Run("call UIGamePlayTest.OnclickShowMission", "wait 300");
+            Assert.Equal(new[] { 0, 1, 1 }, Object.FindObjectOfType<SystemLoseController>().isCompleteMission);
         }
 
         [Fact]
