@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 namespace Host
 {
     /// <summary>
-    /// The player's taps, one a line: `call Type.Method [args]`, `wait SECONDS`, `scene NAME`, `show`, `quit`.
+    /// The player's taps, one a line: `call Type[#N].Method [args]`, `wait SECONDS`, `scene NAME`, `show`, `quit`.
     /// </summary>
     public class Commands
     {
@@ -96,16 +96,27 @@ namespace Host
             }
         }
 
+        /// <summary>
+        /// `Type#N.Method` taps the Nth active component of the type, in creation order (N from 1; plain `Type` is #1).
+        /// The store's purchase grants answer only its paid answer, so they are refused here.
+        /// </summary>
         private void Call(string target, string[] args)
         {
             int dot = target.LastIndexOf('.');
-            string typeName = target.Substring(0, dot);
+            string[] typeAndIndex = target.Substring(0, dot).Split('#');
+            string typeName = typeAndIndex[0];
+            int index = typeAndIndex.Length > 1 ? int.Parse(typeAndIndex[1], CultureInfo.InvariantCulture) : 1;
             string methodName = target.Substring(dot + 1);
+            if (IsPurchaseGrant(typeName + "." + methodName, args))
+            {
+                _out.WriteLine("refused: " + typeName + "." + methodName + " is granted only by the store's paid answer");
+                return;
+            }
             Type type = typeof(Engine).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
-            Object component = type == null ? null : Object.FindObjectOfType(type);
+            Object component = type == null ? null : Object.FindObjectsOfType(type).Skip(index - 1).FirstOrDefault();
             if (component == null)
             {
-                _out.WriteLine("no active " + typeName);
+                _out.WriteLine("no active " + typeName + (index > 1 ? " #" + index : ""));
                 return;
             }
 
@@ -128,6 +139,13 @@ namespace Host
             {
                 Debug.LogError(e.InnerException);
             }
+        }
+
+        private static bool IsPurchaseGrant(string call, string[] args)
+        {
+            return call == "ShopBundle.BuyKamardierSuccess" || call == "ShopBundleHero.BuySuccessBundleSoulGuardian"
+                || (call == "ShopBundle.AfterBuyBundleMaterial" && args.Length == 1
+                    && int.TryParse(args[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out int bundle) && bundle >= 2);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Framework.Util;
 using Obreria;
 using Spine;
@@ -14,6 +15,9 @@ namespace Host
     {
         private const int Heroes = 8;
 
+        /// <summary>Entries in a shop's stock (DataController.ListItemRefresh, ListItemChaoGate), a card each.</summary>
+        private const int ShopStock = 6;
+
         static partial void RegisterSelectMap()
         {
             for (int i = 0; i < 85; i++)
@@ -29,9 +33,29 @@ namespace Host
             Engine.RegisterPrefab("SelectMap/OpenChest", () => Chest().gameObject);
             Engine.RegisterPrefab("SelectMap/LuckyCircle", () => Wheel().gameObject);
             GameObject row = Engine.RegisterPrefab(null, () => Under<MissionController>(null).gameObject);
-            Engine.RegisterPrefab("SelectMap/systemMission", () => Missions(row).gameObject);
+            GameObject[] flies = new GameObject[3];
+            for (int i = 0; i < flies.Length; i++)
+            {
+                int type = i;
+                flies[i] = Engine.RegisterPrefab(null, () =>
+                {
+                    ResourcesFly fly = Under<ResourcesFly>(null);
+                    fly.type = type;
+                    return fly.gameObject;
+                });
+            }
+            Engine.RegisterPrefab("SelectMap/systemMission", () => Missions(row, flies).gameObject);
             Engine.RegisterPrefab("SelectMap/DeadCity", () => DeadCity().gameObject);
-            Engine.RegisterPrefab("SelectMap/ChaoGate", () => Under<ShopChaoGateController>(Under<ChaoGateController>(null)).transform.parent.gameObject);
+            Engine.RegisterPrefab("SelectMap/ChaoGate", () =>
+            {
+                ShopChaoGateController shop = Under<ShopChaoGateController>(Under<ChaoGateController>(null));
+                shop.itemShops = ShopCards(shop, 3);
+                foreach (ItemShop card in shop.itemShops)
+                {
+                    card._shopChaoGate = shop;
+                }
+                return shop.transform.parent.gameObject;
+            });
             Engine.RegisterScene("SelectMap", () => SelectMap(window));
             Engine.RegisterScene("MapExtension", () =>
             {
@@ -68,6 +92,7 @@ namespace Host
             stage._infoStage = Under<InfoStage>(stage);
             stage._pickhero = Pick(stage, 0);
             stage._pickhero._window = stage;
+            stage.systemMain = new[] { Resources.Load<GameObject>("SelectMap/systemHero") };
             stage.textMission = Under<TextMissionGamePlay>(stage);
             stage.textMission.textMission = AllUnder<Text>(stage, 3);
             stage.textMission.textChallenge = AllUnder<Text>(stage, 2);
@@ -109,12 +134,34 @@ namespace Host
             Under<ShopBundle>(shop)._ShopCon = shop;
             Under<ShopBundleHero>(shop)._ShopCon = shop;
             Under<ShopFacility>(shop);
-            shop.itemShops = AllUnder<ItemShop>(shop, 6);
-            foreach (ItemShop item in shop.itemShops)
+            shop.itemShops = ShopCards(shop, 4);
+            foreach (ItemShop card in shop.itemShops)
             {
-                item.gameObject.AddComponent<Button>();
+                card._shopCon = shop;
             }
             return shop;
+        }
+
+        /// <summary>
+        /// The shop's cards, one per stock entry: a panel per kind of entry, the one at materialPanel showing
+        /// materials and the fourth count; a sold-out cover and the price.
+        /// </summary>
+        private static ItemShop[] ShopCards(Component shop, int materialPanel)
+        {
+            ItemShop[] cards = AllUnder<ItemShop>(shop, ShopStock);
+            foreach (ItemShop card in cards)
+            {
+                card.gameObject.AddComponent<Button>();
+                card.AllItem = AllUnder<Transform>(card, 5).Select(panel => panel.gameObject).ToArray();
+                card.textNumberShop = new Text[4];
+                for (int i = 0; i < card.textNumberShop.Length; i++)
+                {
+                    card.textNumberShop[i] = Under<Text>(card.AllItem[i < 3 ? i : materialPanel].transform);
+                }
+                card.btnSoldOut = Under<Transform>(card).gameObject;
+                card.textPrice = Under<Text>(card);
+            }
+            return cards;
         }
 
         /// <summary>The chest's art: each opening animation has its "open" key half way.</summary>
@@ -122,11 +169,9 @@ namespace Host
         {
             OpenChest chest = Under<OpenChest>(null);
             chest.skeletonBox = Under<SkeletonGraphic>(chest);
-            chest.skeletonBox.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
             for (int i = 0; i < 8; i++)
             {
-                chest.skeletonBox.skeletonDataAsset.GetSkeletonData(true).FindAnimation("attack" + i).Events
-                    .Add(new Spine.Event(SkeletonData.DefaultDuration / 2f, new EventData("open")));
+                Key(chest.skeletonBox, "attack" + i, "open");
             }
             chest.Card = AllUnder<CardChest>(chest, 10);
             foreach (CardChest card in chest.Card)
@@ -144,7 +189,7 @@ namespace Host
             return wheel;
         }
 
-        private static SystemMissionController Missions(GameObject row)
+        private static SystemMissionController Missions(GameObject row, GameObject[] flies)
         {
             SystemMissionController missions = Under<SystemMissionController>(null);
             MissionSystem system = Under<MissionSystem>(missions);
@@ -155,6 +200,9 @@ namespace Host
             system._systemMissionCon = daily._systemMissionCon = missions;
             system.bgMission = daily.bgMission = row;
             system.content = AllUnder<Transform>(system, 6);
+            missions._coinFly = flies[0];
+            missions._gemFly = flies[1];
+            missions._soulFly = flies[2];
             return missions;
         }
 
@@ -162,6 +210,7 @@ namespace Host
         {
             DeadCityController deadCity = Under<DeadCityController>(null);
             deadCity._pickHero = Pick(deadCity, 1);
+            deadCity.systemHero = Resources.Load<GameObject>("SelectMap/systemHero");
             return deadCity;
         }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -27,7 +28,13 @@ namespace Host
             Engine.RegisterPrefab("LoginDialog", () => Add<LoginDialog>().gameObject);
             Engine.RegisterPrefab("SelectMap/InfoCharacter", () => Add<InfoCharacterController>().gameObject);
             Engine.RegisterPrefab("EnterName", () => Add<EnterNameChaoGate>().gameObject);
-            Engine.RegisterPrefab("DialogSocial", () => Add<DialogSocial>().gameObject);
+            Engine.RegisterPrefab("DialogSocial", () =>
+            {
+                DialogSocial social = Add<DialogSocial>();
+                social._txtCollectFanpage = Under<Text>(social);
+                social._txtCollectGroup = Under<Text>(social);
+                return social.gameObject;
+            });
         }
 
         public static int FreePort()

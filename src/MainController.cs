@@ -142,6 +142,22 @@ public class MainController : MonoBehaviour
         Open<DailyRewards>("SelectMap/DailyRewards");
     }
 
+    /// <summary>
+    /// Opens the follow-the-page reward dialog.
+    /// </summary>
+    public void OnclickSocial()
+    {
+        Open<DialogSocial>("DialogSocial");
+    }
+
+    /// <summary>
+    /// Opens the settings dialog; its language dialog opens under the same pointMid.
+    /// </summary>
+    public void OnclickSetting()
+    {
+        Open<SystemSettingController>("UIGP/systemSetting").pointMid = pointMid;
+    }
+
     public void SetAvatar()
     {
         avatar.sprite = Resources.Load<Sprite>("ImageAvatar/ava" + GameManager.idAvatar);

@@ -45,6 +45,17 @@ public class SystemSettingController : MonoBehaviour
         Refresh();
     }
 
+    /// <summary>
+    /// Opens the language dialog under pointMid; it refreshes this dialog when a language is picked.
+    /// </summary>
+    public void OnclickLanguage()
+    {
+        GameObject language = Instantiate(Resources.Load<GameObject>("UIGP/systemLanguage"), pointMid);
+        language.transform.localScale = Vector3.one;
+        language.transform.localPosition = Vector3.zero;
+        language.GetComponent<SystemLanguageController>().dialogSetting = this;
+    }
+
     public void OnclickClose()
     {
         Time.timeScale = 1f;

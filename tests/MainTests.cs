@@ -149,18 +149,20 @@ namespace Game.Tests
             GameManager.NumberMaterial[0] = 4;
             DataController.ItemBags.Clear();
             SystemCraftItem craft = Open<SystemCraftItem>(8);
+            craft.OnclickCategoryTypeItem(1);
+            Engine.Tick(Commands.FrameTime);
             Object.FindObjectOfType<ItemCraft>().OnclickMyseft();
             craft.OnclickCraft();
-            Assert.Equal(800, (int)GameManager.totalCoin);
+            Assert.Equal(900, (int)GameManager.totalCoin);
             Assert.Equal(2, GameManager.NumberMaterial[0]);
-            Assert.Equal(0, DataController.ItemBags.Single().type);
+            Assert.Equal(3, DataController.ItemBags.Single().type);
 
             Commands.Wait(5f);
             GameManager.totalSlotBag = 1;
             craft.OnclickCraft();
             GameManager.totalSlotBag = 30;
             Assert.Single(DataController.ItemBags);
-            Assert.Equal(800, (int)GameManager.totalCoin);
+            Assert.Equal(900, (int)GameManager.totalCoin);
         }
 
         [Fact]
@@ -187,6 +189,8 @@ namespace Game.Tests
         public void PickingALanguageChangesTheTextsShownAfter()
         {
             MainController main = Main();
+            main.OnclickSetting();
+            Object.FindObjectOfType<SystemSettingController>().OnclickLanguage();
             Object.FindObjectOfType<SystemLanguageController>().OnclickPickLanguage(1);
             main.BtnBack(0);
             Commands.Wait(1f);

@@ -131,6 +131,11 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            return new List<Object>(Engine.Find(type)).ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Engine.Instantiate(original, null, false, false, default(Vector3), default(Quaternion));
