@@ -153,8 +153,9 @@ namespace Game.Tests
             Begin();
             GameManager.totalGem = 0;
             GameManager._collectFanpage = GameManager._collectGroup = 0;
-            DialogSocial social = Object.Instantiate(Resources.Load<GameObject>("DialogSocial")).GetComponent<DialogSocial>();
-            Run("call DialogSocial.CollectFanpage", "call DialogSocial.CollectFanpage", "call DialogSocial.CollectGroup");
+            Run("call MainController.OnclickSocial", "call DialogSocial.CollectFanpage", "call DialogSocial.CollectFanpage",
+                "call DialogSocial.CollectGroup");
+            DialogSocial social = Find<DialogSocial>();
             Assert.Equal(150, (int)GameManager.totalGem);
             Assert.Equal(ScriptLocalization.Get("UIText/txt_Collected"), social._txtCollectFanpage.text);
         }
@@ -184,6 +185,8 @@ namespace Game.Tests
             int gems = GameManager.totalGem, tokens = GameManager.totalAncientToken;
             Run("call MainController.BtnBack 2", "call ShopBundle.OnclickBuyFishBone", "call ShopBundle.OnclickBuyMaterial 3",
                 "call ShopBundleHero.OnclickBuyBundle 3", "call ShopBundleHero.OnclickOK");
+            Run("call ShopBundle.BuyKamardierSuccess", "call ShopBundle.AfterBuyBundleMaterial 2", "call ShopBundle.AfterBuyBundleMaterial 03",
+                "call ShopBundleHero.BuySuccessBundleSoulGuardian");
             Assert.Equal(gems, (int)GameManager.totalGem);
             Assert.Equal(tokens, (int)GameManager.totalAncientToken);
             Assert.Equal(0, GameManager.levelHero[7]);

@@ -79,8 +79,7 @@ namespace Game.Tests
             Assert.Equal(1, stones.soldOut);
             Assert.False(Find<SystemShopController>().itemShops[0].GetComponent<Button>().interactable);
 
-            Find<SystemShopController>().ShowUIBuyItem(coins);
-            Run("call InfoBuyItem.OnclickOk");
+            Run("call ItemShop#2.OnclickMySefl", "call InfoBuyItem.OnclickOk");
             Assert.Equal(100, (int)GameManager.totalCoin);
             Assert.Equal(0, coins.soldOut);
         }
@@ -149,6 +148,9 @@ namespace Game.Tests
             Assert.Equal(1, chests.starMission);
             Assert.False(row.btnReceive.activeSelf);
             Assert.True(GameManager.totalCoin + GameManager.totalGem > 0);
+            Run("wait 2");
+            Assert.Equal(((int)GameManager.totalCoin).ToString(), Find<SystemMissionController>().textCoin.text);
+            Assert.Equal(((int)GameManager.totalGem).ToString(), Find<SystemMissionController>().textGem.text);
         }
 
         [Fact]
