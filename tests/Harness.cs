@@ -3,6 +3,7 @@ using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -20,6 +21,22 @@ namespace Game.Tests
             SceneManager.LoadScene(Scenes.First);
             Engine.Tick(Commands.FrameTime);
             return dataPath;
+        }
+
+        /// <summary>The first active T, as `call` finds it.</summary>
+        public static T Find<T>() where T : Object
+        {
+            return Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>Runs the player's commands, one a line, as the host reads them.</summary>
+        public static void Run(params string[] lines)
+        {
+            Commands commands = new Commands(TextWriter.Null);
+            foreach (string line in lines)
+            {
+                commands.Execute(line);
+            }
         }
     }
 }

@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -35,25 +36,11 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", null);
         }
 
-        private static void Run(params string[] lines)
-        {
-            Commands commands = new Commands(TextWriter.Null);
-            foreach (string line in lines)
-            {
-                commands.Execute(line);
-            }
-        }
-
         private static void Begin(string signInUser = null)
         {
             Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", signInUser);
             Harness.Start();
             Run("wait 3", "scene Main");
-        }
-
-        private static T Find<T>() where T : Object
-        {
-            return Object.FindObjectOfType<T>();
         }
 
         private static bool Shown(string term)

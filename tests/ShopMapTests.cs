@@ -7,31 +7,18 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
     /// <summary>Shop, wheel, quests, the map and stage picker and the lobbies, run by the player's taps.</summary>
     public class ShopMapTests
     {
-        private static void Run(params string[] lines)
-        {
-            Commands commands = new Commands(TextWriter.Null);
-            foreach (string line in lines)
-            {
-                commands.Execute(line);
-            }
-        }
-
         /// <summary>Starts the program and lets the first scene hand on to Login.</summary>
         private static void Begin()
         {
             Harness.Start();
             Run("wait 3");
-        }
-
-        private static T Find<T>() where T : Object
-        {
-            return Object.FindObjectOfType<T>();
         }
 
         [Fact]
