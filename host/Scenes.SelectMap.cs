@@ -1,7 +1,6 @@
 using System.Linq;
 using Framework.Util;
 using Obreria;
-using Spine;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
