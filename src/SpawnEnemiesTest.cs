@@ -40,6 +40,7 @@ public class SpawnEnemiesTest : MonoBehaviour
     int currentTurn;
 
     public UIGamePlayTest _UIGamePlay;
+    public ShowUI _showUI;
     SpawnEnemiesStg _SpawnData;
     public SetDataEnemiesGamePlay _setDataEnemies;
 
@@ -622,7 +623,17 @@ public class SpawnEnemiesTest : MonoBehaviour
 
             yield return new WaitForSeconds(2f);
 
-            _UIGamePlay.ShowNewMonster(idMonster);
+            if (_UIGamePlay != null)
+            {
+                _UIGamePlay.ShowNewMonster(idMonster);
+            }
+            else
+            {
+                // Dead City and Chaos Gate have no story UI: their scene's ShowUI shows the panel,
+                // paused as the story pauses it.
+                Time.timeScale = 0f;
+                _showUI.ShowNewMonster(idMonster);
+            }
 
         }
     }

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>Dead City and Chaos Gate entered from Main's lobbies: unseen monsters, the elite, difficulty and keys.</summary>
+    public class ArenaTests
+    {
+        private const string DeadCity = "call MainController.BtnBack 5";
+
+        private static void Run(params string[] lines)
+        {
+            Commands commands = new Commands(TextWriter.Null);
+            foreach (string line in lines)
+            {
+                commands.Execute(line);
+            }
+        }
+
+        /// <summary>A second-run player (tutorial done, no support dragon, heroes 0 and 1, today's three keys) on Main.</summary>
+        private static string Begin()
+        {
+            string path = Harness.Start();
+            Run("wait 3");
+            GameManager.Tutorial = 10;
+            GameManager._saveSupportStartGame = 2;
+            GameManager.key_stageEasy = 0;
+            GameManager.key_EasyHardHelll = 0;
+            GameManager.isAuto = false;
+            GameManager.heroesBattle = new[] { 0, 1, -1 };
+            GameManager.key_dailyDungeon = 3;
+            Run("scene Main");
+            return path;
+        }
+
+        [Fact]
+        public void UnseenMonstersShowTheirPanelInDeadCityAndChaosGate()
+        {
+            foreach (string[] entry in new[] { new[] { DeadCity, "call DeadCityController.OnclickStart" }, new[] { "call MainController.OnclickChaoGate", "call ChaoGateController.OnclickStart" } })
+            {
+                Begin();
+                GameManager.isLogin = 2;
+                DataController.ListNewMonster.Clear();
+                Run(entry[0], entry[1], "wait 8");
+
+                Assert.NotNull(Object.FindObjectOfType<NewMonster>());
+                Assert.Equal(0f, Time.timeScale);
+                Assert.NotEmpty(DataController.ListNewMonster);
+                Run("call NewMonster.OnclickClose");
+            }
+        }
+    }
+}
