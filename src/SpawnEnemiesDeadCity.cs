@@ -19,12 +19,10 @@ public class SpawnEnemiesDeadCity : SpawnEnemiesTest
     }
 
     /// <summary>
-    /// Spawns one of AllElite where the story spawner places elites and counts it among the
-    /// enemies.
+    /// Spawns the elite of the stage's map (ids from 100 are AllElite's) at the roster's levels.
     /// </summary>
     public void SpawnElite()
     {
-        GameObject elite = PoolFactory.Spawn(AllElite[Random.Range(0, AllElite.Length)], new Vector3(5.5f, -1f, 0f), Quaternion.identity);
-        GameManager.AllEnemies.Add(elite);
+        InstanceChild(100 + (int)GameManager.stage / 12, MonsterlevelAP, MonsterlevelHP, MonsterlevelArmor);
     }
 }

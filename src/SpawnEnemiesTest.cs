@@ -30,9 +30,9 @@ public class SpawnEnemiesTest : MonoBehaviour
     List<int> numberInWave = new List<int>();
 
     public int Monsterlevel;
-    int MonsterlevelAP;
-    int MonsterlevelHP;
-    int MonsterlevelArmor;
+    protected int MonsterlevelAP;
+    protected int MonsterlevelHP;
+    protected int MonsterlevelArmor;
 
     int hsTurn = 1;
     int turnElite;
@@ -467,7 +467,7 @@ public class SpawnEnemiesTest : MonoBehaviour
         }
     }
     
-    void InstanceChild(int id, int levelAP, int levelHP, int levelArmor)
+    protected void InstanceChild(int id, int levelAP, int levelHP, int levelArmor)
     {
         GameObject child = null;
         int randomPos = Random.Range(0, 2); // Left or Right

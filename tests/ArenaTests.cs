@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Framework.Character;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -39,6 +40,24 @@ namespace Game.Tests
             return path;
         }
 
+        /// <summary>Plays on for the given seconds of game time, closing each new-monster panel as it opens.</summary>
+        private static void Play(float seconds)
+        {
+            for (float t = 0f; t < seconds; t += Time.timeScale * Commands.FrameTime)
+            {
+                if (Object.FindObjectOfType<NewMonster>() != null)
+                {
+                    Run("call NewMonster.OnclickClose");
+                }
+                Engine.Tick(Commands.FrameTime);
+            }
+        }
+
+        private static float[] EnemyHp(Func<Actor, bool> which)
+        {
+            return GameManager.AllEnemies.Select(e => e.GetComponent<Actor>()).Where(which).Select(a => a.Health.MaxHealth).ToArray();
+        }
+
         [Fact]
         public void UnseenMonstersShowTheirPanelInDeadCityAndChaosGate()
         {
@@ -54,6 +73,18 @@ namespace Game.Tests
                 Assert.NotEmpty(DataController.ListNewMonster);
                 Run("call NewMonster.OnclickClose");
             }
+        }
+
+        [Fact]
+        public void DeadCityEliteComesAtFortySecondsWithItsTableHp()
+        {
+            Begin();
+            Run(DeadCity, "call DeadCityController.OnclickStart", "wait 1");
+            Play(70f);
+            Assert.Empty(EnemyHp(a => a.Id == 50));
+
+            Play(15f);
+            Assert.Equal(new[] { 800f }, EnemyHp(a => a.Id == 50));
         }
     }
 }
