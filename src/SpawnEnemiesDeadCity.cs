@@ -19,6 +19,14 @@ public class SpawnEnemiesDeadCity : SpawnEnemiesTest
     }
 
     /// <summary>
+    /// Dead City's monster levels follow the player's pick on its own screen.
+    /// </summary>
+    protected override int Difficulty
+    {
+        get { return GameManager.key_EasyHardHelllDeadCity; }
+    }
+
+    /// <summary>
     /// Spawns the elite of the stage's map (ids from 100 are AllElite's) at the roster's levels.
     /// </summary>
     public void SpawnElite()

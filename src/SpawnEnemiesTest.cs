@@ -181,7 +181,7 @@ public class SpawnEnemiesTest : MonoBehaviour
             }
 
             // Elites are only rolled on Hard (1) and Hell (2); Easy never sets isHaveElite.
-            switch ((int)GameManager.key_EasyHardHelll)
+            switch (Difficulty)
             {
                 case 0:
                     Monsterlevel = _SpawnData.Monsterlevel;
@@ -214,6 +214,14 @@ public class SpawnEnemiesTest : MonoBehaviour
         }
 
         SetTextWave();
+    }
+
+    /// <summary>
+    /// The difficulty (0 to 2) whose monster levels this mode spawns: the story's pick.
+    /// </summary>
+    protected virtual int Difficulty
+    {
+        get { return GameManager.key_EasyHardHelll; }
     }
 
     void ReadRoster()

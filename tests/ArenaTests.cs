@@ -86,5 +86,22 @@ namespace Game.Tests
             Play(15f);
             Assert.Equal(new[] { 800f }, EnemyHp(a => a.Id == 50));
         }
+
+        [Fact]
+        public void DeadCityMonsterLevelsFollowItsOwnDifficulty()
+        {
+            foreach (int pick in new[] { 0, 1 })
+            {
+                Begin();
+                GameManager.levelTeam = 14;
+                Run(DeadCity, "call DeadCityController.OnclickBtnNormalHardHell " + pick, "call DeadCityController.OnclickStart", "wait 1");
+                Play(3f);
+
+                float[] hp = EnemyHp(a => a.Id < 50);
+                Assert.NotEmpty(hp);
+                Assert.All(hp, h => Assert.Contains(h, pick == 0 ? new[] { 200f, 220f } : new[] { 400f, 420f }));
+                Assert.Equal(0, GameManager.key_EasyHardHelll);
+            }
+        }
     }
 }
