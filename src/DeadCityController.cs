@@ -278,13 +278,14 @@ public class DeadCityController : MonoBehaviour
         if ((int)GameManager.key_dailyDungeon > 0)
         {
             // heroesBattle marks empty slots with -1. With no hero placed, the hero picker opens
-            // instead of the battle, and no key is checked beyond needing one above zero.
+            // instead of the battle and no key is spent.
             if (checkNumberHeroBattle() == 0)
             {
                 _pickHero.OnclickHero(0);
             }
             else
             {
+                GameManager.key_dailyDungeon--;
                 GameManager.indexLoading = 3;
                 SceneManager.LoadScene("Loading");
             }

@@ -696,5 +696,27 @@ public class SaveGameController : MonoBehaviour
             GameManager._saveTimeBigGemMine = System.DateTime.Now.ToBinary().ToString();
         if (GameManager._saveTimeSmallGemMine == string.Empty)
             GameManager._saveTimeSmallGemMine = System.DateTime.Now.ToBinary().ToString();
+        NewDay();
+    }
+    /// <summary>
+    /// The game's daily state turns over here once a calendar day (at launch, and when the login
+    /// event opens): a collected login-event day gives way to the next one, which starts
+    /// uncollected (the event wraps round), and the Dead City keys are refilled to the first-run 3.
+    /// </summary>
+    public static void NewDay()
+    {
+        int today = DateTime.Now.DayOfYear;
+        if (GameManager._saveDay == today)
+        {
+            return;
+        }
+        GameManager._saveDay = today;
+        int day = GameManager._saveLoginEvent;
+        if (GameManager.BonusDailyRewards[day] != 0)
+        {
+            GameManager._saveLoginEvent = (day + 1) % GameManager.BonusDailyRewards.Length;
+            GameManager.BonusDailyRewards[day] = 0;
+        }
+        GameManager.key_dailyDungeon = 3;
     }
 }

@@ -103,5 +103,28 @@ namespace Game.Tests
                 Assert.Equal(0, GameManager.key_EasyHardHelll);
             }
         }
+
+        [Fact]
+        public void EachEntrySpendsAKeyNoneLeftIsRefusedAndANewDayRefills()
+        {
+            string path = Begin();
+            for (int i = 0; i < 3; i++)
+            {
+                Run("scene Main", DeadCity, "call DeadCityController.OnclickStart", "wait 1");
+                Assert.Equal("DeadCity", SceneManager.GetActiveScene().name);
+            }
+            Run("scene Main", DeadCity, "call DeadCityController.OnclickStart", "wait 1");
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            Assert.Equal(24, Object.FindObjectOfType<NotificeController>().typeNotifice);
+
+            Engine.Quit();
+            Harness.Start(path);
+            Assert.Equal(0, (int)GameManager.key_dailyDungeon);
+
+            GameManager._saveDay = DateTime.Now.AddDays(-1).DayOfYear;
+            Engine.Quit();
+            Harness.Start(path);
+            Assert.Equal(3, (int)GameManager.key_dailyDungeon);
+        }
     }
 }
