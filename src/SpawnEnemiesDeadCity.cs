@@ -27,10 +27,10 @@ public class SpawnEnemiesDeadCity : SpawnEnemiesTest
     }
 
     /// <summary>
-    /// Spawns the elite of the stage's map (ids from 100 are AllElite's) at the roster's levels.
+    /// Spawns the elite of the stage's map (id 50 + map, as the story's) at the roster's levels.
     /// </summary>
     public void SpawnElite()
     {
-        InstanceChild(100 + (int)GameManager.stage / 12, MonsterlevelAP, MonsterlevelHP, MonsterlevelArmor);
+        InstanceChild(50 + (int)GameManager.stage / 12, MonsterlevelAP, MonsterlevelHP, MonsterlevelArmor);
     }
 }
