@@ -34,7 +34,8 @@ namespace Game.Tests
             Assert.Equal("Power Shot Level 1", info.NameSkill.text);
             Assert.StartsWith("DAMAGE: <color=black>110</color> / <color=#939393>130</color> / ", info.textInfoSkill.text);
 
-            Run("call SystemLanguageController.OnclickPickLanguage 1", "call MainController.BtnBack 0", "wait 1",
+            Run("call MainController.OnclickSetting", "call SystemSettingController.OnclickLanguage",
+                "call SystemLanguageController.OnclickPickLanguage 1", "call MainController.BtnBack 0", "wait 1",
                 "call SystemHeroController.OnclickHero 1", "call SystemHeroController.OnclickSkillHero 0");
             info = Object.FindObjectOfType<InfoSkillHeroController>();
             Run("call SystemLanguageController.OnclickPickLanguage 0");
