@@ -19,12 +19,18 @@ public class SpawnEnemiesDeadCity : SpawnEnemiesTest
     }
 
     /// <summary>
-    /// Spawns one of AllElite where the story spawner places elites and counts it among the
-    /// enemies.
+    /// Dead City's monster levels follow the player's pick on its own screen.
+    /// </summary>
+    protected override int Difficulty
+    {
+        get { return GameManager.key_EasyHardHelllDeadCity; }
+    }
+
+    /// <summary>
+    /// Spawns the elite of the stage's map (id 50 + map, as the story's) at the roster's levels.
     /// </summary>
     public void SpawnElite()
     {
-        GameObject elite = PoolFactory.Spawn(AllElite[Random.Range(0, AllElite.Length)], new Vector3(5.5f, -1f, 0f), Quaternion.identity);
-        GameManager.AllEnemies.Add(elite);
+        InstanceChild(50 + (int)GameManager.stage / 12, MonsterlevelAP, MonsterlevelHP, MonsterlevelArmor);
     }
 }

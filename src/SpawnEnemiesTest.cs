@@ -30,9 +30,9 @@ public class SpawnEnemiesTest : MonoBehaviour
     List<int> numberInWave = new List<int>();
 
     public int Monsterlevel;
-    int MonsterlevelAP;
-    int MonsterlevelHP;
-    int MonsterlevelArmor;
+    protected int MonsterlevelAP;
+    protected int MonsterlevelHP;
+    protected int MonsterlevelArmor;
 
     int hsTurn = 1;
     int turnElite;
@@ -40,6 +40,7 @@ public class SpawnEnemiesTest : MonoBehaviour
     int currentTurn;
 
     public UIGamePlayTest _UIGamePlay;
+    public ShowUI _showUI;
     SpawnEnemiesStg _SpawnData;
     public SetDataEnemiesGamePlay _setDataEnemies;
 
@@ -180,7 +181,7 @@ public class SpawnEnemiesTest : MonoBehaviour
             }
 
             // Elites are only rolled on Hard (1) and Hell (2); Easy never sets isHaveElite.
-            switch ((int)GameManager.key_EasyHardHelll)
+            switch (Difficulty)
             {
                 case 0:
                     Monsterlevel = _SpawnData.Monsterlevel;
@@ -213,6 +214,14 @@ public class SpawnEnemiesTest : MonoBehaviour
         }
 
         SetTextWave();
+    }
+
+    /// <summary>
+    /// The difficulty (0 to 2) whose monster levels this mode spawns: the story's pick.
+    /// </summary>
+    protected virtual int Difficulty
+    {
+        get { return GameManager.key_EasyHardHelll; }
     }
 
     void ReadRoster()
@@ -466,7 +475,7 @@ public class SpawnEnemiesTest : MonoBehaviour
         }
     }
     
-    void InstanceChild(int id, int levelAP, int levelHP, int levelArmor)
+    protected void InstanceChild(int id, int levelAP, int levelHP, int levelArmor)
     {
         GameObject child = null;
         int randomPos = Random.Range(0, 2); // Left or Right
@@ -622,7 +631,17 @@ public class SpawnEnemiesTest : MonoBehaviour
 
             yield return new WaitForSeconds(2f);
 
-            _UIGamePlay.ShowNewMonster(idMonster);
+            if (_UIGamePlay != null)
+            {
+                _UIGamePlay.ShowNewMonster(idMonster);
+            }
+            else
+            {
+                // Dead City and Chaos Gate have no story UI: their scene's ShowUI shows the panel,
+                // paused as the story pauses it.
+                Time.timeScale = 0f;
+                _showUI.ShowNewMonster(idMonster);
+            }
 
         }
     }

@@ -1,12 +1,13 @@
 using System;
+using System.IO;
 using Host;
 using Obreria;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static Game.Tests.Harness;
 using Object = UnityEngine.Object;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -18,11 +19,6 @@ namespace Game.Tests
         {
             Harness.Start();
             Run("wait 3");
-        }
-
-        private static T Find<T>() where T : Object
-        {
-            return Object.FindObjectOfType<T>();
         }
 
         [Fact]
@@ -70,8 +66,7 @@ namespace Game.Tests
             Assert.Equal(1, stones.soldOut);
             Assert.False(Find<SystemShopController>().itemShops[0].GetComponent<Button>().interactable);
 
-            Find<SystemShopController>().ShowUIBuyItem(coins);
-            Run("call InfoBuyItem.OnclickOk");
+            Run("call ItemShop#2.OnclickMySefl", "call InfoBuyItem.OnclickOk");
             Assert.Equal(100, (int)GameManager.totalCoin);
             Assert.Equal(0, coins.soldOut);
         }
@@ -140,6 +135,9 @@ namespace Game.Tests
             Assert.Equal(1, chests.starMission);
             Assert.False(row.btnReceive.activeSelf);
             Assert.True(GameManager.totalCoin + GameManager.totalGem > 0);
+            Run("wait 2");
+            Assert.Equal(((int)GameManager.totalCoin).ToString(), Find<SystemMissionController>().textCoin.text);
+            Assert.Equal(((int)GameManager.totalGem).ToString(), Find<SystemMissionController>().textGem.text);
         }
 
         [Fact]
