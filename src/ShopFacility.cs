@@ -42,19 +42,19 @@ public class ShopFacility : MonoBehaviour {
 		//gold
 		System.DateTime SaveTime = System.DateTime.FromBinary(System.Convert.ToInt64(GameManager._saveTimeGoldMine));
 		System.TimeSpan Elapsed =  Timenow - SaveTime;
-		timeCDGold = 14400 - (Elapsed.Seconds + Elapsed.Minutes * 60 + Elapsed.Hours * 3600);
+		timeCDGold = 14400 - (int)Elapsed.TotalSeconds;
 		//g small
 		System.DateTime SaveTimeSmallGem = System.DateTime.FromBinary(System.Convert.ToInt64(GameManager._saveTimeSmallGemMine));
 		System.TimeSpan ElapsedSmallGem =  Timenow - SaveTimeSmallGem;
-		_timeCDSmallGem = 86400 - (ElapsedSmallGem.Seconds + ElapsedSmallGem.Minutes * 60 + ElapsedSmallGem.Hours * 3600);
+		_timeCDSmallGem = 86400 - (int)ElapsedSmallGem.TotalSeconds;
 		//g big
 		System.DateTime SaveTimeBigGem = System.DateTime.FromBinary(System.Convert.ToInt64(GameManager._saveTimeBigGemMine));
 		System.TimeSpan ElapsedBigGem =  Timenow - SaveTimeBigGem;
-		_timeCDBigGem = 86400 - (ElapsedBigGem.Seconds + ElapsedBigGem.Minutes * 60 + ElapsedBigGem.Hours * 3600);
+		_timeCDBigGem = 86400 - (int)ElapsedBigGem.TotalSeconds;
 		//soul
 		System.DateTime SaveTimeSoul = System.DateTime.FromBinary(System.Convert.ToInt64(GameManager._saveTimeSoulMine));
 		System.TimeSpan ElapsedSoul =  Timenow - SaveTimeSoul;
-		_timeCDSoul = 86400 - (ElapsedSoul.Seconds + ElapsedSoul.Minutes * 60 + ElapsedSoul.Hours * 3600);
+		_timeCDSoul = 86400 - (int)ElapsedSoul.TotalSeconds;
 		this.RunTimeInvoke ();
 	}
 
@@ -271,10 +271,10 @@ public class ShopFacility : MonoBehaviour {
 		System.DateTime current = System.DateTime.Now;
 		System.DateTime SaveTimeSoul = System.DateTime.FromBinary(System.Convert.ToInt64(timeSave));
 		System.TimeSpan ElapsedSoul =  current - SaveTimeSoul;
-		System.TimeSpan mod = System.TimeSpan.FromHours(ElapsedSoul.Hours/12 *12);
+		System.TimeSpan mod = System.TimeSpan.FromHours((int)ElapsedSoul.TotalHours/12 *12);
 	         
 		timeSave = (SaveTimeSoul + mod).ToBinary().ToString();
-		_timecd = 86400 - ((ElapsedSoul.Hours % 12 ) * 3600 + ElapsedSoul.Minutes *60 + ElapsedSoul.Seconds );
+		_timecd = 86400 - (((int)ElapsedSoul.TotalHours % 12 ) * 3600 + ElapsedSoul.Minutes *60 + ElapsedSoul.Seconds );
 	}
 
 

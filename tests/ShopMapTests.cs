@@ -13,7 +13,7 @@ namespace Game.Tests
     /// <summary>Shop, wheel, quests, the map and stage picker and the lobbies, run by the player's taps.</summary>
     public class ShopMapTests
     {
-        private static void Run(params string[] lines)
+        internal static void Run(params string[] lines)
         {
             Commands commands = new Commands(TextWriter.Null);
             foreach (string line in lines)
@@ -29,7 +29,7 @@ namespace Game.Tests
             Run("wait 3");
         }
 
-        private static T Find<T>() where T : Object
+        internal static T Find<T>() where T : Object
         {
             return Object.FindObjectOfType<T>();
         }

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.ShopMapTests;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>The menu's own logic: shop stocks, talents, the daily collect, the day's turnover and the mines.</summary>
+    public class MenuLogicTests
+    {
+        /// <summary>Starts the program in English and goes on to Main.</summary>
+        private static string Begin(string path = null)
+        {
+            GameManager.languageSave = "English";
+            path = Harness.Start(path);
+            Run("wait 3", "scene Main");
+            return path;
+        }
+
+        [Fact]
+        public void MinesCountTheWholeSpanSinceTheirCollect()
+        {
+            Begin();
+            GameManager._saveTimeGoldMine = DateTime.Now.AddHours(-25).ToBinary().ToString();
+            DateTime soul = DateTime.Now.AddHours(-25);
+            GameManager._saveTimeSoulMine = soul.ToBinary().ToString();
+            GameManager.totalCoin = 0;
+            Run("call MainController.BtnBack 2", "call ShopFacility.OnclickBuySoulMine", "wait 2");
+            Assert.Equal("0:00:00", Find<ShopFacility>()._textTimeGold.text);
+
+            Run("call ShopFacility.OnclickReceiveGold", "call ShopFacility.OnclickReceiveSoul", "wait 1");
+            Assert.Equal(1000, (int)GameManager.totalCoin);
+            Assert.Equal(soul.AddHours(24), DateTime.FromBinary(Convert.ToInt64(GameManager._saveTimeSoulMine)));
+        }
+    }
+}
