@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -12,18 +11,7 @@ public class DailyRewards : MonoBehaviour
 
     private void OnEnable()
     {
-        // On a new calendar day a collected event day gives way to the next one, which starts
-        // uncollected (the event wraps round).
-        int today = DateTime.Now.DayOfYear;
-        if (GameManager._saveDay != today)
-        {
-            GameManager._saveDay = today;
-            if (GameManager.BonusDailyRewards[Day] != 0)
-            {
-                GameManager._saveLoginEvent = (Day + 1) % GameManager.BonusDailyRewards.Length;
-                GameManager.BonusDailyRewards[Day] = 0;
-            }
-        }
+        SaveGameController.NewDay();
     }
 
     private int Day

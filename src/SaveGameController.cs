@@ -696,5 +696,38 @@ public class SaveGameController : MonoBehaviour
             GameManager._saveTimeBigGemMine = System.DateTime.Now.ToBinary().ToString();
         if (GameManager._saveTimeSmallGemMine == string.Empty)
             GameManager._saveTimeSmallGemMine = System.DateTime.Now.ToBinary().ToString();
+        NewDay();
+    }
+    /// <summary>
+    /// The daily state turns over once a calendar day (GameManager._saveDay is the day it last did),
+    /// at launch and when the login event opens: a collected login-event day gives way to the next
+    /// (the event wraps round), and ten daily quests are drawn anew from the table and start from
+    /// nothing.
+    /// </summary>
+    public static void NewDay()
+    {
+        int today = System.DateTime.Now.DayOfYear;
+        if (GameManager._saveDay == today)
+        {
+            return;
+        }
+        GameManager._saveDay = today;
+        int day = GameManager._saveLoginEvent;
+        if (GameManager.BonusDailyRewards[day] != 0)
+        {
+            GameManager._saveLoginEvent = (day + 1) % GameManager.BonusDailyRewards.Length;
+            GameManager.BonusDailyRewards[day] = 0;
+        }
+        List<int> daily = CSVReader.dataMission.Where(x => x.type == 1).Select(x => x.id).ToList();
+        for (int i = 0; i < GameManager.idMissionDaily.Length; i++)
+        {
+            int pick = UnityEngine.Random.Range(i, daily.Count);
+            GameManager.idMissionDaily[i] = daily[pick];
+            daily[pick] = daily[i];
+        }
+        foreach (MissionMain mission in DataController.ListMissionDaily)
+        {
+            mission.progress = mission.starMission = mission.receive = 0;
+        }
     }
 }

@@ -21,6 +21,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DailyQuestsStartOverOnTheNextDay()
+        {
+            string path = Begin();
+            MissionMain quest = DataController.GetMissionMainByID(GameManager.idMissionDaily[0]);
+            EventManager.TriggerEvent("MissionSystem", quest.idMission, 5);
+            Engine.Quit();
+            Begin(path);
+            Assert.Equal(5, DataController.GetMissionMainByID(quest.idMission).progress);
+
+            GameManager._saveDay = DateTime.Now.AddDays(-1).DayOfYear;
+            Engine.Quit();
+            Begin(path);
+            int[] daily = CSVReader.dataMission.Where(x => x.type == 1).Select(x => x.id).ToArray();
+            Assert.Equal(10, GameManager.idMissionDaily.Distinct().Count());
+            Assert.All(GameManager.idMissionDaily, id => Assert.Contains(id, daily));
+            Assert.All(DataController.ListMissionDaily, mission => Assert.Equal(0, mission.progress));
+
+            Run("call MainController.BtnBack 4", "call SystemMissionController.OnclickBtnAll 1", "wait 1");
+            int[] shown = Object.FindObjectsOfType<MissionController>().Where(row => row.typeMission == 1).Select(row => row._Mission.idMission).ToArray();
+            Assert.Equal(GameManager.idMissionDaily.OrderBy(id => id), shown.OrderBy(id => id));
+        }
+
+        [Fact]
         public void MinesCountTheWholeSpanSinceTheirCollect()
         {
             Begin();

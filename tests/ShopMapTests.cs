@@ -136,9 +136,9 @@ namespace Game.Tests
         public void FinishedDailyQuestIsClaimedOnce()
         {
             Begin();
-            MissionMain chests = DataController.GetMissionMainByID(1003);
+            MissionMain chests = DataController.GetMissionMainByID(GameManager.idMissionDaily[0]);
             chests.progress = chests.starMission = 0;
-            EventManager.TriggerEvent("MissionSystem", 1003, 5);
+            EventManager.TriggerEvent("MissionSystem", chests.idMission, 5);
             Assert.Equal(5, chests.progress);
             GameManager.totalCoin = 0;
             GameManager.totalGem = 0;
