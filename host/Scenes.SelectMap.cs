@@ -105,6 +105,7 @@ namespace Host
         private static SystemShopController Shop()
         {
             SystemShopController shop = Under<SystemShopController>(null);
+            shop._SetIt = Under<SetDataItemsInGame>(shop);
             Under<ShopChest>(shop)._ShopCon = shop;
             Under<ShopBundle>(shop)._ShopCon = shop;
             Under<ShopBundleHero>(shop)._ShopCon = shop;

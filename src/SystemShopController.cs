@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
+using Random = UnityEngine.Random;
 
 /// <summary>
 /// The shop panel: the refreshing item shop (DataController.ListItemRefresh on its cards), chests
@@ -17,11 +20,56 @@ public class SystemShopController : MonoBehaviour
     /// </summary>
     public Sprite[] spriteBonus;
     public ItemShop[] itemShops = new ItemShop[0];
+    /// <summary>
+    /// Rolls the stats and price of the gear in stock.
+    /// </summary>
+    public SetDataItemsInGame _SetIt;
+    /// <summary>
+    /// Seconds a stock lasts after GameManager._saveTimeItemShop.
+    /// </summary>
+    public const int RefreshTime = 86400;
     private GameObject Noti;
 
     private void Start()
     {
+        TimeSpan elapsed = DateTime.Now - DateTime.FromBinary(Convert.ToInt64(GameManager._saveTimeItemShop));
+        if (GameManager.checkItemRefresh == 0 || elapsed.TotalSeconds >= RefreshTime)
+        {
+            RefreshItems();
+        }
         CheckBtnBuy();
+    }
+
+    /// <summary>
+    /// New stock, stamped with the time: two pieces of gear of the furthest map reached, priced in
+    /// coins or gems as SetDataItemsInGame rolls them, upgrade materials, a soul lamp, soul stones
+    /// and energy.
+    /// </summary>
+    private void RefreshItems()
+    {
+        DataController.ListItemRefresh = new List<ItemsRefresh>
+        {
+            Gear(),
+            Gear(),
+            new ItemsRefresh { typeShop = 5, type = Random.Range(0, GameManager.MaterialUpgrade.Length), numberShop = 3, idPrice = 0, valuePrice = 1500 },
+            new ItemsRefresh { typeShop = 6, type = Random.Range(0, GameManager.MaterialCondition.Length), numberShop = 1, idPrice = 1, valuePrice = 50 },
+            new ItemsRefresh { typeShop = 1, numberShop = 50, idPrice = 0, valuePrice = 2000 },
+            new ItemsRefresh { typeShop = 2, numberShop = 30, idPrice = 1, valuePrice = 30 }
+        };
+        GameManager._saveTimeItemShop = DateTime.Now.ToBinary().ToString();
+        GameManager.checkItemRefresh = 1;
+    }
+
+    /// <summary>
+    /// A piece of gear rolled as a chest rolls it, blue or gold, of the level tier that drops on
+    /// the furthest map reached (tiers past 4 have no shop price).
+    /// </summary>
+    private ItemsRefresh Gear()
+    {
+        int map = Math.Min(GameManager.key_stageEasy / 12, 2);
+        int colour = Random.Range(0, 2);
+        ItemController itemGet = CardChest.RollItem(map == 0 ? 0 : Random.Range(map * 2 - 1, map * 2 + 1), colour, _SetIt);
+        return ItemsRefresh.Create(itemGet.ItemID, 3, 1, itemGet.type, itemGet.levelID, colour, itemGet.heroID, 0, itemGet.requied, -1, 0, itemGet.nameImage, _SetIt.HP, _SetIt.ATK, _SetIt.Armor, _SetIt.AntiMagic, _SetIt.Speed, _SetIt.AtkSpeed, _SetIt.Dodge, _SetIt.Crit, _SetIt.CritDamage, _SetIt.subHP, _SetIt.subATK, _SetIt.subArmor, _SetIt.subAntiMagic, _SetIt.subSpeed, _SetIt.subAtkSpeed, _SetIt.subDodge, _SetIt.subCrit, itemGet.priceUp, itemGet.priceUpGem, itemGet.priceSell, _SetIt.idSubStat, _SetIt.idSubStat2, _SetIt.idSpecial, _SetIt.percentSpecial, 0, _SetIt.idPrice, _SetIt.valuePriceShop);
     }
 
     /// <summary>

@@ -21,6 +21,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ItemShopStocksOnAFirstRunAndRestocksOncePastItsPeriod()
+        {
+            GameManager.checkItemRefresh = 0;
+            Begin();
+            Run("call MainController.BtnBack 2");
+            List<ItemsRefresh> stock = DataController.ListItemRefresh;
+            ItemShop[] cards = Find<SystemShopController>().itemShops;
+            Assert.Equal(6, stock.Count);
+            Assert.Equal(new[] { 3, 3, 5, 6, 1, 2 }, stock.Select(entry => entry.typeShop));
+            Assert.All(stock, entry => Assert.True(entry.valuePrice > 0));
+            Assert.Equal(stock.Select(entry => entry.valuePrice.ToString()), cards.Select(card => card.textPrice.text));
+
+            Run("call SystemShopController.OnclickBack", "call MainController.BtnBack 2");
+            Assert.Same(stock, DataController.ListItemRefresh);
+
+            GameManager._saveTimeItemShop = DateTime.Now.AddSeconds(-SystemShopController.RefreshTime).ToBinary().ToString();
+            Run("call SystemShopController.OnclickBack", "call MainController.BtnBack 2");
+            Assert.NotSame(stock, DataController.ListItemRefresh);
+            Assert.InRange((DateTime.Now - DateTime.FromBinary(Convert.ToInt64(GameManager._saveTimeItemShop))).TotalSeconds, 0, 5);
+        }
+
+        [Fact]
         public void DailyQuestsStartOverOnTheNextDay()
         {
             string path = Begin();

@@ -66,23 +66,27 @@ namespace Game.Tests
         [Fact]
         public void ShopItemIsPaidGrantedOnceAndRefusedWithoutCoins()
         {
+            GameManager.languageSave = "English";
+            GameManager.checkItemRefresh = 0;
             Begin();
-            ItemsRefresh stones = new ItemsRefresh { typeShop = 1, numberShop = 10, idPrice = 1, valuePrice = 50 };
-            ItemsRefresh coins = new ItemsRefresh { typeShop = 2, numberShop = 5, idPrice = 0, valuePrice = 500 };
-            DataController.ListItemRefresh = new System.Collections.Generic.List<ItemsRefresh> { stones, coins };
-            GameManager.totalGem = 60;
-            GameManager.totalStone = 0;
+            GameManager.totalGem = 40;
+            GameManager.totalEnergy = 0;
             GameManager.totalCoin = 100;
-            Run("scene Main", "call MainController.BtnBack 2", "call ItemShop.OnclickMySefl", "call InfoBuyItem.OnclickOk");
+            Run("scene Main", "call MainController.BtnBack 2");
+            ItemShop[] cards = Find<SystemShopController>().itemShops;
+            ItemsRefresh energy = DataController.ListItemRefresh[5], stones = DataController.ListItemRefresh[4];
+            cards[5].OnclickMySefl();
+            Run("call InfoBuyItem.OnclickOk");
             Assert.Equal(10, (int)GameManager.totalGem);
-            Assert.Equal(10, (int)GameManager.totalStone);
-            Assert.Equal(1, stones.soldOut);
-            Assert.False(Find<SystemShopController>().itemShops[0].GetComponent<Button>().interactable);
+            Assert.Equal(30, (int)GameManager.totalEnergy);
+            Assert.Equal(1, energy.soldOut);
+            Assert.False(cards[5].GetComponent<Button>().interactable);
 
-            Find<SystemShopController>().ShowUIBuyItem(coins);
+            cards[4].OnclickMySefl();
             Run("call InfoBuyItem.OnclickOk");
             Assert.Equal(100, (int)GameManager.totalCoin);
-            Assert.Equal(0, coins.soldOut);
+            Assert.Equal(0, stones.soldOut);
+            Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == "Not enough gold");
         }
 
         [Fact]
