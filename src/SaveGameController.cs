@@ -701,8 +701,8 @@ public class SaveGameController : MonoBehaviour
     /// <summary>
     /// The daily state turns over once a calendar day (GameManager._saveDay is the day it last did),
     /// at launch and when the login event opens: a collected login-event day gives way to the next
-    /// (the event wraps round), and ten daily quests are drawn anew from the table and start from
-    /// nothing.
+    /// (the event wraps round), ten daily quests are drawn anew from the table and start from nothing,
+    /// and the Chaos Gate shop restocks.
     /// </summary>
     public static void NewDay()
     {
@@ -729,5 +729,6 @@ public class SaveGameController : MonoBehaviour
         {
             mission.progress = mission.starMission = mission.receive = 0;
         }
+        GameManager.checkItemChaoGate = 0;
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,7 +15,29 @@ public class ShopChaoGateController : MonoBehaviour
 
     private void Start()
     {
+        if (GameManager.checkItemChaoGate == 0)
+        {
+            RefreshItems();
+        }
         CheckBtnBuy();
+    }
+
+    /// <summary>
+    /// New stock, once a day (SaveGameController.NewDay clears checkItemChaoGate): coins, medals
+    /// for awakening, energy, upgrade materials and a soul lamp.
+    /// </summary>
+    private void RefreshItems()
+    {
+        DataController.ListItemChaoGate = new List<ItemsRefresh>
+        {
+            new ItemsRefresh { typeShop = 0, numberShop = 5000, valuePrice = 10 },
+            new ItemsRefresh { typeShop = 1, type = Random.Range(0, GameManager.MaterialFragment.Length), numberShop = 5, valuePrice = 20 },
+            new ItemsRefresh { typeShop = 1, type = Random.Range(0, GameManager.MaterialFragment.Length), numberShop = 10, valuePrice = 35 },
+            new ItemsRefresh { typeShop = 2, numberShop = 30, valuePrice = 10 },
+            new ItemsRefresh { typeShop = 3, type = Random.Range(0, GameManager.MaterialUpgrade.Length), numberShop = 5, valuePrice = 15 },
+            new ItemsRefresh { typeShop = 4, type = Random.Range(0, GameManager.MaterialCondition.Length), numberShop = 1, valuePrice = 30 }
+        };
+        GameManager.checkItemChaoGate = 1;
     }
 
     private void CheckBtnBuy()

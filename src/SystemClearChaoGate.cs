@@ -13,6 +13,14 @@ public class SystemClearChaoGate : MonoBehaviour
     public int numberRound;
     public UIChaoGateController _UIGamePlay;
 
+    /// <summary>
+    /// Each round cleared earns one Chaos Gate coin, spent in its shop.
+    /// </summary>
+    private void Start()
+    {
+        GameManager.totalCoinChao += numberRound;
+    }
+
     public void BtnHomeComback()
     {
         UnityEngine.Time.timeScale = 1f;

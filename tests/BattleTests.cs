@@ -123,6 +123,7 @@ namespace Game.Tests
         public void ChaosGateRoundsComeBackInPlaceUntilEveryHeroIsDead()
         {
             UIChaoGateController ui = Battle<UIChaoGateController>("ChaoGate", () => GameManager.stage = -1);
+            int coins = GameManager.totalCoinChao;
             ClearWave(ui._SpawnEnemy, 0);
             WaitFor(() => ui._SpawnEnemy.countWave == 1 && GameManager.AllEnemies.Count > 0);
             Assert.InRange(GameManager.AllEnemies[0].transform.position.x, -6.5f, 6.5f);
@@ -134,6 +135,8 @@ namespace Game.Tests
 
             Assert.Same(ui, Object.FindObjectOfType<SystemClearChaoGate>()._UIGamePlay);
             Assert.Equal(1, Object.FindObjectOfType<SystemClearChaoGate>().numberRound);
+            Engine.Tick(Commands.FrameTime);
+            Assert.Equal(coins + 1, (int)GameManager.totalCoinChao);
         }
 
         [Fact]

@@ -43,6 +43,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChaosGateShopStocksOnceADay()
+        {
+            GameManager.checkItemChaoGate = 0;
+            GameManager.isLogin = 2;
+            Begin();
+            Run("call MainController.OnclickChaoGate");
+            List<ItemsRefresh> stock = DataController.ListItemChaoGate;
+            Assert.Equal(6, stock.Count);
+
+            Run("call ChaoGateController.OnclickBack", "call MainController.OnclickChaoGate");
+            Assert.Same(stock, DataController.ListItemChaoGate);
+
+            GameManager._saveDay = DateTime.Now.AddDays(-1).DayOfYear;
+            Run("call ChaoGateController.OnclickBack", "call MainController.OnclickEvent", "call MainController.OnclickChaoGate");
+            Assert.NotSame(stock, DataController.ListItemChaoGate);
+            Assert.Equal(6, DataController.ListItemChaoGate.Count);
+        }
+
+        [Fact]
         public void DailyQuestsStartOverOnTheNextDay()
         {
             string path = Begin();

@@ -263,14 +263,15 @@ namespace Game.Tests
             Assert.Equal(0, (int)GameManager.key_EasyHardHelllDeadCity);
 
             GameManager.isLogin = 2;
+            GameManager.checkItemChaoGate = 0;
             GameManager.totalCoinChao = 30;
-            ItemsRefresh energy = new ItemsRefresh { typeShop = 2, numberShop = 4, valuePrice = 20 };
             GameManager.totalEnergy = 0;
             Run("call MainController.OnclickChaoGate");
+            ItemsRefresh energy = DataController.ListItemChaoGate[3];
             Find<ShopChaoGateController>().ShowUIBuyItem(energy);
             Find<ShopChaoGateController>().ShowUIBuyItem(energy);
-            Assert.Equal(10, (int)GameManager.totalCoinChao);
-            Assert.Equal(4, (int)GameManager.totalEnergy);
+            Assert.Equal(20, (int)GameManager.totalCoinChao);
+            Assert.Equal(30, (int)GameManager.totalEnergy);
 
             Run("call DeadCityController.OnclickStart");
             Assert.Equal(3, GameManager.indexLoading);
