@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// The stage win screen, opened by UIGamePlayTest.ShowUIWin. It records the stage's stars on the
 /// difficulty played (2 for the win and 1 for each completed mission, so all three missions make
 /// the 5 a cup needs), opens the next stage when this was the last one open, and gives the team
-/// exp equal to the energy the stage cost.
+/// exp equal to the energy the stage cost (a talent point for each team level gained).
 /// </summary>
 public class SystemWinController : MonoBehaviour
 {
@@ -47,6 +47,7 @@ public class SystemWinController : MonoBehaviour
         {
             GameManager.expTeam -= (int)GameManager.maxExpLevelTeam[GameManager.levelTeam - 1];
             GameManager.levelTeam++;
+            GameManager.totalPointTeam++;
         }
     }
 

@@ -14,7 +14,7 @@ namespace Game.Tests
     public class BattleTests
     {
         /// <summary>A second-run player (tutorial done, monsters seen, no support dragon) loads a battle scene.</summary>
-        private static T Battle<T>(string scene, Action setup = null) where T : MonoBehaviour
+        internal static T Battle<T>(string scene, Action setup = null) where T : MonoBehaviour
         {
             Harness.Start();
             Commands.Wait(3f);

@@ -20,6 +20,11 @@ namespace Game.Tests
             return path;
         }
 
+        private static float HeroesHp()
+        {
+            return Object.FindObjectsOfType<SetDataHeroesGamePlay>().Sum(hero => hero.hp);
+        }
+
         [Fact]
         public void ItemShopStocksOnAFirstRunAndRestocksOncePastItsPeriod()
         {
@@ -59,6 +64,32 @@ namespace Game.Tests
             Run("call ChaoGateController.OnclickBack", "call MainController.OnclickEvent", "call MainController.OnclickChaoGate");
             Assert.NotSame(stock, DataController.ListItemChaoGate);
             Assert.Equal(6, DataController.ListItemChaoGate.Count);
+        }
+
+        [Fact]
+        public void ATalentPointRaisesATalentThatTheNextBattleApplies()
+        {
+            GameManager.levelTalentAtk = new int[14];
+            GameManager.levelTalentDef = new int[14];
+            GameManager.levelTalentSupport = new int[14];
+            GameManager.totalPointTeam = 1;
+            BattleTests.Battle<UIGamePlayTest>("GamePlay", () => Run("scene SelectMap"));
+            float before = HeroesHp();
+            int heroes = Object.FindObjectsOfType<SetDataHeroesGamePlay>().Length;
+
+            BattleTests.Battle<UIGamePlayTest>("GamePlay", () =>
+            {
+                Run("scene Main", "call MainController.BtnBack 1", "call SystemSkillTreeController.OnclickSet 1",
+                    "call SystemSkillTreeController.OnclickTalent 0", "call SystemSkillTreeController.OnclickUpgrade");
+                Assert.Equal(1, GameManager.levelTalentDef[0]);
+                Assert.Equal(0, (int)GameManager.totalPointTeam);
+                Assert.Equal("1", Find<SystemSkillTreeController>().textLevel.text);
+
+                Run("call SystemSkillTreeController.OnclickUpgrade");
+                Assert.Equal(1, GameManager.levelTalentDef[0]);
+                Run("scene SelectMap");
+            });
+            Assert.Equal(before + 100f * heroes, HeroesHp());
         }
 
         [Fact]
