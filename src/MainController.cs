@@ -142,6 +142,14 @@ public class MainController : MonoBehaviour
         Open<DailyRewards>("SelectMap/DailyRewards");
     }
 
+    /// <summary>
+    /// Opens the daily collect (the coins that build up with play time).
+    /// </summary>
+    public void OnclickDailyCollect()
+    {
+        Open<DailyCollectDialog>("SelectMap/DailyCollect");
+    }
+
     public void SetAvatar()
     {
         avatar.sprite = Resources.Load<Sprite>("ImageAvatar/ava" + GameManager.idAvatar);

@@ -702,7 +702,7 @@ public class SaveGameController : MonoBehaviour
     /// The daily state turns over once a calendar day (GameManager._saveDay is the day it last did),
     /// at launch and when the login event opens: a collected login-event day gives way to the next
     /// (the event wraps round), ten daily quests are drawn anew from the table and start from nothing,
-    /// and the Chaos Gate shop restocks.
+    /// the daily collect's videos are unused again and the Chaos Gate shop restocks.
     /// </summary>
     public static void NewDay()
     {
@@ -729,6 +729,7 @@ public class SaveGameController : MonoBehaviour
         {
             mission.progress = mission.starMission = mission.receive = 0;
         }
+        GameManager.dailyCollect = new int[GameManager.dailyCollect.Length];
         GameManager.checkItemChaoGate = 0;
     }
 }

@@ -93,6 +93,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DailyCollectPaysWhatAccruedAndAVideoDoublesItOnceADay()
+        {
+            Begin();
+            GameManager.dailyCollect = new int[2];
+            GameManager.countDailyCollect = 0f;
+            Run("call MainController.OnclickDailyCollect", "wait 45");
+            DailyCollectDialog dialog = Find<DailyCollectDialog>();
+            int accrued = (int)(dialog.coinFull * GameManager.countDailyCollect / DailyCollectDialog.FullTime);
+            Assert.True(accrued >= 10);
+            int coins = GameManager.totalCoin;
+            dialog.OnclickCollect();
+            Assert.Equal(coins + accrued, (int)GameManager.totalCoin);
+            Assert.Equal(0f, GameManager.countDailyCollect);
+
+            Run("wait 45");
+            accrued = (int)(dialog.coinFull * GameManager.countDailyCollect / DailyCollectDialog.FullTime);
+            coins = GameManager.totalCoin;
+            dialog.OnclickCollectX2();
+            Assert.Equal(coins + 2 * accrued, (int)GameManager.totalCoin);
+
+            Run("wait 45");
+            dialog.OnclickCollectX2();
+            Assert.Equal(coins + 2 * accrued, (int)GameManager.totalCoin);
+            dialog.OnclickVideoCollect();
+            Assert.Equal(DailyCollectDialog.FullTime, GameManager.countDailyCollect);
+        }
+
+        [Fact]
         public void DailyQuestsStartOverOnTheNextDay()
         {
             string path = Begin();
