@@ -53,22 +53,25 @@ namespace Game.Tests
         [Fact]
         public void ShopItemIsPaidGrantedOnceAndRefusedWithoutCoins()
         {
+            GameManager.languageSave = "English";
+            GameManager.checkItemRefresh = 0;
             Begin();
-            ItemsRefresh stones = new ItemsRefresh { typeShop = 1, numberShop = 10, idPrice = 1, valuePrice = 50 };
-            ItemsRefresh coins = new ItemsRefresh { typeShop = 2, numberShop = 5, idPrice = 0, valuePrice = 500 };
-            DataController.ListItemRefresh = new System.Collections.Generic.List<ItemsRefresh> { stones, coins };
-            GameManager.totalGem = 60;
-            GameManager.totalStone = 0;
+            GameManager.totalGem = 40;
+            GameManager.totalEnergy = 0;
             GameManager.totalCoin = 100;
-            Run("scene Main", "call MainController.BtnBack 2", "call ItemShop.OnclickMySefl", "call InfoBuyItem.OnclickOk");
+            Run("scene Main", "call MainController.BtnBack 2");
+            ItemShop[] cards = Find<SystemShopController>().itemShops;
+            ItemsRefresh energy = DataController.ListItemRefresh[5], stones = DataController.ListItemRefresh[4];
+            Run("call ItemShop#6.OnclickMySefl", "call InfoBuyItem.OnclickOk");
             Assert.Equal(10, (int)GameManager.totalGem);
-            Assert.Equal(10, (int)GameManager.totalStone);
-            Assert.Equal(1, stones.soldOut);
-            Assert.False(Find<SystemShopController>().itemShops[0].GetComponent<Button>().interactable);
+            Assert.Equal(30, (int)GameManager.totalEnergy);
+            Assert.Equal(1, energy.soldOut);
+            Assert.False(cards[5].GetComponent<Button>().interactable);
 
-            Run("call ItemShop#2.OnclickMySefl", "call InfoBuyItem.OnclickOk");
+            Run("call ItemShop#5.OnclickMySefl", "call InfoBuyItem.OnclickOk");
             Assert.Equal(100, (int)GameManager.totalCoin);
-            Assert.Equal(0, coins.soldOut);
+            Assert.Equal(0, stones.soldOut);
+            Assert.Contains(Object.FindObjectsOfType<Text>(), text => text.text == "Not enough gold");
         }
 
         [Fact]
@@ -122,9 +125,9 @@ namespace Game.Tests
         public void FinishedDailyQuestIsClaimedOnce()
         {
             Begin();
-            MissionMain chests = DataController.GetMissionMainByID(1003);
+            MissionMain chests = DataController.GetMissionMainByID(GameManager.idMissionDaily[0]);
             chests.progress = chests.starMission = 0;
-            EventManager.TriggerEvent("MissionSystem", 1003, 5);
+            EventManager.TriggerEvent("MissionSystem", chests.idMission, 5);
             Assert.Equal(5, chests.progress);
             GameManager.totalCoin = 0;
             GameManager.totalGem = 0;
@@ -248,14 +251,15 @@ namespace Game.Tests
             Assert.Equal(0, (int)GameManager.key_EasyHardHelllDeadCity);
 
             GameManager.isLogin = 2;
+            GameManager.checkItemChaoGate = 0;
             GameManager.totalCoinChao = 30;
-            ItemsRefresh energy = new ItemsRefresh { typeShop = 2, numberShop = 4, valuePrice = 20 };
             GameManager.totalEnergy = 0;
             Run("call MainController.OnclickChaoGate");
+            ItemsRefresh energy = DataController.ListItemChaoGate[3];
             Find<ShopChaoGateController>().ShowUIBuyItem(energy);
             Find<ShopChaoGateController>().ShowUIBuyItem(energy);
-            Assert.Equal(10, (int)GameManager.totalCoinChao);
-            Assert.Equal(4, (int)GameManager.totalEnergy);
+            Assert.Equal(20, (int)GameManager.totalCoinChao);
+            Assert.Equal(30, (int)GameManager.totalEnergy);
 
             Run("call DeadCityController.OnclickStart");
             Assert.Equal(3, GameManager.indexLoading);
