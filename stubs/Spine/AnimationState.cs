@@ -12,7 +12,7 @@ namespace Spine
         public event TrackEntryDelegate Complete;
 
         /// <summary>
-        /// Raised as a track passes an event key of its animation (placeholder animations have none).
+        /// Raised as a track passes an event key of its animation (a placeholder animation has each event looked up, halfway through).
         /// </summary>
         public event TrackEntryEventDelegate Event;
 

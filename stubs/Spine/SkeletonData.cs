@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (spine-csharp): skeleton data with placeholder animations and bones; events only where the host gives them.
+// Stand-in for the Spine runtime (spine-csharp): skeleton data with placeholder animations, events and bones.
 using System;
 using System.Collections.Generic;
 
@@ -21,13 +21,15 @@ namespace Spine
 
     /// <summary>
     /// The art is missing, so every skeleton is a placeholder: it answers any animation name with an
-    /// animation of DefaultDuration seconds; it has no events unless the host adds them to an animation.
+    /// animation of DefaultDuration seconds, and any event name looked up with an event that every
+    /// animation raises halfway through, in the order the names were first looked up.
     /// </summary>
     public class SkeletonData
     {
         public static float DefaultDuration = 1f;
 
         internal ExposedList<Animation> animations = new ExposedList<Animation>();
+        internal ExposedList<EventData> events = new ExposedList<EventData>();
 
         public ExposedList<Animation> Animations
         {
@@ -49,12 +51,33 @@ namespace Spine
             }
             Animation animation = new Animation(animationName, DefaultDuration);
             animations.Add(animation);
+            for (int i = 0; i < events.Count; i++)
+            {
+                animation.Events.Add(new Event(animation.duration / 2f, events.Items[i]));
+            }
             return animation;
         }
 
         public EventData FindEvent(string eventDataName)
         {
-            return null;
+            if (eventDataName == null)
+            {
+                throw new ArgumentNullException("eventDataName");
+            }
+            for (int i = 0; i < events.Count; i++)
+            {
+                if (events.Items[i].name == eventDataName)
+                {
+                    return events.Items[i];
+                }
+            }
+            EventData data = new EventData(eventDataName);
+            events.Add(data);
+            for (int i = 0; i < animations.Count; i++)
+            {
+                animations.Items[i].Events.Add(new Event(animations.Items[i].duration / 2f, data));
+            }
+            return data;
         }
     }
 
