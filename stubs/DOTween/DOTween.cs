@@ -44,8 +44,16 @@ namespace DG.Tweening
             _frame = Time.frameCount;
             foreach (Tween tween in _tweens.ToArray())
             {
-                if (!tween.Update())
+                try
                 {
+                    if (!tween.Update())
+                    {
+                        _tweens.Remove(tween);
+                    }
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
                     _tweens.Remove(tween);
                 }
             }

@@ -111,8 +111,16 @@ public static class LeanTween
         _frame = Time.frameCount;
         foreach (LTDescr tween in _tweens.ToArray())
         {
-            if (!tween.Update())
+            try
             {
+                if (!tween.Update())
+                {
+                    _tweens.Remove(tween);
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
                 _tweens.Remove(tween);
             }
         }
