@@ -11,9 +11,10 @@ using Object = UnityEngine.Object;
 namespace Host
 {
     /// <summary>
-    /// The player's taps, one a line: `call Type.Method [args]`, `wait SECONDS`, `scene NAME`, `show`, `quit`.
+    /// The player's taps, one a line: `call Type.Method [args]`, `wait SECONDS`, `scene NAME`, `show`, `quit`, and the
+    /// battle's controls (Commands.Controls.cs).
     /// </summary>
-    public class Commands
+    public partial class Commands
     {
         public const float FrameTime = 1f / 30f;
 
@@ -69,7 +70,10 @@ namespace Host
                     Engine.Tick(FrameTime);
                     break;
                 default:
-                    _out.WriteLine("unknown command: " + words[0]);
+                    if (!Control(words))
+                    {
+                        _out.WriteLine("unknown command: " + words[0]);
+                    }
                     break;
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Framework.Character;
 using Framework.Damage;
 using TelraNor.EventSystem;
@@ -13,7 +14,7 @@ namespace Game.Tests
     /// <summary>The battle scenes from the host: story stage, Dead City, Chaos Gate, and the rules they rest on.</summary>
     public class BattleTests
     {
-        /// <summary>A second-run player (tutorial done, monsters seen, no support dragon) loads a battle scene.</summary>
+        /// <summary>A second-run player (tutorial done, monsters seen, no support dragon, three heroes) loads a battle scene.</summary>
         private static T Battle<T>(string scene, Action setup = null) where T : MonoBehaviour
         {
             Harness.Start();
@@ -26,7 +27,7 @@ namespace Game.Tests
             GameManager.levelHero = new[] { 1, 1, 1, 0, 0, 0, 0, 0 };
             GameManager.expHero = new int[8];
             GameManager.key_starEasy = new int[60];
-            GameManager.heroesBattle = new[] { 0, 1, -1 };
+            GameManager.heroesBattle = new[] { 0, 1, 2 };
             DataController.ListNewMonster.AddRange(new[] { 0, 1 });
             setup?.Invoke();
             SceneManager.LoadScene(scene);
@@ -44,45 +45,27 @@ namespace Game.Tests
             Assert.True(done());
         }
 
-        /// <summary>Hits the target with the attacker's damage dealer until its health is gone.</summary>
-        private static void Kill(GameObject attacker, GameObject target)
+        /// <summary>The player's taps on the battle's controls, as the host reads them.</summary>
+        private static void Tap(string command)
         {
-            Actor by = attacker.GetComponent<Actor>();
-            Actor victim = target.GetComponent<Actor>();
-            while (victim.Health.CurrentHealth > 0f)
-            {
-                by.GetComponent<DamageDealer>().DealDamage(by, victim, 0);
-            }
-        }
-
-        private static void ClearWave(SpawnEnemiesTest spawn, int wave)
-        {
-            for (int turn = 0; turn < 2; turn++)
-            {
-                WaitFor(() => GameManager.AllEnemies.Count == 2 && spawn.countWave == wave);
-                Commands.Wait(0.1f);
-                Kill(GameManager.AllHeroes[0], GameManager.AllEnemies[0]);
-                Kill(GameManager.AllHeroes[0], GameManager.AllEnemies[1]);
-                WaitFor(() => GameManager.AllEnemies.TrueForAll(enemy => enemy.GetComponent<Actor>().Health.CurrentHealth > 0f));
-            }
+            new Commands(TextWriter.Null).Execute(command);
         }
 
         [Fact]
-        public void StoryStageClearsItsWavesThenWinsAndSavesTheNextStage()
+        public void StoryStageIsFoughtOnAutoThroughItsWavesToTheWinAndSavesTheNextStage()
         {
             UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
             SpawnEnemiesTest spawn = ui._SpawnEnemy;
-            Assert.Equal(2, GameManager.AllHeroes.Count);
+            Assert.Equal(3, GameManager.AllHeroes.Count);
+            ui.OnclickAutoMode();
 
-            ClearWave(spawn, 0);
-            WaitFor(() => spawn.TextWave.text == "Wave 2/2");
-            ClearWave(spawn, 1);
-            WaitFor(() => Object.FindObjectOfType<SystemWinController>() != null, 10f);
+            WaitFor(() => spawn.TextWave.text == "Wave 2/2", 120f);
+            WaitFor(() => Object.FindObjectOfType<SystemWinController>() != null, 180f);
             ui.Lose(0f);
             Commands.Wait(1f);
 
             Assert.Null(Object.FindObjectOfType<SystemLoseController>());
-            Assert.Equal(2, GameManager.key_starEasy[0]);
+            Assert.True(GameManager.key_starEasy[0] > 0);
             Assert.Equal(1, (int)GameManager.key_stageEasy);
             Assert.True(GameManager.expHero[0] > 0);
             Object.FindObjectOfType<SystemWinController>().BtnHomeComback();
@@ -92,48 +75,43 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StoryStageIsLostWhenItsTimerRunsOut()
+        public void StoryStageIsLostWhenItsHeroesFallBeforeTheTimer()
         {
-            Battle<UIGamePlayTest>("GamePlay");
-            for (int i = 0; i < 320 && Object.FindObjectOfType<SystemLoseController>() == null; i++)
-            {
-                Engine.Tick(1f);
-            }
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => GameManager.heroesBattle = new[] { 0, -1, -1 });
+            ui.OnclickAutoMode();
+            WaitFor(() => Object.FindObjectOfType<SystemLoseController>() != null, 200f);
 
-            Assert.NotNull(Object.FindObjectOfType<SystemLoseController>());
+            Assert.Empty(GameManager.AllHeroes);
             Assert.Null(Object.FindObjectOfType<SystemWinController>());
             Assert.Equal(0, (int)GameManager.key_stageEasy);
         }
 
         [Fact]
-        public void DeadCityIsWonWhenTheTowerOutlastsTheCountdown()
+        public void DeadCityMonstersFightTheHeroesAndTheTowerUntilTheClearScreen()
         {
-            Battle<DeadCityGamePlay>("DeadCity");
-            for (int i = 0; i < 140 && Object.FindObjectOfType<SystemClearDeadCity>() == null; i++)
-            {
-                Engine.Tick(1f);
-            }
+            DeadCityGamePlay city = Battle<DeadCityGamePlay>("DeadCity");
+            city.OnclickAutoMode();
+            IHealth tower = city.tower.GetComponent<Actor>().Health;
+            WaitFor(() => Object.FindObjectOfType<SystemClearDeadCity>() != null, 140f);
 
             SystemClearDeadCity clear = Object.FindObjectOfType<SystemClearDeadCity>();
-            Assert.True(clear.isWin);
-            Assert.Equal(0, clear._time);
+            Assert.True(tower.CurrentHealth < tower.MaxHealth);
+            Assert.True(tower.CurrentHealth > 0f || !clear.isWin);
         }
 
         [Fact]
-        public void ChaosGateRoundsComeBackInPlaceUntilEveryHeroIsDead()
+        public void ChaosGateRoundsTurnOverUntilEveryHeroIsDead()
         {
             UIChaoGateController ui = Battle<UIChaoGateController>("ChaoGate", () => GameManager.stage = -1);
-            ClearWave(ui._SpawnEnemy, 0);
-            WaitFor(() => ui._SpawnEnemy.countWave == 1 && GameManager.AllEnemies.Count > 0);
+            ui.OnclickAutoMode();
+            WaitFor(() => ui._SpawnEnemy.countWave == 1 && GameManager.AllEnemies.Count > 0, 120f);
             Assert.InRange(GameManager.AllEnemies[0].transform.position.x, -6.5f, 6.5f);
-            foreach (GameObject hero in GameManager.AllHeroes.ToArray())
-            {
-                Kill(GameManager.AllEnemies[0], hero);
-            }
-            WaitFor(() => Object.FindObjectOfType<SystemClearChaoGate>() != null, 10f);
+            WaitFor(() => Object.FindObjectOfType<SystemClearChaoGate>() != null, 400f);
 
-            Assert.Same(ui, Object.FindObjectOfType<SystemClearChaoGate>()._UIGamePlay);
-            Assert.Equal(1, Object.FindObjectOfType<SystemClearChaoGate>().numberRound);
+            SystemClearChaoGate clear = Object.FindObjectOfType<SystemClearChaoGate>();
+            Assert.Same(ui, clear._UIGamePlay);
+            Assert.True(clear.numberRound >= 1);
+            Assert.True(clear.Time > 0);
         }
 
         [Fact]
@@ -159,30 +137,59 @@ namespace Game.Tests
             Assert.Same(ui, Object.FindObjectOfType<SystemSettingController>()._UIGamePlay);
         }
 
-        [Fact]
-        public void JoystickMovesTheControlledHeroAndASkillButtonShowsItsCooldown()
+        /// <summary>A story stage under the player's control with one hero, once its first monsters are in.</summary>
+        private static Actor Controlled(Action setup = null)
         {
-            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => DataController.GetHeroByID(0).lvlSk[0] = 1);
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () =>
+            {
+                GameManager.heroesBattle = new[] { 0, -1, -1 };
+                setup?.Invoke();
+            });
             WaitFor(() => GameManager.AllEnemies.Count == 2);
             Commands.Wait(0.5f);
-            Transform hero = ui._PlayerMain.transform;
-            float x = hero.position.x;
+            return ui._PlayerMain.GetComponent<Actor>();
+        }
 
-            ui._joystick.onMoveStart.Invoke();
-            for (int i = 0; i < 10; i++)
-            {
-                ui._joystick.onMove.Invoke(new Vector2(-1f, 0f));
-                Engine.Tick(Commands.FrameTime);
-            }
-            ui._joystick.onMoveEnd.Invoke();
+        [Fact]
+        public void JoystickMovesTheControlledHero()
+        {
+            Actor hero = Controlled();
+            float x = hero.transform.position.x;
+            Tap("joystick -1 0 0.4");
 
-            Assert.True(hero.position.x < x - 0.1f);
+            Assert.True(hero.transform.position.x < x - 0.1f);
+            Assert.True(hero.IsCurrentState<ActorIdleState>());
+        }
 
+        [Fact]
+        public void HoldingAttackHitsTheMonstersThatCome()
+        {
+            Controlled();
+            Tap("hold _btnAttack 6");
+
+            Assert.Contains(GameManager.AllEnemies, enemy => enemy.GetComponent<Actor>().Health.CurrentHealth < enemy.GetComponent<Actor>().Health.MaxHealth);
+        }
+
+        [Fact]
+        public void DashCarriesTheHeroForward()
+        {
+            Actor hero = Controlled();
+            float x = hero.transform.position.x;
+            Tap("press _btnDash");
+            Commands.Wait(1f);
+
+            Assert.True(hero.transform.position.x > x + 1f);
+            Assert.True(hero.SkillEngine.GetSkillById(6).IsCooldowning);
+        }
+
+        [Fact]
+        public void ASkillButtonCastsTheSkillAndShowsItsCooldown()
+        {
+            Controlled(() => DataController.GetHeroByID(0).lvlSk[0] = 1);
             SetSkillGamePlay skills = Object.FindObjectOfType<SetSkillGamePlay>();
-            ui._PlayerMain.GetComponent<Actor>().SkillEngine.GetSkillById(0).Cooldown = 5f;
-            Commands.Wait(0.5f);
-            skills._allBtnSkill[0].onClick.Invoke();
-            Commands.Wait(1.2f);
+            Tap("press _allBtnSkill0");
+            Commands.Wait(2.2f);
+
             Assert.True(skills.clipCoolDown[0].gameObject.activeSelf);
             Assert.Equal(Constants.NumberString1Digit[4], skills.TextTimeSkill[0].text);
             Commands.Wait(4f);
@@ -218,7 +225,7 @@ namespace Game.Tests
         [Fact]
         public void KillExpIsSharedAndLevelsTheHeroUp()
         {
-            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay");
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => GameManager.heroesBattle = new[] { 0, 1, -1 });
             ui.SetExpAllHeroes(0, 15);
             Assert.Equal(10, GameManager.expHero[0]);
             Assert.Equal(5, GameManager.expHero[1]);

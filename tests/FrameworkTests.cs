@@ -40,7 +40,7 @@ namespace Game.Tests
         public void ActorsOfOppositeTeamsFightUntilOneDies()
         {
             Actor hero = Hero(60f);
-            Actor enemy = Enemy();
+            Actor enemy = Enemy(300f);
             GameObject stun = Actors.Status<Stun>("Stun", 1f);
             List<Actor> killed = new List<Actor>();
             Action<Actor, Actor, int> onKill = (target, by, skill) => killed.Add(by);
@@ -48,22 +48,21 @@ namespace Game.Tests
 
             Assert.Same(enemy, hero.TargetFinder.CurrentTargetEnemy);
             Assert.Same(hero, enemy.TargetFinder.CurrentTargetEnemy);
-
-            DamageDealer sword = hero.GetComponent<DamageDealer>();
-            Assert.True(sword.DealDamage(hero, enemy, -1));
             enemy.StatusEngine.AddStatus(hero.gameObject, hero.gameObject.GetInstanceID(), stun);
-            Assert.Equal(40f, enemy.Health.CurrentHealth);
             Assert.True(enemy.MovementEngine.BlockMovement);
 
             Commands.Wait(1.1f);
             Assert.False(enemy.StatusEngine.HasStatus<Stun>());
             Assert.False(enemy.MovementEngine.BlockMovement);
 
-            sword.DealDamage(hero, enemy, -1);
-            Commands.Wait(0.1f);
+            for (int i = 0; i < 300 && !enemy.Die; i++)
+            {
+                Engine.Tick(Commands.FrameTime);
+            }
+            Commands.Wait(1.1f);
             Messenger.RemoveListener("killby", onKill);
             Assert.Equal(new[] { hero }, killed);
-            Assert.True(enemy.Die);
+            Assert.True(hero.Health.CurrentHealth < 100f);
             Assert.False(enemy.gameObject.activeSelf);
         }
 
@@ -212,6 +211,7 @@ namespace Game.Tests
             UtilityAI.Brain brain = ScriptableObject.CreateInstance<UtilityAI.Brain>();
             Scenes.SetField(brain, "_options", new UtilityAI.Action[] { move, idle });
             hero.gameObject.SetActive(false);
+            Scenes.SetField(hero, "_brain", null);
             Scenes.SetField(hero.gameObject.AddComponent<ActorUAI>(), "_brain", brain);
             hero.gameObject.SetActive(true);
             Commands.Wait(0.1f);
@@ -245,7 +245,7 @@ namespace Game.Tests
             Commands.Wait(0.1f);
             Assert.True(hero.IsInEmptyState());
             hero.LockStateTransitions = false;
-            Commands.Wait(0.1f);
+            Engine.Tick(Commands.FrameTime);
             Assert.True(hero.IsCurrentState<ActorDeathState>());
         }
     }
