@@ -15,7 +15,7 @@ namespace Game.Tests
     public class BattleTests
     {
         /// <summary>A second-run player (tutorial done, monsters seen, no support dragon, three heroes) loads a battle scene.</summary>
-        private static T Battle<T>(string scene, Action setup = null) where T : MonoBehaviour
+        internal static T Battle<T>(string scene, Action setup = null) where T : MonoBehaviour
         {
             Harness.Start();
             Commands.Wait(3f);
@@ -103,6 +103,7 @@ namespace Game.Tests
         public void ChaosGateRoundsTurnOverUntilEveryHeroIsDead()
         {
             UIChaoGateController ui = Battle<UIChaoGateController>("ChaoGate", () => GameManager.stage = -1);
+            int coins = GameManager.totalCoinChao;
             ui.OnclickAutoMode();
             WaitFor(() => ui._SpawnEnemy.countWave == 1 && GameManager.AllEnemies.Count > 0, 120f);
             Assert.InRange(GameManager.AllEnemies[0].transform.position.x, -6.5f, 6.5f);
@@ -112,6 +113,8 @@ namespace Game.Tests
             Assert.Same(ui, clear._UIGamePlay);
             Assert.True(clear.numberRound >= 1);
             Assert.True(clear.Time > 0);
+            Engine.Tick(Commands.FrameTime);
+            Assert.Equal(coins + clear.numberRound, (int)GameManager.totalCoinChao);
         }
 
         [Fact]
@@ -164,10 +167,16 @@ namespace Game.Tests
         [Fact]
         public void HoldingAttackHitsTheMonstersThatCome()
         {
-            Controlled();
-            Tap("hold _btnAttack 6");
+            Actor hero = Controlled();
+            int hits = 0;
+            Action<Actor, Actor, float, int> onDamage = (by, target, damage, skill) => hits += by == hero && skill == -1 ? 1 : 0;
+            Messenger.AddListener(EventKey.DEAL_DAMAGE, onDamage);
+            float side = GameManager.AllEnemies[0].transform.position.x > hero.transform.position.x ? 1f : -1f;
+            Tap("joystick " + side + " 0 0.1");
+            Tap("hold _btnAttack 8");
+            Messenger.RemoveListener(EventKey.DEAL_DAMAGE, onDamage);
 
-            Assert.Contains(GameManager.AllEnemies, enemy => enemy.GetComponent<Actor>().Health.CurrentHealth < enemy.GetComponent<Actor>().Health.MaxHealth);
+            Assert.True(hits > 0);
         }
 
         [Fact]

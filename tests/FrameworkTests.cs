@@ -45,6 +45,9 @@ namespace Game.Tests
             List<Actor> killed = new List<Actor>();
             Action<Actor, Actor, int> onKill = (target, by, skill) => killed.Add(by);
             Messenger.AddListener("killby", onKill);
+            int hitsBack = 0;
+            Action<Actor, Actor, float, int> onDamage = (by, target, damage, skill) => hitsBack += by == enemy && target == hero ? 1 : 0;
+            Messenger.AddListener(EventKey.DEAL_DAMAGE, onDamage);
 
             Assert.Same(enemy, hero.TargetFinder.CurrentTargetEnemy);
             Assert.Same(hero, enemy.TargetFinder.CurrentTargetEnemy);
@@ -61,8 +64,9 @@ namespace Game.Tests
             }
             Commands.Wait(1.1f);
             Messenger.RemoveListener("killby", onKill);
+            Messenger.RemoveListener(EventKey.DEAL_DAMAGE, onDamage);
             Assert.Equal(new[] { hero }, killed);
-            Assert.True(hero.Health.CurrentHealth < 100f);
+            Assert.True(hitsBack > 0);
             Assert.False(enemy.gameObject.activeSelf);
         }
 

@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Game.Tests.Harness;
 
 namespace Game.Tests
 {
@@ -35,25 +36,11 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", null);
         }
 
-        private static void Run(params string[] lines)
-        {
-            Commands commands = new Commands(TextWriter.Null);
-            foreach (string line in lines)
-            {
-                commands.Execute(line);
-            }
-        }
-
         private static void Begin(string signInUser = null)
         {
             Environment.SetEnvironmentVariable("GAME_SIGNIN_USER", signInUser);
             Harness.Start();
             Run("wait 3", "scene Main");
-        }
-
-        private static T Find<T>() where T : Object
-        {
-            return Object.FindObjectOfType<T>();
         }
 
         private static bool Shown(string term)
@@ -153,8 +140,9 @@ namespace Game.Tests
             Begin();
             GameManager.totalGem = 0;
             GameManager._collectFanpage = GameManager._collectGroup = 0;
-            DialogSocial social = Object.Instantiate(Resources.Load<GameObject>("DialogSocial")).GetComponent<DialogSocial>();
-            Run("call DialogSocial.CollectFanpage", "call DialogSocial.CollectFanpage", "call DialogSocial.CollectGroup");
+            Run("call MainController.OnclickSocial", "call DialogSocial.CollectFanpage", "call DialogSocial.CollectFanpage",
+                "call DialogSocial.CollectGroup");
+            DialogSocial social = Find<DialogSocial>();
             Assert.Equal(150, (int)GameManager.totalGem);
             Assert.Equal(ScriptLocalization.Get("UIText/txt_Collected"), social._txtCollectFanpage.text);
         }
@@ -184,6 +172,8 @@ namespace Game.Tests
             int gems = GameManager.totalGem, tokens = GameManager.totalAncientToken;
             Run("call MainController.BtnBack 2", "call ShopBundle.OnclickBuyFishBone", "call ShopBundle.OnclickBuyMaterial 3",
                 "call ShopBundleHero.OnclickBuyBundle 3", "call ShopBundleHero.OnclickOK");
+            Run("call ShopBundle.BuyKamardierSuccess", "call ShopBundle.AfterBuyBundleMaterial 2", "call ShopBundle.AfterBuyBundleMaterial 03",
+                "call ShopBundleHero.BuySuccessBundleSoulGuardian");
             Assert.Equal(gems, (int)GameManager.totalGem);
             Assert.Equal(tokens, (int)GameManager.totalAncientToken);
             Assert.Equal(0, GameManager.levelHero[7]);
