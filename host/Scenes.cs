@@ -13,7 +13,7 @@ namespace Host
         public static void Register()
         {
             Engine.RegisterScene("LoadingFirst", LoadingFirst);
-            Engine.RegisterScene("Login", () => { });
+            Engine.RegisterScene("Login", Login);
             Engine.RegisterScene("Loading", () => Add<LoadingController>().typeOfLoading = 1);
             RegisterMain();
             RegisterSelectMap();
@@ -29,6 +29,13 @@ namespace Host
         static partial void RegisterBattles();
 
         static partial void RegisterServices();
+
+        /// <summary>No controller of the first commit runs Login: a new player (Tutorial 0) goes to the tutorial battle, others to Main.</summary>
+        private static void Login()
+        {
+            GameManager.indexLoading = GameManager.Tutorial == 0 ? 1 : 0;
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Loading");
+        }
 
         /// <summary>CSVReader first: its Awake makes the first-run lists that SaveGameController's Awake saves or replaces.</summary>
         private static void LoadingFirst()
