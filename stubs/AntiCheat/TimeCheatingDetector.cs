@@ -1,6 +1,9 @@
-// Stand-in for Anti-Cheat Toolkit (CodeStage.AntiCheat.Detectors): the time-cheat check against this machine's clock.
+// Stand-in for Anti-Cheat Toolkit (CodeStage.AntiCheat.Detectors): the time-cheat check. In place of the toolkit's online
+// time it keeps the latest time the game has seen (in PlayerPrefs) and judges this machine's clock against it.
 using System;
 using System.Collections;
+using System.Globalization;
+using UnityEngine;
 
 namespace CodeStage.AntiCheat.Detectors
 {
@@ -12,13 +15,12 @@ namespace CodeStage.AntiCheat.Detectors
             CheatDetected
         }
 
-        /// <summary>
-        /// How far the game's clock (the device time a cheater changes) runs from this machine's
-        /// clock (DateTime.UtcNow, the trusted time). Zero unless a test fakes a changed device time.
-        /// </summary>
-        public static TimeSpan GameClockOffset = TimeSpan.Zero;
+        private const string LatestSeenKey = "ACTk.TimeCheatingDetector.LatestSeen";
 
         private static readonly TimeSpan Threshold = TimeSpan.FromMinutes(1);
+
+        /// <summary>This machine's clock; a test sets it back as faketime does for a run.</summary>
+        public static Func<DateTime> Clock = () => DateTime.UtcNow;
 
         public static TimeCheatingDetector Instance { get; } = new TimeCheatingDetector();
 
@@ -26,11 +28,19 @@ namespace CodeStage.AntiCheat.Detectors
 
         public ErrorKind LastError { get; private set; }
 
+        /// <summary>A clock behind the latest time seen is a cheat; a clock ahead of it becomes the latest time seen.</summary>
         public IEnumerator ForceCheckEnumerator()
         {
             IsCheckingForCheat = true;
             yield return null;
-            LastError = GameClockOffset.Duration() > Threshold ? ErrorKind.CheatDetected : ErrorKind.NoError;
+            DateTime now = Clock();
+            string kept = PlayerPrefs.GetString(LatestSeenKey);
+            DateTime latest = kept.Length == 0 ? now : DateTime.FromBinary(long.Parse(kept, CultureInfo.InvariantCulture));
+            LastError = now < latest - Threshold ? ErrorKind.CheatDetected : ErrorKind.NoError;
+            if (now >= latest)
+            {
+                PlayerPrefs.SetString(LatestSeenKey, now.ToBinary().ToString(CultureInfo.InvariantCulture));
+            }
             IsCheckingForCheat = false;
         }
     }
