@@ -14,6 +14,13 @@ namespace Game.Tests
         public static string Start(string dataPath = null)
         {
             Engine.Reset();
+            if (dataPath == null)
+            {
+                // A new player's first-run values, as a new process has them; other tests move these on.
+                GameManager.Tutorial = 0;
+                GameManager.TutorialNoSave = 0;
+                GameManager.stage = -1;
+            }
             dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
             Engine.DataPath = dataPath;
             Scenes.Register();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using CodeStage.AntiCheat.Detectors;
 using Host;
 using UnityEngine;
@@ -47,6 +48,22 @@ namespace Game.Tests
             Commands.Wait(1f);
 
             Assert.False(DetectedCheatController.isCheatTime);
+        }
+
+        [Fact]
+        public void RatePromptShowsAtItsUseCountAndItsRateAnswerSetsIsRate()
+        {
+            GameManager.isRate = 0;
+            Commands commands = new Commands(TextWriter.Null);
+            string path = null;
+            for (int run = 1; run <= 10; run++)
+            {
+                path = Harness.Start(path);
+                Commands.Wait(3f); // each run's battle is one use of the plug-in
+                commands.Execute("call UniRate.AnswerRate");
+                Assert.Equal(run < 10 ? 0 : 1, (int)GameManager.isRate);
+                Engine.Quit();
+            }
         }
     }
 }
