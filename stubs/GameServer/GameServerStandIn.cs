@@ -12,28 +12,10 @@ using System.Web;
 
 public class GameServerStandIn
 {
-    /// <summary>Port of the address used when GAME_SERVER_URL is not set.</summary>
-    public const int DefaultPort = 8765;
-
     private static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     private HttpListener _listener;
     private string _dataFile;
-
-    /// <summary>
-    /// The code's server address with its scheme and host replaced by GAME_SERVER_URL, or by this
-    /// machine's default port, so no run calls the host the code names.
-    /// </summary>
-    public static string Url(string address)
-    {
-        string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
-        if (string.IsNullOrEmpty(server))
-        {
-            server = "http://127.0.0.1:" + DefaultPort;
-        }
-        int path = address.IndexOf('/', address.IndexOf("://", StringComparison.Ordinal) + 3);
-        return server.TrimEnd('/') + address.Substring(path);
-    }
 
     public void Start(int port, string dataFile)
     {

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): WWW and WWWForm, real HTTP GET and form POST.
+// Stand-in for the Unity engine (UnityEngine): WWW and WWWForm, real HTTP GET and form POST to the game server that the
+// setting GAME_SERVER_URL names (the code's server hosts are mapped to it).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -36,6 +37,7 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form)
         {
+            url = ToGameServer(url);
             _request = Task.Run(async () =>
             {
                 try
@@ -56,6 +58,18 @@ namespace UnityEngine
                     _error = e.Message;
                 }
             });
+        }
+
+        /// <summary>The address with its scheme and host replaced by GAME_SERVER_URL (unset: this machine's port 8765), so no run calls the host the code names.</summary>
+        private static string ToGameServer(string url)
+        {
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            if (string.IsNullOrEmpty(server))
+            {
+                server = "http://127.0.0.1:8765";
+            }
+            int path = url.IndexOf('/', url.IndexOf("://", StringComparison.Ordinal) + 3);
+            return server.TrimEnd('/') + url.Substring(path);
         }
 
         public bool isDone => _request.IsCompleted;
