@@ -20,6 +20,7 @@ namespace Host
             RegisterBattles();
             RegisterServices();
             RegisterFlash();
+            RegisterTutorial();
         }
 
         static partial void RegisterMain();
@@ -29,6 +30,8 @@ namespace Host
         static partial void RegisterBattles();
 
         static partial void RegisterServices();
+
+        static partial void RegisterTutorial();
 
         /// <summary>No controller of the first commit runs Login: a new player (Tutorial 0) goes to the tutorial battle, others to Main.</summary>
         private static void Login()
