@@ -28,20 +28,6 @@ namespace Host
             Engine.RegisterPrefab("SelectMap/DailyRewards", () => Add<DailyRewards>().gameObject);
             Engine.RegisterPrefab("SelectMap/EffUpSkill", () => new GameObject("EffUpSkill"));
             Engine.RegisterPrefab("NotificeReward", Reward);
-            Engine.RegisterPrefab("Tutorial", () =>
-            {
-                TutorialController tutorial = Add<TutorialController>();
-                tutorial._Object = null;
-                return tutorial.gameObject;
-            });
-            Engine.RegisterPrefab("TutorialSweetDream", () =>
-            {
-                TutorialText text = Add<TutorialText>();
-                text.textHT = Under<Text>(text);
-                text.textTutorial = Under<Text>(text);
-                text._Object = text._windowStage = text._main = null;
-                return text.gameObject;
-            });
             RegisterSummon();
             Engine.RegisterPrefab("SelectMap/systemHero", () =>
             {
