@@ -115,6 +115,7 @@ namespace Host
             spawn.AllElite.CopyTo(spawn.AllPrefab, 50); // elite ids 50-54 are under 80, so InstanceChild takes them from AllPrefab
             spawn.AllGhost = Enumerable.Repeat(ActorPrefab(null, 200, 1), 6).ToArray();
             spawn.AllGhostWhite = Enumerable.Repeat(ActorPrefab(null, 201, 1), 4).ToArray();
+            spawn.BossTut = ActorPrefab(null, 84, 1); // the tutorial battle's boss, with the stats of id 84 as the spawner reads them
             TalentManager talents = Add<TalentManager>();
             SetField(talents, "_folderPaths", new string[0]);
             SetField(talents, "_talents", new List<BaseTalent>());
