@@ -79,12 +79,22 @@ namespace Game.Tests
         public void DeadCityEliteComesAtFortySecondsWithItsTableHp()
         {
             Begin();
-            Run(DeadCity, "call DeadCityController.OnclickStart", "wait 1");
-            Play(70f);
-            Assert.Empty(EnemyHp(a => a.Id == 50));
+            GameManager.isAuto = true;
+            int[] levels = GameManager.levelHero;
+            GameManager.levelHero = new[] { 20, 20, 1, 0, 0, 0, 0, 0 }; // heroes that hold out until the elite comes
+            try
+            {
+                Run(DeadCity, "call DeadCityController.OnclickStart", "wait 1");
+                Play(70f);
+                Assert.Empty(EnemyHp(a => a.Id == 50));
 
-            Play(15f);
-            Assert.Equal(new[] { 800f }, EnemyHp(a => a.Id == 50));
+                Play(15f);
+                Assert.Equal(new[] { 800f }, EnemyHp(a => a.Id == 50));
+            }
+            finally
+            {
+                GameManager.levelHero = levels;
+            }
         }
 
         [Fact]
