@@ -62,8 +62,9 @@ public class CSVReader : MonoBehaviour
         DataController.ListStatEnemies = dataStatEnemies.Select(x => EnemiesStat.Create(x.id, x.curAtk, x.curHP, x.curArmor, x.curAtkSpeed, x.curSpeed, x.curCrit, x.curDodge, x.curArmorPene, x.curTimecd, x.curAntiMagic, x.iAtk, x.iHP, x.iArmor, x.iAtkSpeed, x.iSpeed, x.iCrit, x.iDodge, x.iTimecd, x.iAntiMagic, x.TimeAtk, x.percentMove)).ToList();
         DataController.ListHeroAttribute = dataAttributeHeroes.Select(x => HeroAttribute.Create(x.id, x.iatkB, x.iatkA, x.iatkS, x.ihpB, x.ihpA, x.ihpS, x.iarmorB, x.iarmorA, x.iarmorS)).ToList();
         DataController.ListHeroQualityAttribute = dataQualityAttribute.Select(x => HeroQualityAttribute.Create(x.id, x.quality, x.levelquality, x.attack, x.armor, x.hp, x.atkSpeed, x.speed, x.crit, x.dodge)).ToList();
-        // First-run progress; SaveGameController.LoadGame replaces these with the saved lists.
-        DataController.ListHeroInfo = dataStatHr.Select(x => HeroInfo.Create(x.id, 1, x.curEnergy, 0, 0, 0, new int[6])).ToList();
+        // First-run progress; SaveGameController.LoadGame replaces these with the saved lists. The first hero has the
+        // skill that the tutorial battle teaches, which it takes away when it ends (UIGamePlayTest.TutorialSweatSay).
+        DataController.ListHeroInfo = dataStatHr.Select(x => HeroInfo.Create(x.id, 1, x.curEnergy, 0, 0, 0, x.id == 0 ? new[] { 1, 0, 0, 0, 0, 0 } : new int[6])).ToList();
         DataController.ListMissionSystem = dataMission.Where(x => x.type == 0 && x.star == 0).Select(x => new MissionMain { idMission = x.id }).ToList();
         DataController.ListMissionDaily = dataMission.Where(x => x.type == 1).Select(x => new MissionMain { idMission = x.id, typeMission = 1 }).ToList();
     }

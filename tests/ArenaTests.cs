@@ -36,6 +36,7 @@ namespace Game.Tests
             GameManager.isAuto = false;
             GameManager.heroesBattle = new[] { 0, 1, -1 };
             GameManager.key_dailyDungeon = 3;
+            DataController.GetHeroByID(0).lvlSk = new int[6]; // the tutorial battle takes its skill away
             Run("scene Main");
             return path;
         }

@@ -28,6 +28,7 @@ namespace Game.Tests
             GameManager.expHero = new int[8];
             GameManager.key_starEasy = new int[60];
             GameManager.heroesBattle = new[] { 0, 1, 2 };
+            DataController.GetHeroByID(0).lvlSk = new int[6]; // the tutorial battle takes its skill away
             DataController.ListNewMonster.AddRange(new[] { 0, 1 });
             setup?.Invoke();
             SceneManager.LoadScene(scene);

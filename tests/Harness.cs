@@ -21,6 +21,9 @@ namespace Game.Tests
                 GameManager.Tutorial = 0;
                 GameManager.TutorialNoSave = 0;
                 GameManager.stage = -1;
+                GameManager.isAuto = false;
+                GameManager.heroesBattle = new[] { 0, -1, -1 };
+                GameManager.levelHero = new[] { 1, 1, 1, 0, 0, 0, 0, 0 };
             }
             dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
             Engine.DataPath = dataPath;

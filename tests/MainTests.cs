@@ -101,10 +101,11 @@ namespace Game.Tests
         [Fact]
         public void SkillPointsBuySkillLevelsAndAResetReturnsThem()
         {
-            GameManager.levelHero[0] = 1;
+            GameManager.levelHero[1] = 1;
             GameManager.totalGem = 150;
             SystemHeroController hero = Open<SystemHeroController>(0);
-            HeroInfo info = DataController.GetHeroByID(0);
+            HeroInfo info = DataController.GetHeroByID(1); // hero 0 holds the tutorial's skill until the tutorial battle ends
+            hero.OnclickHero(1);
             hero.OnclickSkillHero(0);
             hero.OnclickUpgradeSkillHero();
             hero.OnclickUpgradeSkillHero();

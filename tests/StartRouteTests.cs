@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using CodeStage.AntiCheat.Detectors;
 using Host;
 using UnityEngine;
@@ -23,6 +25,42 @@ namespace Game.Tests
             Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);
             Assert.Equal(-1, Object.FindObjectOfType<UIGamePlayTest>().crrStage);
             Assert.NotNull(Object.FindObjectOfType<TutorialText>());
+        }
+
+        /// <summary>
+        /// The tutorial battle as a player plays it: the hint, the joystick, the hand over the attack button, attacks to
+        /// either side with the skill when its hand shows; then the boss's talk, the scripted loss and the talk after it.
+        /// </summary>
+        private static readonly string[] TutorialFight = new[] { "wait 3", "call TutorialText.OnclickOk", "joystick 1 0 0.5", "wait 1",
+                "call TutorialController.OnclickHandTutorial" }
+            .Concat(Repeat(10, "joystick -1 0 0.2", "hold _btnAttack 2", "wait 0.5", "press _allBtnSkill0", "joystick 1 0 0.2", "hold _btnAttack 2"))
+            .ToArray();
+
+        private static readonly string[] TutorialTalks = Repeat(40, "wait 3", "call TutorialTalking.OnclickOk").ToArray();
+
+        private static IEnumerable<string> Repeat(int times, params string[] lines)
+        {
+            return Enumerable.Repeat(lines, times).SelectMany(l => l);
+        }
+
+        [Fact]
+        public void TutorialBattlePlaysToMainAndASecondRunGoesStraightToMain()
+        {
+            string path = Harness.Start();
+
+            Harness.Run(TutorialFight);
+            Assert.Equal(10, GameManager.TutorialNoSave); // the skill's hand was followed
+            Harness.Run(TutorialTalks);
+
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            Assert.Equal(1, (int)GameManager.Tutorial);
+            Assert.Equal(0, GameManager.levelHero[1]);
+            Engine.Quit();
+
+            Harness.Start(path);
+            Commands.Wait(3f);
+
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
