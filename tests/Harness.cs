@@ -15,6 +15,16 @@ namespace Game.Tests
         public static string Start(string dataPath = null)
         {
             Engine.Reset();
+            if (dataPath == null)
+            {
+                // A new player's first-run values, as a new process has them; other tests move these on.
+                GameManager.Tutorial = 0;
+                GameManager.TutorialNoSave = 0;
+                GameManager.stage = -1;
+                GameManager.isAuto = false;
+                GameManager.heroesBattle = new[] { 0, -1, -1 };
+                GameManager.levelHero = new[] { 1, 1, 1, 0, 0, 0, 0, 0 };
+            }
             dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
             Engine.DataPath = dataPath;
             Scenes.Register();
