@@ -28,6 +28,7 @@ namespace Game.Tests
             {
                 DataController.GetHeroByID(hero).energy = 20;
             }
+            DataController.GetHeroByID(0).lvlSk = new int[6]; // the tutorial battle takes its skill away
             GameManager.isAuto = false;
             GameManager._saveSupportStartGame = 0;
             GameManager.key_EasyHardHelll = KeyEasyHardHell.EASY;
