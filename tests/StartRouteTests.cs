@@ -29,12 +29,19 @@ namespace Game.Tests
 
         /// <summary>
         /// The tutorial battle as a player plays it: the hint, the joystick, the hand over the attack button, attacks to
-        /// either side with the skill when its hand shows; then the boss's talk, the scripted loss and the talk after it.
+        /// either side with the skill when its hand shows, until the skill's ghosts are gone; then the boss's talk, the
+        /// scripted loss and the talk after it. The player stops attacking once no enemy is left, as an attack still
+        /// queued when the heroes walk on keeps its swing and the walk from ever finishing.
         /// </summary>
-        private static readonly string[] TutorialFight = new[] { "wait 3", "call TutorialText.OnclickOk", "joystick 1 0 0.5", "wait 1",
-                "call TutorialController.OnclickHandTutorial" }
-            .Concat(Repeat(10, "joystick -1 0 0.2", "hold _btnAttack 2", "wait 0.5", "press _allBtnSkill0", "joystick 1 0 0.2", "hold _btnAttack 2"))
-            .ToArray();
+        private static void TutorialFight()
+        {
+            Harness.Run("wait 3", "call TutorialText.OnclickOk", "joystick 1 0 0.5", "wait 1", "call TutorialController.OnclickHandTutorial");
+            string[] cycle = { "joystick -1 0 0.2", "hold _btnAttack 0.5", "wait 1", "press _allBtnSkill0", "joystick 1 0 0.2", "hold _btnAttack 0.5", "wait 1" };
+            for (int i = 0; i < 300 && !(GameManager.TutorialNoSave == 10 && GameManager.AllEnemies.Count == 0); i++)
+            {
+                Harness.Run(cycle[i % cycle.Length]);
+            }
+        }
 
         private static readonly string[] TutorialTalks = Repeat(40, "wait 3", "call TutorialTalking.OnclickOk").ToArray();
 
@@ -48,7 +55,7 @@ namespace Game.Tests
         {
             string path = Harness.Start();
 
-            Harness.Run(TutorialFight);
+            TutorialFight();
             Assert.Equal(10, GameManager.TutorialNoSave); // the skill's hand was followed
             Harness.Run(TutorialTalks);
 

@@ -217,9 +217,13 @@ namespace UnityEngine
             SendToRunning("OnApplicationFocus", new object[] { focused });
         }
 
-        /// <summary>For tests: ends every object (OnDisable, OnDestroy), drops scenes, assets, timers and handlers and resets time and input.</summary>
+        /// <summary>
+        /// For tests: ends every object (OnDisable, OnDestroy), drops scenes, assets, timers and handlers, resets
+        /// time and input, and starts the random sequence over, so a test's battle plays the same each run.
+        /// </summary>
         public static void Reset()
         {
+            Random.InitState(0);
             foreach (GameObject go in _objects.ToArray())
             {
                 if (!go._destroyed)

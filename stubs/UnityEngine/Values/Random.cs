@@ -5,7 +5,12 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random _random = new System.Random();
+        private static System.Random _random = new System.Random();
+
+        public static void InitState(int seed)
+        {
+            _random = new System.Random(seed);
+        }
 
         /// <summary>Max is exclusive (returns min when max &lt;= min).</summary>
         public static int Range(int min, int max)
