@@ -49,17 +49,9 @@ namespace Host
             {
                 ActorPrefab("BaseFramework/Prefabs/Heroes-Fixed/" + heroes[i], i, 0, i == 1 || i == 4); // the bow and the witch shoot
             }
-            foreach (string drop in new[] { "GoldDrop", "goldSmallDrop", "gemDrop", "soulDrop" })
+            foreach (string drop in new[] { "GoldDrop", "goldSmallDrop", "gemDrop", "soulDrop", "ItemDrop", "materialDrop", "materialUpDrop", "materialSpecialDrop", "ancientTokenDrop" })
             {
-                Engine.RegisterPrefab("UIGP/" + drop, () =>
-                {
-                    GameObject go = new GameObject(drop);
-                    go.layer = ItemLayer;
-                    go.tag = char.ToUpper(drop[0]) + drop.Substring(1);
-                    go.AddComponent<CircleCollider2D>().isTrigger = true;
-                    go.AddComponent<AllDrop>();
-                    return go;
-                });
+                Engine.RegisterPrefab("UIGP/" + drop, () => Drop(drop));
             }
             GameObject heal = HealStatus();
             for (int i = 0; i < 6; i++)
@@ -203,6 +195,34 @@ namespace Host
                     f.SetValue(part, found[0]);
                 }
             }
+        }
+
+        /// <summary>
+        /// A drop under the tag CollectAllItems reads (an ancient token's is "AncientToken"), that jumps out with AllDrop;
+        /// the item and material pickups turn their box and body off when collected, and an item rolls its own stats.
+        /// </summary>
+        private static GameObject Drop(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.layer = ItemLayer;
+            go.tag = name == "ancientTokenDrop" ? "AncientToken" : char.ToUpper(name[0]) + name.Substring(1);
+            go.AddComponent<AllDrop>();
+            if (name == "GoldDrop" || name == "goldSmallDrop" || name == "gemDrop" || name == "soulDrop")
+            {
+                go.AddComponent<CircleCollider2D>().isTrigger = true;
+                return go;
+            }
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            go.AddComponent<Rigidbody2D>().isKinematic = true;
+            if (name == "ItemDrop")
+            {
+                go.AddComponent<ItemDrop>()._SetIt = go.AddComponent<SetDataItemsInGame>();
+            }
+            else if (name != "ancientTokenDrop")
+            {
+                go.AddComponent<MaterialDrop>();
+            }
+            return go;
         }
 
         /// <summary>
