@@ -164,11 +164,14 @@ namespace Host
             return card;
         }
 
-        /// <summary>The art's event key: the animation raises the event half way through.</summary>
-        private static SkeletonGraphic Key(SkeletonGraphic skeleton, string animation, string key)
+        /// <summary>The art's event keys: the animation raises them in order, spread evenly (one key half way through).</summary>
+        private static SkeletonGraphic Key(SkeletonGraphic skeleton, string animation, params string[] keys)
         {
-            skeleton.skeletonDataAsset.GetSkeletonData(true).FindAnimation(animation).Events
-                .Add(new Spine.Event(SkeletonData.DefaultDuration / 2f, new EventData(key)));
+            for (int i = 0; i < keys.Length; i++)
+            {
+                skeleton.skeletonDataAsset.GetSkeletonData(true).FindAnimation(animation).Events
+                    .Add(new Spine.Event(SkeletonData.DefaultDuration * (i + 1) / (keys.Length + 1), new EventData(keys[i])));
+            }
             return skeleton;
         }
 

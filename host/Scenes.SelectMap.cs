@@ -75,6 +75,10 @@ namespace Host
                 map._selectMap = select;
                 if (i < select.map.Length)
                 {
+                    int id = i;
+                    map.gameObject.name = "mapButton" + i;
+                    map.GetComponent<Button>().onClick.AddListener(() => select.OnclickMap(id));
+                    map.skeletonMap = Key(Under<SkeletonGraphic>(map), "unlock", "start", "paper", "end");
                     select.map[i] = map.gameObject;
                 }
                 else
@@ -89,6 +93,7 @@ namespace Host
         {
             WindowStageController stage = Under<WindowStageController>(null);
             stage._infoStage = Under<InfoStage>(stage);
+            stage.btnStart = OnClick.Under(stage, "btnStart", stage, "OnclickStart").gameObject;
             stage._pickhero = Pick(stage, 0);
             stage._pickhero._window = stage;
             stage.systemMain = new[] { Resources.Load<GameObject>("SelectMap/systemHero") };

@@ -33,6 +33,17 @@ public class SystemWinController : MonoBehaviour
                 Record(GameManager.key_starEasy, ref GameManager.key_stageEasy, stars, _stageInfo.energy);
                 break;
         }
+        // The tutorial's first stage won: the hand's (2, 10) step takes the player home to Main's
+        // inventory step.
+        if ((int)GameManager.Tutorial == 1)
+        {
+            GameManager.Tutorial = 2;
+            GameManager.TutorialNoSave = 10;
+            GameObject tu = Instantiate(Resources.Load("Tutorial")) as GameObject;
+            tu.transform.SetParent(transform);
+            tu.transform.localScale = Vector3.one;
+            tu.GetComponent<TutorialController>()._Object = gameObject;
+        }
     }
 
     private void Record(int[] starStage, ref ObscuredInt keyStage, int stars, int exp)
