@@ -52,6 +52,7 @@ namespace Host
             {
                 ItemNotEquip item = Add<ItemNotEquip>();
                 item.textMeshlevel = Under<Text>(item);
+                OnClick.Under(item, "bagItem", item, "OnclickMyseft");
                 return item.gameObject;
             });
             Engine.RegisterPrefab("SelectMap/systemInventory", () =>

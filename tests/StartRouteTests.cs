@@ -70,6 +70,57 @@ namespace Game.Tests
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
         }
 
+        /// <summary>
+        /// The tutorial after the battle, each hand tapped with the button under it (its own click first, as the
+        /// inspector's On Click runs before the listener the hand adds): the map's two hands and the stage window's
+        /// Start, stage 0 won, the win screen's hand home; the inventory (the dropped item pressed, upgrade, upgrade with
+        /// coins, equip, back), the heroes (level up, skill, skill upgrade, back); Start to the map, its hand, the
+        /// cup, the energy hints and Start again: stage 1 with the dragon, won. No code moves Tutorial on from 5.
+        /// </summary>
+        [Fact]
+        public void TutorialAfterTheBattleStepsThroughMapInventoryHeroesAndCupToStageOne()
+        {
+            Harness.Start();
+            TutorialFight();
+            Harness.Run(TutorialTalks);
+            const string hand = "call TutorialController.OnclickHandTutorial", ok = "call TutorialText.OnclickOk";
+
+            Harness.Run("wait 3", "call MainController.OnclickStart", "wait 5", "press mapButton0", "wait 2", ok, "wait 1", "press btnStart", "wait 5");
+            WinOnAuto();
+            Assert.Equal(2, (int)GameManager.Tutorial);
+            Harness.Run(hand, "wait 3", hand, "wait 2", ok, ok, "press bagItem", "wait 1", ok, ok,
+                "call SystemInventoryController.OnclickBtnUpgrade", hand, "wait 1", "call SystemInventoryController.OnclickUpgrade 0", hand, "wait 3",
+                "call SystemInventoryController.OnclickEquip", hand, "wait 1", "call SystemShopInventory.OnclickBack", hand, "wait 2");
+            Assert.Equal(3, (int)GameManager.Tutorial);
+            Harness.Run(hand, "wait 2", ok, ok, "call SystemHeroController.OnclickUpgradeLevelHero", hand, "wait 1",
+                "call SystemHeroController.OnclickSkillHero 0", hand, "wait 1", "call SystemHeroController.OnclickUpgradeSkillHero", hand, "wait 1",
+                "call SystemHeroController.OnclickBack", hand, "wait 1");
+            Assert.Equal(4, (int)GameManager.Tutorial);
+            Harness.Run(hand, "wait 5", ok, ok, "wait 1", "press mapButton0", "wait 2", ok, ok, "wait 1",
+                "call WindowStageController.OnclickReceiveBonusStage", hand, "wait 1", "call CollectCup.OnclickOpenCard 0", "wait 1",
+                "call CollectCup.OnclickOpenCard 1", "wait 2", "call CollectCup.OnclickOk");
+            Assert.Equal(5, (int)GameManager.Tutorial);
+            Harness.Run(Repeat(7, "wait 1", ok).ToArray());
+            Harness.Run("wait 1", "press btnStart", "wait 5");
+            for (int i = 0; i < 30 && Harness.Find<TutorialTalking>() != null; i++)
+            {
+                Harness.Run("wait 3", "call TutorialTalking.OnclickOk");
+            }
+            WinOnAuto();
+
+            Assert.Equal(2, (int)GameManager.key_stageEasy);
+        }
+
+        /// <summary>The stage on auto, each new monster's card closed, until the win screen shows.</summary>
+        private static void WinOnAuto()
+        {
+            Harness.Run("call UIGamePlayTest.OnclickAutoMode");
+            for (int i = 0; i < 40 && Harness.Find<SystemWinController>() == null; i++)
+            {
+                Harness.Run("wait 5", "call NewMonster.OnclickClose");
+            }
+        }
+
         [Fact]
         public void ClockSetBackBehindTheLatestTimeSeenIsACheatAndTheRightClockIsNot()
         {
