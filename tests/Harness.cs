@@ -24,6 +24,10 @@ namespace Game.Tests
                 GameManager.isAuto = false;
                 GameManager.heroesBattle = new[] { 0, -1, -1 };
                 GameManager.levelHero = new[] { 1, 1, 1, 0, 0, 0, 0, 0 };
+                GameManager.key_stageEasy = 0;
+                GameManager.key_UnlockMap = 0;
+                GameManager.indexPickStage = -1;
+                GameManager._saveSupportStartGame = 0;
             }
             dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
             Engine.DataPath = dataPath;
