@@ -96,7 +96,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += deltaTime;
             Time.frameCount++;
-            Physics2D.StepTriggers();
+            // Start comes before the physics step, so an object made last frame has started before its first contact.
             foreach (MonoBehaviour b in _behaviours.ToArray())
             {
                 if (b._on && !b._started)
@@ -105,6 +105,7 @@ namespace UnityEngine
                     Send(b, "Start");
                 }
             }
+            Physics2D.StepTriggers();
             SendToStarted("Update");
             foreach (Coroutine c in _coroutines.ToArray())
             {
