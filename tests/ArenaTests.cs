@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Framework.Character;
 using Host;
@@ -15,20 +14,11 @@ namespace Game.Tests
     {
         private const string DeadCity = "call MainController.BtnBack 5";
 
-        private static void Run(params string[] lines)
-        {
-            Commands commands = new Commands(TextWriter.Null);
-            foreach (string line in lines)
-            {
-                commands.Execute(line);
-            }
-        }
-
         /// <summary>A second-run player (tutorial done, no support dragon, heroes 0 and 1, today's three keys) on Main.</summary>
         private static string Begin()
         {
             string path = Harness.Start();
-            Run("wait 3");
+            Harness.Run("wait 3");
             GameManager.Tutorial = 10;
             GameManager._saveSupportStartGame = 2;
             GameManager.key_stageEasy = 0;
@@ -37,7 +27,7 @@ namespace Game.Tests
             GameManager.heroesBattle = new[] { 0, 1, -1 };
             GameManager.key_dailyDungeon = 3;
             DataController.GetHeroByID(0).lvlSk = new int[6]; // the tutorial battle takes its skill away
-            Run("scene Main");
+            Harness.Run("scene Main");
             return path;
         }
 
@@ -48,7 +38,7 @@ namespace Game.Tests
             {
                 if (Object.FindObjectOfType<NewMonster>() != null)
                 {
-                    Run("call NewMonster.OnclickClose");
+                    Harness.Run("call NewMonster.OnclickClose");
                 }
                 Engine.Tick(Commands.FrameTime);
             }
@@ -67,12 +57,12 @@ namespace Game.Tests
                 Begin();
                 GameManager.isLogin = 2;
                 DataController.ListNewMonster.Clear();
-                Run(entry[0], entry[1], "wait 8");
+                Harness.Run(entry[0], entry[1], "wait 8");
 
                 Assert.NotNull(Object.FindObjectOfType<NewMonster>());
                 Assert.Equal(0f, Time.timeScale);
                 Assert.NotEmpty(DataController.ListNewMonster);
-                Run("call NewMonster.OnclickClose");
+                Harness.Run("call NewMonster.OnclickClose");
             }
         }
 
@@ -85,7 +75,7 @@ namespace Game.Tests
             GameManager.levelHero = new[] { 20, 20, 1, 0, 0, 0, 0, 0 }; // heroes that hold out until the elite comes
             try
             {
-                Run(DeadCity, "call DeadCityController.OnclickStart", "wait 1");
+                Harness.Run(DeadCity, "call DeadCityController.OnclickStart", "wait 1");
                 Play(70f);
                 Assert.Empty(EnemyHp(a => a.Id == 50));
 
@@ -105,7 +95,7 @@ namespace Game.Tests
             {
                 Begin();
                 GameManager.levelTeam = 14;
-                Run(DeadCity, "call DeadCityController.OnclickBtnNormalHardHell " + pick, "call DeadCityController.OnclickStart", "wait 1");
+                Harness.Run(DeadCity, "call DeadCityController.OnclickBtnNormalHardHell " + pick, "call DeadCityController.OnclickStart", "wait 1");
                 Play(3f);
 
                 float[] hp = EnemyHp(a => a.Id < 50);
@@ -121,10 +111,10 @@ namespace Game.Tests
             string path = Begin();
             for (int i = 0; i < 3; i++)
             {
-                Run("scene Main", DeadCity, "call DeadCityController.OnclickStart", "wait 1");
+                Harness.Run("scene Main", DeadCity, "call DeadCityController.OnclickStart", "wait 1");
                 Assert.Equal("DeadCity", SceneManager.GetActiveScene().name);
             }
-            Run("scene Main", DeadCity, "call DeadCityController.OnclickStart", "wait 1");
+            Harness.Run("scene Main", DeadCity, "call DeadCityController.OnclickStart", "wait 1");
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Assert.Equal(24, Object.FindObjectOfType<NotificeController>().typeNotifice);
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Framework.Character;
 using Framework.Damage;
 using TelraNor.EventSystem;
@@ -44,12 +43,6 @@ namespace Game.Tests
                 Engine.Tick(Commands.FrameTime);
             }
             Assert.True(done());
-        }
-
-        /// <summary>The player's taps on the battle's controls, as the host reads them.</summary>
-        private static void Tap(string command)
-        {
-            new Commands(TextWriter.Null).Execute(command);
         }
 
         [Fact]
@@ -159,7 +152,7 @@ namespace Game.Tests
         {
             Actor hero = Controlled();
             float x = hero.transform.position.x;
-            Tap("joystick -1 0 0.4");
+            Harness.Run("joystick -1 0 0.4");
 
             Assert.True(hero.transform.position.x < x - 0.1f);
             Assert.True(hero.IsCurrentState<ActorIdleState>());
@@ -173,8 +166,8 @@ namespace Game.Tests
             Action<Actor, Actor, float, int> onDamage = (by, target, damage, skill) => hits += by == hero && skill == -1 ? 1 : 0;
             Messenger.AddListener(EventKey.DEAL_DAMAGE, onDamage);
             float side = GameManager.AllEnemies[0].transform.position.x > hero.transform.position.x ? 1f : -1f;
-            Tap("joystick " + side + " 0 0.1");
-            Tap("hold _btnAttack 8");
+            Harness.Run("joystick " + side + " 0 0.1");
+            Harness.Run("hold _btnAttack 8");
             Messenger.RemoveListener(EventKey.DEAL_DAMAGE, onDamage);
 
             Assert.True(hits > 0);
@@ -185,7 +178,7 @@ namespace Game.Tests
         {
             Actor hero = Controlled();
             float x = hero.transform.position.x;
-            Tap("press _btnDash");
+            Harness.Run("press _btnDash");
             Commands.Wait(1f);
 
             Assert.True(hero.transform.position.x > x + 1f);
@@ -197,7 +190,7 @@ namespace Game.Tests
         {
             Controlled(() => DataController.GetHeroByID(0).lvlSk[0] = 1);
             SetSkillGamePlay skills = Object.FindObjectOfType<SetSkillGamePlay>();
-            Tap("press _allBtnSkill0");
+            Harness.Run("press _allBtnSkill0");
             Commands.Wait(2.2f);
 
             Assert.True(skills.clipCoolDown[0].gameObject.activeSelf);
