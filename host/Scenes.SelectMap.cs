@@ -78,7 +78,7 @@ namespace Host
                     int id = i;
                     map.gameObject.name = "mapButton" + i;
                     map.GetComponent<Button>().onClick.AddListener(() => select.OnclickMap(id));
-                    map.skeletonMap = Key(Key(Under<SkeletonGraphic>(map), "unlock", "start", "paper", "end"), "born", "paper");
+                    map.skeletonMap = Key(Key(Under<SkeletonGraphic>(map), "unlock", "start", "end"), "born", "paper");
                     select.map[i] = map.gameObject;
                 }
                 else

@@ -253,7 +253,7 @@ public class MainController : MonoBehaviour
 
     /// <summary>
     /// At the start of a Main tutorial step the hand points at the button to press next: the
-    /// inventory (step 2), the heroes (3), start (4), the talent tree (7) or summon (20).
+    /// inventory (step 2), the heroes (3), start (1, 4, 5, 6), the talent tree (7) or summon (20).
     /// </summary>
     public void SetTutorial()
     {
@@ -266,7 +266,10 @@ public class MainController : MonoBehaviour
             case 3:
                 target = btnSystem[0];
                 break;
+            case 1:
             case 4:
+            case 5:
+            case 6:
                 target = btnStart;
                 break;
             case 7:

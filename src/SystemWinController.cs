@@ -34,10 +34,15 @@ public class SystemWinController : MonoBehaviour
                 break;
         }
         // The tutorial's first stage won: the hand's (2, 10) step takes the player home to Main's
-        // inventory step.
-        if ((int)GameManager.Tutorial == 1)
+        // inventory step. Stage 1, won at step 5, leads to step 6's map hands (its hand here is the
+        // (6, 10) one); stage 2, won at step 6, to Main's talent step 7.
+        if ((int)GameManager.Tutorial == 6)
         {
-            GameManager.Tutorial = 2;
+            GameManager.Tutorial = 7;
+        }
+        else if ((int)GameManager.Tutorial == 1 || (int)GameManager.Tutorial == 5)
+        {
+            GameManager.Tutorial = (int)GameManager.Tutorial == 1 ? 2 : 6;
             GameManager.TutorialNoSave = 10;
             GameObject tu = Instantiate(Resources.Load("Tutorial")) as GameObject;
             tu.transform.SetParent(transform);

@@ -72,20 +72,21 @@ namespace Game.Tests
 
         /// <summary>
         /// The tutorial after the battle, each hand tapped with the button under it (its own click first, as the
-        /// inspector's On Click runs before the listener the hand adds): the map's two hands and the stage window's
-        /// Start, stage 0 won, the win screen's hand home; the inventory (the dropped item pressed, upgrade, upgrade with
+        /// inspector's On Click runs before the listener the hand adds): Start's hand, the map's hand and the stage
+        /// window's Start, stage 0 won, the win screen's hand home; the inventory (the dropped item pressed, upgrade, upgrade with
         /// coins, equip, back), the heroes (level up, skill, skill upgrade, back); Start to the map, its hand, the
-        /// cup, the energy hints and Start again: stage 1 with the dragon, won. No code moves Tutorial on from 5.
+        /// cup, the energy hints and Start again: stage 1 with the dragon, won; the win screen's hand, Start's hand, the map
+        /// and stage 2, won; the talent tree's hands (a talent, its upgrade, back) to the tutorial's end.
         /// </summary>
         [Fact]
-        public void TutorialAfterTheBattleStepsThroughMapInventoryHeroesAndCupToStageOne()
+        public void TutorialAfterTheBattleStepsThroughMapInventoryHeroesCupAndTalentsToItsEnd()
         {
             Harness.Start();
             TutorialFight();
             Harness.Run(TutorialTalks);
             const string hand = "call TutorialController.OnclickHandTutorial", ok = "call TutorialText.OnclickOk";
 
-            Harness.Run("wait 3", "call MainController.OnclickStart", "wait 5", "press mapButton0", "wait 2", ok, "wait 1", "press btnStart", "wait 5");
+            Harness.Run("wait 3", hand, "call MainController.OnclickStart", "wait 5", "press mapButton0", "wait 2", ok, "wait 1", "press btnStart", "wait 5");
             WinOnAuto();
             Assert.Equal(2, (int)GameManager.Tutorial);
             Harness.Run(hand, "wait 3", hand, "wait 2", ok, ok, "press bagItem", "wait 1", ok, ok,
@@ -108,7 +109,18 @@ namespace Game.Tests
             }
             WinOnAuto();
 
-            Assert.Equal(2, (int)GameManager.key_stageEasy);
+            Assert.Equal(6, (int)GameManager.Tutorial);
+            Harness.Run(hand, "call SystemWinController.BtnHomeComback", "wait 5", hand, "call MainController.OnclickStart", "wait 5", ok, ok,
+                "press mapButton0", "wait 2", ok, ok, "wait 1", "press btnStart", "wait 5");
+            WinOnAuto();
+            Assert.Equal(7, (int)GameManager.Tutorial);
+            int points = GameManager.totalPointTeam;
+            Harness.Run("call SystemWinController.BtnHomeComback", "wait 5", hand, "wait 1", "call SystemSkillTreeController.OnclickTalent 0", hand,
+                "call SystemSkillTreeController.OnclickUpgrade", hand, "call SystemSkillTreeController.OnclickBack", hand);
+
+            Assert.Equal(3, (int)GameManager.key_stageEasy);
+            Assert.Equal(points - 1, (int)GameManager.totalPointTeam);
+            Assert.Equal(8, (int)GameManager.Tutorial);
         }
 
         /// <summary>The stage on auto, each new monster's card closed, until the win screen shows.</summary>
