@@ -145,6 +145,7 @@ namespace Host
             {
                 SummonController summon = Add<SummonController>();
                 summon._mapHide = Key(Under<SkeletonGraphic>(summon), "boom", "end");
+                summon.btnOneTime = OnClick.Under(summon, "btnOneTime", summon, "OnclickSummonHeroOne").gameObject;
                 summon.AllCard = Under<Transform>(summon).gameObject;
                 summon._allCardEnd = new CardSummon[10];
                 for (int i = 0; i < summon._allCardEnd.Length; i++)

@@ -35,10 +35,11 @@ public class SystemWinController : MonoBehaviour
         }
         // The tutorial's first stage won: the hand's (2, 10) step takes the player home to Main's
         // inventory step. Stage 1, won at step 5, leads to step 6's map hands (its hand here is the
-        // (6, 10) one); stage 2, won at step 6, to Main's talent step 7.
-        if ((int)GameManager.Tutorial == 6)
+        // (6, 10) one); stage 2, won at step 6, to Main's talent step 7; the first win after the
+        // talents (step 8) to Main's summon step 20.
+        if ((int)GameManager.Tutorial == 6 || (int)GameManager.Tutorial == 8)
         {
-            GameManager.Tutorial = 7;
+            GameManager.Tutorial = (int)GameManager.Tutorial == 6 ? 7 : 20;
         }
         else if ((int)GameManager.Tutorial == 1 || (int)GameManager.Tutorial == 5)
         {

@@ -28,6 +28,9 @@ namespace Game.Tests
                 GameManager.key_UnlockMap = 0;
                 GameManager.indexPickStage = -1;
                 GameManager._saveSupportStartGame = 0;
+                GameManager.totalPointTeam = 1;
+                GameManager.levelTeam = 1;
+                GameManager.expTeam = 0;
             }
             dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
             Engine.DataPath = dataPath;

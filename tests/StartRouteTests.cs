@@ -76,10 +76,11 @@ namespace Game.Tests
         /// window's Start, stage 0 won, the win screen's hand home; the inventory (the dropped item pressed, upgrade, upgrade with
         /// coins, equip, back), the heroes (level up, skill, skill upgrade, back); Start to the map, its hand, the
         /// cup, the energy hints and Start again: stage 1 with the dragon, won; the win screen's hand, Start's hand, the map
-        /// and stage 2, won; the talent tree's hands (a talent, its upgrade, back) to the tutorial's end.
+        /// and stage 2, won; the talent tree's hands (a talent, its upgrade, back), which end the main tutorial; stage 3
+        /// with a second hero picked, won; the summon's hands (the free pull, its special stone) to the tutorial's end.
         /// </summary>
         [Fact]
-        public void TutorialAfterTheBattleStepsThroughMapInventoryHeroesCupAndTalentsToItsEnd()
+        public void TutorialAfterTheBattleStepsThroughMapInventoryHeroesCupTalentsAndSummonToItsEnd()
         {
             Harness.Start();
             TutorialFight();
@@ -121,12 +122,23 @@ namespace Game.Tests
             Assert.Equal(3, (int)GameManager.key_stageEasy);
             Assert.Equal(points - 1, (int)GameManager.totalPointTeam);
             Assert.Equal(8, (int)GameManager.Tutorial);
+            Harness.Run("call MainController.OnclickStart", "wait 5", "press mapButton0", "wait 2", "press btnStart", "wait 1", "call PickHero.OnclickHero 1",
+                "press btnStart", "wait 5");
+            WinOnAuto();
+            Assert.Equal(20, (int)GameManager.Tutorial);
+            Harness.Run("call SystemWinController.BtnHomeComback", "wait 5", hand, "wait 2", ok, ok, "press btnOneTime", "wait 10",
+                "call StoneSpecial.OnclickMySefl", hand);
+
+            Assert.Equal(23, (int)GameManager.Tutorial);
         }
 
-        /// <summary>The stage on auto, each new monster's card closed, until the win screen shows.</summary>
+        /// <summary>The stage on auto (kept from the last battle), each new monster's card closed, until the win screen shows.</summary>
         private static void WinOnAuto()
         {
-            Harness.Run("call UIGamePlayTest.OnclickAutoMode");
+            if (!GameManager.isAuto)
+            {
+                Harness.Run("call UIGamePlayTest.OnclickAutoMode");
+            }
             for (int i = 0; i < 40 && Harness.Find<SystemWinController>() == null; i++)
             {
                 Harness.Run("wait 5", "call NewMonster.OnclickClose");
