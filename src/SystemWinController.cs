@@ -37,18 +37,23 @@ public class SystemWinController : MonoBehaviour
         // inventory step. Stage 1, won at step 5, leads to step 6's map hands (its hand here is the
         // (6, 10) one); stage 2, won at step 6, to Main's talent step 7; the first win after the
         // talents (step 8) to Main's summon step 20.
-        if ((int)GameManager.Tutorial == 6 || (int)GameManager.Tutorial == 8)
+        switch ((int)GameManager.Tutorial)
         {
-            GameManager.Tutorial = (int)GameManager.Tutorial == 6 ? 7 : 20;
-        }
-        else if ((int)GameManager.Tutorial == 1 || (int)GameManager.Tutorial == 5)
-        {
-            GameManager.Tutorial = (int)GameManager.Tutorial == 1 ? 2 : 6;
-            GameManager.TutorialNoSave = 10;
-            GameObject tu = Instantiate(Resources.Load("Tutorial")) as GameObject;
-            tu.transform.SetParent(transform);
-            tu.transform.localScale = Vector3.one;
-            tu.GetComponent<TutorialController>()._Object = gameObject;
+            case 1:
+            case 5:
+                GameManager.Tutorial++;
+                GameManager.TutorialNoSave = 10;
+                GameObject tu = Instantiate(Resources.Load("Tutorial")) as GameObject;
+                tu.transform.SetParent(transform);
+                tu.transform.localScale = Vector3.one;
+                tu.GetComponent<TutorialController>()._Object = gameObject;
+                break;
+            case 6:
+                GameManager.Tutorial = 7;
+                break;
+            case 8:
+                GameManager.Tutorial = 20;
+                break;
         }
     }
 
