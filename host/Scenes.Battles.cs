@@ -261,6 +261,11 @@ namespace Host
                     SetField(dash, "_distance", 2f);
                     SetField(dash, "_speed", 10f);
                 }
+                if (team == 0 && id == 4)
+                {
+                    // the support dragon's goodbye (UIGamePlayTest.TutorialDragonGoAway), cast by the code alone
+                    SetField(Skill<MultiTaskSkill>(go, 7, 0f, null, Leave()), "_autoCast", true);
+                }
                 go.AddComponent<PathFinder>();
                 go.AddComponent<ClosestTargetQuery>();
                 Finish(go);
@@ -467,7 +472,17 @@ namespace Host
             SetField(range, "_bulletPrefab", bullet);
             SetField(range, "_damageDealer", dealer);
             SetField(range, "_onSpawnBullet", new UnityEngine.Events.UnityEvent());
+            SetField(range, "_aimTrans", null); // no aim marker: one bullet at the target (a placeholder's 0 children fire none)
             return range;
+        }
+
+        /// <summary>The dragon's leaving move: a charge along its facing, which the task ends at the arena's edge.</summary>
+        private static Task Leave()
+        {
+            ChargeCurrentDirectionTask charge = Task<ChargeCurrentDirectionTask>("Leave");
+            SetField(charge, "_speed", 8f);
+            SetField(charge, "_distance", 15f);
+            return charge;
         }
 
         /// <summary>The ranged attack's bullet: it follows its target and hits the first enemy it touches.</summary>

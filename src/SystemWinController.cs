@@ -36,7 +36,8 @@ public class SystemWinController : MonoBehaviour
         // The tutorial's first stage won: the hand's (2, 10) step takes the player home to Main's
         // inventory step. Stage 1, won at step 5, leads to step 6's map hands (its hand here is the
         // (6, 10) one); stage 2, won at step 6, to Main's talent step 7; the first win after the
-        // talents (step 8) to Main's summon step 20.
+        // talents (step 8) to Main's summon step 20. The win at step 6 is the support dragon's last
+        // battle at the player's side: the next one plays its goodbye.
         switch ((int)GameManager.Tutorial)
         {
             case 1:
@@ -50,6 +51,7 @@ public class SystemWinController : MonoBehaviour
                 break;
             case 6:
                 GameManager.Tutorial = 7;
+                GameManager._saveSupportStartGame = 1;
                 break;
             case 8:
                 GameManager.Tutorial = 20;

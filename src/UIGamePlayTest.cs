@@ -1765,7 +1765,7 @@ public class UIGamePlayTest : MonoBehaviour
     advanced.IsLooting = false;
 
     _actor.ChangeToEmptyState();
-    _actor.SkillEngine.InteruptCurrentSkill();
+    _actor.SkillEngine.InterrupAllSkills();
     _actor.LockStateTransitions = true;
     _actor.PlayerInput.Lock = true;
     _actor.PlayerInput.Active = false;

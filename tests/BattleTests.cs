@@ -69,6 +69,62 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheKnightAndTheBowWinAStoryStageWithTheBowsBullets()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => GameManager.heroesBattle = new[] { 0, 1, -1 });
+            ui.OnclickAutoMode();
+            WaitFor(() => Object.FindObjectOfType<SystemWinController>() != null, 180f);
+            Commands.Wait(1f);
+
+            Assert.Equal(1, (int)GameManager.key_stageEasy);
+        }
+
+        /// <summary>
+        /// An attack pressed in the frame the heroes walk on (4 s after the wave's end) is still queued then: the walk
+        /// drops it, or its swing and the walk would take each other's animation every frame and the next wave never come.
+        /// </summary>
+        [Fact]
+        public void AnAttackPressedAsTheHeroesWalkOnIsDroppedAndTheNextWaveComes()
+        {
+            Battle<UIGamePlayTest>("GamePlay");
+            WaitFor(() => GameManager.NextWave, 120f);
+            float walk = Time.time + 4f, frame = Commands.FrameTime * Time.timeScale;
+            while (Time.time + frame + frame < walk)
+            {
+                Engine.Tick(Commands.FrameTime);
+            }
+            Harness.Run("hold _btnAttack 0.01"); // two frames down: the second queues the attack, the walk starts at its end
+
+            WaitFor(() => !GameManager.NextWave, 15f);
+        }
+
+        /// <summary>
+        /// The support dragon fights beside the lone knight up to the tutorial's win at step 6; the next battle opens on
+        /// its goodbye, whose OK sends it on its way before the waves come, and it is gone for good (saved).
+        /// </summary>
+        [Fact]
+        public void TheSupportDragonSaysGoodbyeInTheBattleAfterTheStepSixWinAndLeaves()
+        {
+            UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () =>
+            {
+                GameManager.Tutorial = 6;
+                GameManager._saveSupportStartGame = 0;
+                GameManager.heroesBattle = new[] { 0, -1, -1 };
+            });
+            ui.OnclickAutoMode();
+            WaitFor(() => Object.FindObjectOfType<SystemWinController>() != null, 180f);
+            Commands.Wait(1f);
+            SceneManager.LoadScene("GamePlay");
+            WaitFor(() => Object.FindObjectOfType<TutorialTalking>() != null);
+            Harness.Run("wait 3", "call TutorialTalking.OnclickOk");
+
+            WaitFor(() => GameManager.AllEnemies.Count > 0);
+            Assert.Single(Object.FindObjectsOfType<Actor>(), a => a.TeamId == 0 && !a.Die);
+            Engine.Quit();
+            Assert.Equal(2, CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("_saveSupportStartGame"));
+        }
+
+        [Fact]
         public void StoryStageIsLostWhenItsHeroesFallBeforeTheTimer()
         {
             UIGamePlayTest ui = Battle<UIGamePlayTest>("GamePlay", () => GameManager.heroesBattle = new[] { 0, -1, -1 });

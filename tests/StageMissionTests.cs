@@ -67,14 +67,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HeroThatFallsOnStage2FailsNeverDieAndTheStageIsNotCleared()
+        public void HeroThatFallsOnStage4FailsNeverDieAndTheStageIsNotCleared()
         {
-            StartStage(2, 0);
+            StartStage(4, 0);
             Run("call UIGamePlayTest.OnclickAutoMode");
             SystemLoseController lose = PlayUntil<SystemLoseController>();
 
             Assert.Equal(new[] { 0, 0 }, lose.isCompleteMission.Take(2));
-            Assert.Equal(0, GameManager.key_starEasy[1]);
+            Assert.Equal(0, GameManager.key_starEasy[3]);
         }
 
         [Fact]

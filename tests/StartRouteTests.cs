@@ -30,8 +30,7 @@ namespace Game.Tests
         /// <summary>
         /// The tutorial battle as a player plays it: the hint, the joystick, the hand over the attack button, attacks to
         /// either side with the skill when its hand shows, until the skill's ghosts are gone; then the boss's talk, the
-        /// scripted loss and the talk after it. The player stops attacking once no enemy is left, as an attack still
-        /// queued when the heroes walk on keeps its swing and the walk from ever finishing.
+        /// scripted loss and the talk after it.
         /// </summary>
         private static void TutorialFight()
         {
@@ -76,8 +75,9 @@ namespace Game.Tests
         /// window's Start, stage 0 won, the win screen's hand home; the inventory (the dropped item pressed, upgrade, upgrade with
         /// coins, equip, back), the heroes (level up, skill, skill upgrade, back); Start to the map, its hand, the
         /// cup, the energy hints and Start again: stage 1 with the dragon, won; the win screen's hand, Start's hand, the map
-        /// and stage 2, won; the talent tree's hands (a talent, its upgrade, back), which end the main tutorial; stage 3
-        /// with a second hero picked, won; the summon's hands (the free pull, its special stone) to the tutorial's end.
+        /// and stage 2, won; the talent tree's hands (a talent, its upgrade, back), which end the main tutorial; the knight
+        /// levelled with the stones and stage 0 again, opened by the support dragon's goodbye, won; the summon's hands
+        /// (the free pull, its special stone) to the end.
         /// </summary>
         [Fact]
         public void TutorialAfterTheBattleStepsThroughMapInventoryHeroesCupTalentsAndSummonToItsEnd()
@@ -122,17 +122,22 @@ namespace Game.Tests
             Assert.Equal(3, (int)GameManager.key_stageEasy);
             Assert.Equal(points - 1, (int)GameManager.totalPointTeam);
             Assert.Equal(8, (int)GameManager.Tutorial);
-            Harness.Run("call MainController.OnclickStart", "wait 5", "press mapButton0", "wait 2", "press btnStart", "wait 1", "call PickHero.OnclickHero 1",
-                "press btnStart", "wait 5");
+            // From here the knight fights alone (the dragon says goodbye in the next battle) and stage 3 is too strong
+            // for it: the player spends the stones on its level and plays the first stage again.
+            Harness.Run("call MainController.BtnBack 0");
+            Harness.Run(Repeat(11, "call SystemHeroController.OnclickUpgradeLevelHero", "wait 2").ToArray());
+            Harness.Run("call SystemHeroController.OnclickBack", "wait 1", "call MainController.OnclickStart", "wait 5", "press mapButton0", "wait 2",
+                "call StageController#1.OnclickMySelf", "press btnStart", "wait 1", "press btnStart", "wait 5");
             WinOnAuto();
             Assert.Equal(20, (int)GameManager.Tutorial);
+            Assert.Equal(2, (int)GameManager._saveSupportStartGame);
             Harness.Run("call SystemWinController.BtnHomeComback", "wait 5", hand, "wait 2", ok, ok, "press btnOneTime", "wait 10",
                 "call StoneSpecial.OnclickMySefl", hand);
 
             Assert.Equal(23, (int)GameManager.Tutorial);
         }
 
-        /// <summary>The stage on auto (kept from the last battle), each new monster's card closed, until the win screen shows.</summary>
+        /// <summary>The stage on auto (kept from the last battle), each new monster's card and talk closed, until the win screen shows.</summary>
         private static void WinOnAuto()
         {
             if (!GameManager.isAuto)
@@ -141,7 +146,7 @@ namespace Game.Tests
             }
             for (int i = 0; i < 40 && Harness.Find<SystemWinController>() == null; i++)
             {
-                Harness.Run("wait 5", "call NewMonster.OnclickClose");
+                Harness.Run("wait 5", "call NewMonster.OnclickClose", "call TutorialTalking.OnclickOk");
             }
         }
 
