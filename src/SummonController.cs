@@ -568,8 +568,7 @@ public class SummonController : MonoBehaviour
     }
 
     /// <summary>
-    /// Gold stone with hero 3, 4 or 5 at 32%, 34% and 34%. This path skips bonusQualityHero, so
-    /// quality, souls and unlock are not updated for this slot.
+    /// Gold stone with hero 3, 4 or 5 at 32%, 34% and 34%, granted like any other card.
     /// </summary>
     private void SureHeroTwoStar(int id)
     {
@@ -587,6 +586,7 @@ public class SummonController : MonoBehaviour
         {
             idHero[id] = 5;
         }
+        bonusQualityHero(idStone[id], idHero[id]);
     }
 
     /// <summary>

@@ -31,6 +31,7 @@ namespace Game.Tests
                 GameManager.totalPointTeam = 1;
                 GameManager.levelTeam = 1;
                 GameManager.expTeam = 0;
+                GameManager.languageSave = "English";
             }
             dataPath = dataPath ?? Directory.CreateTempSubdirectory("game-test").FullName;
             Engine.DataPath = dataPath;

@@ -1,10 +1,15 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -58,7 +63,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SummonFollowsTheOddsTableAndTenPullsEndInGold()
+        public void SummonFollowsTheOddsTableAndTenPullsEndInAGrantedGoldCard()
         {
             SummonController summon = Open<SummonController>(6);
             int pulls = 0, common = 0;
@@ -69,6 +74,7 @@ namespace Game.Tests
                 int[] stone = Pulled(summon, "idStone"), hero = Pulled(summon, "idHero");
                 Assert.Equal(1, stone[9]);
                 Assert.InRange(hero[9], 3, 5);
+                Assert.True(DataController.GetHeroByID(hero[9]).quality >= 1 && GameManager.levelHero[hero[9]] > 0);
                 for (int slot = 0; slot < 9; slot++, pulls++)
                 {
                     Assert.Contains(hero[slot], stone[slot] == 0 ? new[] { 0, 1, 2, 3, 4, 5 } : stone[slot] == 1 ? new[] { 3, 4, 5 } : new[] { 6 });
@@ -187,7 +193,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PickingALanguageChangesTheTextsShownAfter()
+        public void PickingALanguageChangesTheTextsShownAfterAndAtTheNextStart()
         {
             MainController main = Main();
             main.OnclickSetting();
@@ -196,7 +202,22 @@ namespace Game.Tests
             main.BtnBack(0);
             Commands.Wait(1f);
             Assert.True(Shows("Cấp 1"));
-            Object.FindObjectOfType<SystemLanguageController>().OnclickPickLanguage(0);
+            Engine.Quit();
+
+            // the next start: the program in a new process on the same save, the heroes screen opened before the settings
+            ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = Encoding.UTF8
+            };
+            start.Environment["GAME_DATA_DIR"] = Engine.DataPath;
+            using (Process host = Process.Start(start))
+            {
+                host.StandardInput.Write("wait 3\nscene Main\ncall MainController.BtnBack 0\nwait 1\nshow\nquit\n");
+                host.StandardInput.Close();
+                Assert.Contains(": Cấp 1\n", host.StandardOutput.ReadToEnd());
+            }
         }
     }
 }

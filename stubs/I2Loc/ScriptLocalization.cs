@@ -1,4 +1,5 @@
-// Stand-in for I2 Localization (I2.Loc): terms read from Resources/Localization.csv in the current language.
+// Stand-in for I2 Localization (I2.Loc): terms read from Resources/Localization.csv in the current language, which is
+// kept in PlayerPrefs as the plug-in keeps it, so a new start shows the language picked last.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -7,7 +8,13 @@ namespace I2.Loc
 {
     public static class LocalizationManager
     {
-        public static string CurrentLanguage { get; set; } = "English";
+        private const string LanguageKey = "I2 Language";
+
+        public static string CurrentLanguage
+        {
+            get { return PlayerPrefs.GetString(LanguageKey, "English"); }
+            set { PlayerPrefs.SetString(LanguageKey, value); }
+        }
     }
 
     public static class ScriptLocalization
