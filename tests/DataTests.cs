@@ -17,7 +17,6 @@ namespace Game.Tests
         [Fact]
         public void SkillTextOfAnotherHeroIsShownInEveryLanguage()
         {
-            GameManager.languageSave = "English";
             Harness.Start();
             Harness.Run("wait 3", "scene Main", "call MainController.BtnBack 0", "wait 1", "call SystemHeroController.OnclickHero 1",
                 "call SystemHeroController.OnclickSkillHero 0");

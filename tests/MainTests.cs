@@ -16,10 +16,9 @@ namespace Game.Tests
     /// <summary>The Main scene's jobs, each through the screen MainController.BtnBack opens, as its buttons call it.</summary>
     public class MainTests
     {
-        /// <summary>Starts on a fresh save in English and goes on to Main.</summary>
+        /// <summary>Starts on a fresh save (in English) and goes on to Main.</summary>
         private static MainController Main()
         {
-            GameManager.languageSave = "English";
             Harness.Start();
             Commands.Wait(3f);
             SceneManager.LoadScene("Main");

@@ -104,10 +104,6 @@ namespace Game.Tests
             Assert.Equal(5, (int)GameManager.Tutorial);
             Harness.Run(Repeat(7, "wait 1", ok).ToArray());
             Harness.Run("wait 1", "press btnStart", "wait 5");
-            for (int i = 0; i < 30 && Harness.Find<TutorialTalking>() != null; i++)
-            {
-                Harness.Run("wait 3", "call TutorialTalking.OnclickOk");
-            }
             WinOnAuto();
 
             Assert.Equal(6, (int)GameManager.Tutorial);
