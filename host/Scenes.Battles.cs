@@ -38,6 +38,7 @@ namespace Host
         public const int HeroLayer = 8;
         public const int MonsterLayer = 9;
         private const int ItemLayer = 10;
+        private static readonly string[] CoinDrops = { "GoldDrop", "goldSmallDrop", "gemDrop", "soulDrop" };
 
         static partial void RegisterBattles()
         {
@@ -49,7 +50,7 @@ namespace Host
             {
                 ActorPrefab("BaseFramework/Prefabs/Heroes-Fixed/" + heroes[i], i, 0, i == 1 || i == 4); // the bow and the witch shoot
             }
-            foreach (string drop in new[] { "GoldDrop", "goldSmallDrop", "gemDrop", "soulDrop", "ItemDrop", "materialDrop", "materialUpDrop", "materialSpecialDrop", "ancientTokenDrop" })
+            foreach (string drop in CoinDrops.Concat(new[] { "ItemDrop", "materialDrop", "materialUpDrop", "materialSpecialDrop", "ancientTokenDrop" }))
             {
                 Engine.RegisterPrefab("UIGP/" + drop, () => Drop(drop));
             }
@@ -207,7 +208,7 @@ namespace Host
             go.layer = ItemLayer;
             go.tag = name == "ancientTokenDrop" ? "AncientToken" : char.ToUpper(name[0]) + name.Substring(1);
             go.AddComponent<AllDrop>();
-            if (name == "GoldDrop" || name == "goldSmallDrop" || name == "gemDrop" || name == "soulDrop")
+            if (CoinDrops.Contains(name))
             {
                 go.AddComponent<CircleCollider2D>().isTrigger = true;
                 return go;
