@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Spine;
 using Spine.Unity;
@@ -169,10 +170,10 @@ namespace Host
         /// <summary>The art's event keys: the animation raises them in order, spread evenly (one key half way through).</summary>
         private static SkeletonGraphic Key(SkeletonGraphic skeleton, string animation, params string[] keys)
         {
+            List<Spine.Event> events = skeleton.skeletonDataAsset.GetSkeletonData(true).FindAnimation(animation).Events;
             for (int i = 0; i < keys.Length; i++)
             {
-                skeleton.skeletonDataAsset.GetSkeletonData(true).FindAnimation(animation).Events
-                    .Add(new Spine.Event(SkeletonData.DefaultDuration * (i + 1) / (keys.Length + 1), new EventData(keys[i])));
+                events.Add(new Spine.Event(SkeletonData.DefaultDuration * (i + 1) / (keys.Length + 1), new EventData(keys[i])));
             }
             return skeleton;
         }
