@@ -48,6 +48,8 @@ public class DeadCityController : MonoBehaviour
 
     private GameObject Noti;
 
+    private Sprite[] defaultMaterialSprites;
+
     // Start is called before the first frame update
     private void Start()
     {
@@ -104,6 +106,21 @@ public class DeadCityController : MonoBehaviour
                 break;
         }
 
+        if (defaultMaterialSprites == null)
+        {
+            defaultMaterialSprites = new Sprite[imageMaterial.Length];
+            for (int i = 0; i < imageMaterial.Length; i++)
+            {
+                defaultMaterialSprites[i] = imageMaterial[i].sprite;
+            }
+        }
+
+        for (int i = 0; i < imageMaterial.Length; i++)
+        {
+            imageMaterial[i].sprite = defaultMaterialSprites[i];
+            imageMaterial[i].SetNativeSize();
+        }
+
         // The tier value is the one OnclickBtnNormalHardHell has just stored, so this switch
         // always matches the button the player pressed.
         switch ((int) GameManager.key_EasyHardHelllDeadCity)
@@ -119,8 +136,8 @@ public class DeadCityController : MonoBehaviour
                 for (int i = 0; i < imageMaterial.Length; i++)
                 {
                     // Sprites are loaded in order from index 103, so imageMaterial[0] gets
-                    // Material103, imageMaterial[1] gets Material104, and so on. Nothing in this
-                    // method reloads the other tiers' sprites.
+                    // Material103, imageMaterial[1] gets Material104, and so on. The other tiers
+                    // use the scene's original sprites, restored above.
                     Sprite sprite = Resources.Load<Sprite>("ImageMaterial/Material" + (103 + i));
                     imageMaterial[i].sprite = sprite;
                     imageMaterial[i].SetNativeSize();
