@@ -539,8 +539,7 @@ public class DetailItemController : MonoBehaviour
                 bgMaterial.SetActive(false);
             }
             
-            // The sell price is set only below max level. At max, priceSell and textSell keep
-            // their previous values.
+            // The sell price is set here below max level, and in the max-level branch otherwise.
             priceSell = priceSellAll[_ItemPick.colour][_ItemPick.levelItem];
             textSell.text =  "+" + priceSell.ToString();    
         }else{
@@ -549,6 +548,8 @@ public class DetailItemController : MonoBehaviour
             textpercentUpCoin.text = string.Empty;
             textpercentUpGem.text = string.Empty;
             textPriceUpgrade.text = ScriptLocalization.Get("UIText/txt_AUI_Max");
+            priceSell = priceSellAll[_ItemPick.colour][_ItemPick.levelItem];
+            textSell.text =  "+" + priceSell.ToString();
         }
     }
 
