@@ -67,6 +67,7 @@ public class EnhanceController : MonoBehaviour
     private int percentCoin;
     private int percentGem;
     private int rdPercentSucess;
+    private bool _isEnhancing;
     public BgCraftAndUpgradeItem skeletonBgItem;
 
     public SystemCraftAndUpgrade _systemCraftAndUpgrade;
@@ -87,6 +88,7 @@ public class EnhanceController : MonoBehaviour
         // Glow is reset to 1 each time the panel opens, in case a tween was interrupted while the
         // panel was disabled.
         imageItemEnhance.material.SetFloat("_Glow", 1);
+        _isEnhancing = false;
         InstanceItemStart();
         BgUpgrade.SetActive(false);
         BgInfo.SetActive(false);
@@ -592,6 +594,8 @@ public class EnhanceController : MonoBehaviour
 	
     public void OnclickUpgrade(int _typeBtn)
     {
+        if (_isEnhancing)
+            return;
         // An item at its cap shows notice 5. Otherwise both buttons require the materials first,
         // and missing materials show notice 16.
         if (_ItemPick.levelItem < lvMax)
@@ -677,6 +681,7 @@ public class EnhanceController : MonoBehaviour
 
     private IEnumerator EnhanceItem(int type)
     {
+        _isEnhancing = true;
         if (type == 0)
         {
             if (GameManager.totalCoin >= priceUpgradeCoin)
@@ -694,7 +699,7 @@ public class EnhanceController : MonoBehaviour
                     _ItemPick.numberFailed = 0;
                     MasterAudio.PlaySound("UISFX", 1f, null, 0f, "enhanceSuccess", null, false);
 
-                    StartCoroutine(UpgradeSuccess());
+                    yield return StartCoroutine(UpgradeSuccess());
                 }
                 else
                 {
@@ -723,7 +728,7 @@ public class EnhanceController : MonoBehaviour
                     _ItemPick.numberFailed = 0;
                     MasterAudio.PlaySound("UISFX", 1f, null, 0f, "enhanceSuccess", null, false);
 
-                    StartCoroutine(UpgradeSuccess());
+                    yield return StartCoroutine(UpgradeSuccess());
                 }
                 else
                 {
@@ -744,6 +749,7 @@ public class EnhanceController : MonoBehaviour
         // fades out and the background effect is hidden.
         _effectCraftBG2.GetComponent<Image>().DOFade(0, 0.3f).OnComplete(() => _effectCraftBG2.SetActive(false));
         _effectCraftBG.SetActive(false);
+        _isEnhancing = false;
     }
     
     IEnumerator UpgradeSuccess()
