@@ -17,9 +17,9 @@ public class EquipAndSell : MonoBehaviour
 
     public void ScaleBG()
     {
-        // Finishing any running tween first stops an open and a close from fighting over the same
+        // Stopping any running tween first stops an open and a close from fighting over the same
         // size and scale.
-        if (_tween1 != null) _tween1.Complete();
+        if (_tween1 != null) _tween1.Kill();
         if (_tween2 != null) _tween2.Complete();
 
         // Height is reset to 0 before tweening so every open starts from a collapsed panel, even
