@@ -145,11 +145,13 @@ namespace Framework.Character
 
         public void SetTintColorAlpha(float a)
         {
-            // This changes the shared material, affecting every renderer that uses it. The flash
-            // amount below goes through a per-renderer property block instead.
+            // The tint goes through the per-renderer property block, as the flash amount below
+            // does, so other renderers using the same material are unaffected.
             Color color = _renderer.sharedMaterial.GetColor(SHADER_FIELD_TINT_COLOR);
             color.a = a;
-            _renderer.sharedMaterial.SetColor(SHADER_FIELD_TINT_COLOR, color);
+            _renderer.GetPropertyBlock(_propBlock);
+            _propBlock.SetColor(SHADER_FIELD_TINT_COLOR, color);
+            _renderer.SetPropertyBlock(_propBlock);
         }
 
         public void SetWhiteFadingAmount(float value)

@@ -6,10 +6,16 @@ namespace UnityEngine
     public sealed class MaterialPropertyBlock
     {
         internal readonly Dictionary<string, float> Floats = new Dictionary<string, float>();
+        internal readonly Dictionary<string, Color> Colors = new Dictionary<string, Color>();
 
         public void SetFloat(string name, float value)
         {
             Floats[name] = value;
+        }
+
+        public void SetColor(string name, Color value)
+        {
+            Colors[name] = value;
         }
     }
 }

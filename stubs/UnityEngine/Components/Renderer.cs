@@ -12,6 +12,7 @@ namespace UnityEngine
         private Material _sharedMaterial;
 
         private readonly Dictionary<string, float> _blockFloats = new Dictionary<string, float>();
+        private readonly Dictionary<string, Color> _blockColors = new Dictionary<string, Color>();
 
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
 
@@ -28,6 +29,11 @@ namespace UnityEngine
             {
                 properties.Floats[pair.Key] = pair.Value;
             }
+            properties.Colors.Clear();
+            foreach (KeyValuePair<string, Color> pair in _blockColors)
+            {
+                properties.Colors[pair.Key] = pair.Value;
+            }
         }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties)
@@ -36,6 +42,11 @@ namespace UnityEngine
             foreach (KeyValuePair<string, float> pair in properties.Floats)
             {
                 _blockFloats[pair.Key] = pair.Value;
+            }
+            _blockColors.Clear();
+            foreach (KeyValuePair<string, Color> pair in properties.Colors)
+            {
+                _blockColors[pair.Key] = pair.Value;
             }
         }
     }
