@@ -311,6 +311,7 @@ namespace Host
             }
             graphic.AddComponent<EquipmentController>();
             graphic.transform.SetParent(go.transform);
+            if (team == 0) graphic.transform.localRotation = Quaternion.Euler(0, 180, 0); // heroes face right, toward the waves
             CircleCollider2D los = new GameObject("LOS").AddComponent<CircleCollider2D>();
             los.transform.SetParent(go.transform);
             los.isTrigger = true;

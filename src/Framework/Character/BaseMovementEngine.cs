@@ -121,12 +121,12 @@ namespace Framework.Character {
             GraphicTransform = _trans.Find("Graphic");
             _collider = GetComponent<Collider2D>();
 
-            // A Y rotation above zero, such as 180, means the graphic faces left. This matches the
+            // A Y rotation above zero, such as 180, means the graphic faces right. This matches the
             // way SyncGraphicDirection rotates it.
             if (GraphicTransform.localRotation.eulerAngles.y > 0)
-                _directionSign = -1;
-            else
                 _directionSign = 1;
+            else
+                _directionSign = -1;
         }
 
         protected virtual void Start() {
@@ -246,7 +246,7 @@ namespace Framework.Character {
         /// <param name="duration"></param>
         /// <returns></returns>
         public int MoveTweening(Vector3 position, float duration, Action onComplete = null) {
-            if (this.gameObject.isStatic && BlockMovement) {
+            if (this.gameObject.isStatic || BlockMovement) {
                 return -1;
             }
 
@@ -275,7 +275,7 @@ namespace Framework.Character {
         /// <param name="duration"></param>
         /// <param name="onComplete"></param>
         public int MoveTweeningLocal(Vector3 localPosition, float duration, Action<GameObject> onComplete = null) {
-            if (this.gameObject.isStatic && BlockMovement) {
+            if (this.gameObject.isStatic || BlockMovement) {
                 return -1;
             }
 
