@@ -113,7 +113,7 @@ namespace Framework.Character
             }
             else
             {
-                if (_openMouth)
+                if (_openMouth && CapturedActor != null)
                 {
                     CapturedActor.SetActiveGraphic(true);
                     CapturedActor.SetActive(true);
