@@ -46,7 +46,7 @@ namespace Framework.Character
                 _healthTimer = 0;
                 foreach (var ally in machine.TargetFinder.InSightAllies)
                 {
-                    if (ally == machine) { continue; }
+                    if (ally == null || ally == machine) { continue; }
                 
                     var t = Vector3.SqrMagnitude(ally.CachedTransform.position - machine.CachedTransform.position);
                     if (t <= machine.LOS * machine.LOS)
