@@ -274,7 +274,7 @@ namespace Framework.Character
 				}
 			}
 
-			if (_path.Count > 0)
+			if (_path != null && _path.Count > 0)
 			{
 				_currentTargetCell = _path[0];
 				_tmpDestination = Grid.CellToWorld(_currentTargetCell);
@@ -357,6 +357,9 @@ namespace Framework.Character
 				}
 
 				unstuckDirection = Vector3.Normalize(unstuckDirection);
+
+				Vector3 temp1 = temp + unstuckDirection * 10;
+				escapePos = bounds.ClosestPoint(temp1) + unstuckDirection * 0.3f;
 			}
 
 			if (_path != null)
@@ -366,7 +369,7 @@ namespace Framework.Character
 				_avoidingObstacle = false;
 			}
 
-			if (CheckingPositionAvailable(CachedTransform.position))
+			if (CheckingPositionAvailable(escapePos))
 			{
 				Teleport(escapePos);
 			}
