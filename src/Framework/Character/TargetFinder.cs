@@ -213,7 +213,7 @@ namespace Framework.Character
             }
 
             // With no enemies, the actor's line of sight is turned off and on again.
-            if (_inSightEnemies.Count == 0)
+            if (!HasEnemyInSight)
             {
                 _actor.SetActiveLOS(false);
                 _actor.SetActiveLOS(true);
