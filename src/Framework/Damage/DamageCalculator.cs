@@ -117,6 +117,9 @@ namespace Framework.Damage
             {
                 Messenger.Broadcast(EventKey.EVADE, attacker, defender);
                 success = false;
+                _defenderTempMods.Clear(defenderAttribute);
+                if (attacker && attacker.Attribute)
+                    _attackerTempMods.Clear(attacker.Attribute);
                 return 0f;
             }
 
@@ -125,7 +128,12 @@ namespace Framework.Damage
             if (defender.Health)
             {
                 if (defender.Health.GetType().Equals(typeof(HealthHit)))
+                {
+                    _defenderTempMods.Clear(defenderAttribute);
+                    if (attacker && attacker.Attribute)
+                        _attackerTempMods.Clear(attacker.Attribute);
                     return 0f;
+                }
             }
 
             // These defaults make a missing attacker neutral: no penetration, crit, life steal or
@@ -251,7 +259,12 @@ namespace Framework.Damage
             if (defender.Health)
             {
                 if (defender.Health.GetType().Equals(typeof(HealthHit)))
+                {
+                    _defenderTempMods.Clear(defenderAttribute);
+                    if (attacker && attacker.Attribute)
+                        _attackerTempMods.Clear(attacker.Attribute);
                     return 0f;
+                }
             }
 
             AttributeGroup attackerAttribute = null;
