@@ -18,7 +18,7 @@ namespace Framework.Damage
         public override void Apply(Actor attacker, Actor defender) {
             
             if (MathUtils.RandomBoolean(Chance) && !defender.CompareTag("Boss") && !defender.gameObject.isStatic &&
-                defender.MovementEngine != null)
+                defender.MovementEngine != null && attacker != null && attacker.MovementEngine != null)
             {
                 // The push follows the attacker's facing, not the line between the two actors.
                 Vector3 destination = defender.CachedTransform.position +
