@@ -25,9 +25,8 @@ namespace Framework.Damage
                 // For example, 0.05 per unit over 10 units gives a 0.5 PercentAdd.
                 _mod.Value = _buffPercentagePerMeter * distance;
                 
-                // Goes through the attacker's calculator, while the other effects use the
-                // defender's.
-                attacker.DamageCalculator.AddAttackerTemporaryModifier("attack", _mod);
+                // Goes through the defender's calculator, like the other effects.
+                defender.DamageCalculator.AddAttackerTemporaryModifier("attack", _mod);
             }
         }
 
