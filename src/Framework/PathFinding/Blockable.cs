@@ -34,16 +34,18 @@ namespace Framework.PathFinding
 
         private void Awake()
         {
-            // Recalculation fills bounds only for active grids, while the loop below assigns
-            // GridContainers by index, so the two orders line up only when every grid is active.
+            // Recalculation fills bounds only for active grids and sets each GridMap itself;
+            // otherwise the loop below assigns GridContainers by index.
             if (_recalculateAtRuntime)
             {
                 CalculateBlockableBounds();
             }
-
-            for (int i = 0; i < _blockableBounds.Length; i++)
+            else
             {
-                _blockableBounds[i].GridMap = SingletonMonoBehaviour<GridManager>.Instance.GridContainers[i];
+                for (int i = 0; i < _blockableBounds.Length; i++)
+                {
+                    _blockableBounds[i].GridMap = SingletonMonoBehaviour<GridManager>.Instance.GridContainers[i];
+                }
             }
         }
 
