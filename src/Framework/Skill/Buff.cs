@@ -154,9 +154,12 @@ namespace Framework.Skill
             if (_selfBuff) {
                 Caster.StatusEngine.AddStatuses(gameObject, GetInstanceID(), _statuses);
             } else {
-				// Slots after totalFound can still hold colliders from an earlier cast, and they
-				// get the statuses again.
+				// Slots after totalFound can still hold colliders from an earlier cast, so they
+				// are emptied before the statuses are applied.
 				int totalFound = Physics2D.OverlapCircleNonAlloc(transform.position, _radius, _targets, _targetMask);
+				for (int i = totalFound; i < _targets.Length; i++) {
+					_targets[i] = null;
+				}
                 if (totalFound > 0) {
 					foreach(Collider2D collider in _targets) {
 						if (collider != null) {
