@@ -31,8 +31,8 @@ namespace Framework.Skill
         protected override void OnCasting()
         {
             base.OnCasting();
-            // -1 marks the first tick, which records the starting step without changing the
-            // modifier.
+            // -1 marks the first tick, which records the starting step and sets the modifier
+            // for it.
             _prevStep = _currentStep = -1;
             Caster.Attribute.AddModifier(_mod.AttributeName, _mod.Modifier, null);
         }
@@ -45,6 +45,8 @@ namespace Framework.Skill
             int step = (int) ((1f - this.Caster.Health.CurrentHealthPercentage)/_healthPercentStep);
             if (_currentStep == -1) {
                 _currentStep = _prevStep = step;
+                _percentBuff = step*_percentBuffAdd;
+                _mod.Modifier.Value = _percentBuff;
             }
             else {
                 if (_currentStep != step) {
