@@ -25,8 +25,9 @@ namespace Framework.Skill
         protected override void OnCasting()
         {
             base.OnCasting();
-            // The base values are read again on each cast; if they were scaled before, the scaled
-            // values become the new base.
+            // The base values are read on the first cast only, so later casts keep the unscaled
+            // values as the base.
+            if (_baseModValues != null) return;
             _baseModValues = new float[_modData.Length];
             for (int i = 0; i < _baseModValues.Length; i++) {
                 _baseModValues[i] = _modData[i].Modifier.Value;
