@@ -44,9 +44,11 @@ namespace Framework.Skill
 
         protected override void OnExit() {
             base.OnExit();
-            // Removes every modifier added with this skill as source. Active flags are not reset
-            // here, so a later run can see a threshold as already active.
+            // Removes every modifier added with this skill as source. Active flags are reset
+            // here, so a later run adds the modifiers again.
             Caster.Attribute.RemoveModifiersFromSource(this);
+            for (int i = 0; i < _buffThresholds.Length; i++)
+                _buffThresholds[i].Active = false;
        
         }
 
