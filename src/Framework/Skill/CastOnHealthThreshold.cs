@@ -67,9 +67,9 @@ namespace Framework.Skill
         {
             if (_actor.Health.CurrentHealthPercentage > _percentage)
             {
-                // The use count is reset only when _limitUse is zero. With a positive limit, uses
-                // never refill while enabled.
-                if (_resetWhenAboveThreshold && _limitUse == 0)
+                // The use count is reset whenever health rises above the threshold, so uses
+                // refill while enabled.
+                if (_resetWhenAboveThreshold)
                 {
                     _useCount = 0;
                 }
