@@ -64,7 +64,7 @@ namespace Framework.Skill
 
         void Awake()
         {
-            _statusEngine = GetComponent<StatusEngine>();
+            _statusEngine = GetComponentInParent<StatusEngine>();
             _skillEngine = GetComponentInParent<SkillEngine>();
             _skill = GetComponent<BaseSkill>();
         }
