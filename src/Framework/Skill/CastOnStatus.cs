@@ -66,7 +66,7 @@ namespace Framework.Skill
             _skill = GetComponent<BaseSkill>();
             _actor = _skillEngine.GetComponent<Actor>();
             _skill.AutoCast = true;
-            _skill.OnExitEvent.AddListener(Reset);
+            _skill.OnExitEvent.AddListener(OnSkillExit);
         }
 
         void Start()
@@ -114,9 +114,15 @@ namespace Framework.Skill
                 _onEndStatus.Invoke();
         }
 
+        private void OnSkillExit()
+        {
+            if (_limitUse && _count >= _numberOfUse)
+                Reset();
+        }
+
         /// <summary>
-        /// Also runs on skill exit, so each execution ends the active state and restores the
-        /// original skill even if the status remains.
+        /// Also runs on skill exit once _limitUse casts are used up, ending the active state and
+        /// restoring the original skill even if the status remains.
         /// </summary>
         private void Reset()
         {
