@@ -18,6 +18,7 @@ namespace Framework.Skill {
       // The count never decreases here, so once the limit is reached this skill spawns nothing
       // more.
       if (_count >= _maxNumber) {
+        IsExecuting = false;
         return;
       }
       _count++;
