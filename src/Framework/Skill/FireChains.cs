@@ -144,9 +144,12 @@ namespace Framework.Skill
 
             //Remove Aura
             Transform minionChainConnect = minion.GraphicTransform.Find("FireChain");
-            // Assumes the aura is the first child of FireChain. It fails if no aura prefab was set
-            // and there are no children.
-            PoolFactory.Despawn(minionChainConnect.GetChild(0));
+            // Assumes the aura is the first child of FireChain. It is spawned only when an aura
+            // prefab is set.
+            if (_fireAuraPrefab != null)
+            {
+                PoolFactory.Despawn(minionChainConnect.GetChild(0));
+            }
 
             //Remove Chain
             Chains fireChain = _chainDict[minion.GetInstanceID()];
@@ -157,9 +160,9 @@ namespace Framework.Skill
             _chainDict.Remove(minion.GetInstanceID());
 
             //Remove Boss Aura
-            if (_chainDict.Count == 0)
+            if (_chainDict.Count == 0 && _auraEffect != null)
             {
-                // _auraEffect is null when there is no aura prefab, so this call would fail.
+                // _auraEffect is null when there is no aura prefab.
                 _auraEffect.SetActive(false);
             }
         }
