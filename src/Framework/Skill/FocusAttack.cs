@@ -32,6 +32,7 @@ namespace Framework.Skill
             _sqrRange = Caster.SkillEngine.GetSkillById(-1).CastingRange * Caster.SkillEngine.GetSkillById(-1).CastingRange;
             // The first in-sight enemy carrying _targetTag becomes the focus; the rest are
             // ignored.
+            _currentTarget = null;
             foreach (Character.Actor crtTarget in Caster.TargetFinder.InSightEnemy)
             {
                 if (crtTarget != null && crtTarget.CompareTag(_targetTag))
