@@ -49,6 +49,7 @@ namespace Framework.Skill {
       Caster.SkillEngine.IsLocked = true;
       Caster.MovementEngine.BlockMovement = true;
       _timer = 0f;
+      _isHealingIdle = false;
 
       // The centre is read before the state change and teleport, and those positions are reused
       // for totem placement.
@@ -85,6 +86,7 @@ namespace Framework.Skill {
       Caster.SkillEngine.IsLocked = false;
       Caster.MovementEngine.BlockMovement = false;
       Caster.StatusEngine.IsLocked = false;
+      Caster.Health.Invincible = false;
       Caster.BackToDefaultState();
 
       for (var i = 0; i < _listTotem.Count; i++) {
