@@ -102,6 +102,7 @@ namespace Framework.Skill
             _isThrowing = false;
             _success = false;
             _isPullingStringBack = false;
+            LeanTween.cancel(_tweenId);
             _reachDest = false;
 
             // Remove modifier
