@@ -66,11 +66,13 @@ namespace Framework.Skill
 
             // Random select
             Actor crtTarget = null;
-            // Picks are drawn with replacement, so one enemy can be chosen more than once. The
+            // Picks are drawn without replacement, so each enemy is chosen at most once. The
             // number of picks is capped by the in-sight count.
-            for (int i = 0; i < _targetNumber && i < _domainList.Count; i++)
+            for (int i = 0; i < _targetNumber && _domainList.Count > 0; i++)
             {
-                crtTarget = _domainList[UnityEngine.Random.Range(0, possileList.Count)];
+                int index = UnityEngine.Random.Range(0, _domainList.Count);
+                crtTarget = _domainList[index];
+                _domainList.RemoveAt(index);
                 _selectedList.Add(crtTarget);
             }
         }
