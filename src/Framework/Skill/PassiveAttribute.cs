@@ -25,7 +25,7 @@ namespace Framework.Skill
 
         protected override void OnExit()
         {
-            base.OnExecuting();
+            base.OnExit();
             if (_mods != null)
             {
                 foreach (ModifierData mod in _mods)
