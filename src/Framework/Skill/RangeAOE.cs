@@ -133,13 +133,12 @@ namespace Framework.Skill
                 }
                 else
                 {
-                    // _startOffset is added here and again after clamping, so local spawns are
-                    // shifted by twice the offset.
-                    spawnPos = _center + Random.insideUnitCircle * _radius + _startOffset;
+                    // _startOffset is added once below, after clamping.
+                    spawnPos = _center + Random.insideUnitCircle * _radius;
                 }
 
-                // The clamp runs before the second offset, so the final position can still lie
-                // outside the movement bound by _startOffset.
+                // The clamp runs before the offset, so a bullet starts _startOffset away from a
+                // point inside the movement bound.
                 spawnPos = ((Vector3)spawnPos).Bound2D(Caster.MovementEngine.MovementBound);
                 spawnPos += _startOffset;
 
