@@ -123,7 +123,7 @@ namespace Framework.Skill
 
             if (_animation.IsNotEmpty() && Caster.AnimationEngine.EnsureSetAnimation(_animation, false) && Caster.AnimationEngine.IsCurrentAnimationComplete)
             {
-                IsExecuting = true;
+                IsExecuting = false;
             }
 
             // With AI on, losing sight of every enemy ends the skill even mid-animation.
