@@ -109,7 +109,7 @@ namespace Framework.Skill
                     var hp = rebirth.GetAttributeBaseValue("hp");
                     // The prefab's base HP is divided by the number of tracked minions; 300 HP
                     // with 3 minions gives 100.
-                    rebirth.SetBaseValue("hp", hp / _rebirthMinions.Count, true);
+                    rebirth.SetBaseValue("hp", hp / Mathf.Max(1, _rebirthMinions.Count), true);
 
                     // The master dies in the same frame as the spawn.
                     _actor.Health.CurrentHealth = 0;
