@@ -132,8 +132,9 @@ public class SecondaryEffect : MonoBehaviour
 		var number = Physics2D.OverlapCircleNonAlloc (transform.position, _radius, _targets, _affectLayer);
 		if ( number > 0 )
 		{
-			foreach( var target in _targets )
+			for( int i = 0; i < number; i++ )
 			{
+				var target = _targets[i];
 				if (target == null) {
 					continue;
 				}
