@@ -23,6 +23,7 @@ namespace Framework.Skill {
 		private int _currentStack;
 		private bool _active;
 		private float _timer;
+		private bool _modifierAdded;
 
 		public float ActiveDuration {
 			get { return _duration; }
@@ -62,7 +63,10 @@ namespace Framework.Skill {
 		protected override void OnCasting ()
 		{
 			base.OnCasting ();
-			Caster.Attribute.AddModifier (_buffData.AttributeName, _buffData.Modifier, null);
+			if (!_modifierAdded) {
+				Caster.Attribute.AddModifier (_buffData.AttributeName, _buffData.Modifier, null);
+				_modifierAdded = true;
+			}
 		}
 
 		/// <summary>
@@ -89,6 +93,7 @@ namespace Framework.Skill {
 			_active = false;
 			_timer = 0;
 			_currentStack = 0;
+			_buffData.Modifier.Value = 0;
 		}
 	}
 }
