@@ -187,6 +187,7 @@ namespace Framework.Skill
             if (_totems.Count == 0)
             {
                 _leaderEffectTrans.gameObject.SetActive(false);
+                _chosenTotem = null;
             }
         }
 
@@ -197,10 +198,11 @@ namespace Framework.Skill
                 return;
             }
 
-            // Only the leader's lifetime ending is handled here; other totems whose lifetime ends
-            // stay in both collections.
+            // Other totems whose lifetime ends are only dropped from both collections.
             if (actor != ChosenTotem)
             {
+                _totemIds.Remove(id);
+                _totems.Remove(actor);
                 return;
             }
 
@@ -216,6 +218,7 @@ namespace Framework.Skill
             if (_totems.Count == 0)
             {
                 _leaderEffectTrans.gameObject.SetActive(false);
+                _chosenTotem = null;
             }
         }
 
@@ -232,6 +235,7 @@ namespace Framework.Skill
 
             _totems.Clear();
             _totemIds.Clear();
+            _chosenTotem = null;
             _leaderEffectTrans.gameObject.SetActive(false);
         }
     }
