@@ -33,8 +33,8 @@ namespace Framework.Status
         {
             base.End();
 
-            // If input is inactive at end, the inverted scalar stays in place.
-            if (_actor != null && _actor.PlayerInput.Active)
+            // Restore the scalar even if input is inactive at end.
+            if (_actor != null)
             {
                 _actor.PlayerInput.JoystickDirectionScalar = 1f;
             }
