@@ -98,8 +98,8 @@ namespace Framework.Status
                 }
             }
 
-            // This runs even after Stop within the same tick, and with null actors it would throw.
-            if (_timer >= 1f)
+            // Health only moves while both actors are still linked.
+            if (_timer >= 1f && _target != null && _owner != null)
             {
                 _timer = 0f;
                 // The same amount is taken and given, so the total health is conserved.
