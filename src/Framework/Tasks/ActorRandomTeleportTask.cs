@@ -91,14 +91,14 @@ namespace Framework.Tasks
 
         private void Teleport()
         {
+            Vector3 destination = _destination;
             if (_randomPosition)
             {
-                _destination = MathUtils.RandomPointInBound2D(Caster.MovementEngine.MovementBound);
+                destination = MathUtils.RandomPointInBound2D(Caster.MovementEngine.MovementBound);
             }
-            // With _randomPosition off, _offset is added to the stored field, so each teleport
-            // moves it by one more offset.
-            _destination += _offset;
-            Caster.CachedTransform.position = _destination;
+            // _offset is added to a local copy, so the stored field keeps its configured value.
+            destination += _offset;
+            Caster.CachedTransform.position = destination;
             if (Caster.TargetFinder.IgnoreBehindEnemies)
             {
                 Caster.TargetFinder.IgnoringBehindEnemies();
