@@ -62,6 +62,7 @@ namespace Framework.Tasks
                     }
                 }
             }
+            IsCompleted = true;
         }
     }
 }
