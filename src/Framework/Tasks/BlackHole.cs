@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Framework.Character;
 using Framework.Skill;
+using Framework.Status;
 using TelraNor.Extensions;
 using TelraNor.Inspector;
 using TelraNor.TaskManagement;
@@ -66,9 +67,13 @@ namespace Framework.Tasks
             base.End();
             foreach (var actor in _pullActors)
             {
-                // On End, every caught actor has its movement and skill locks cleared, then the
-                // list is emptied so the next Begin starts fresh.
-                actor.MovementEngine.BlockMovement = false;
+                // On End, every caught actor has its skill lock cleared, and its movement lock too
+                // unless a status with BLOCK_MOVEMENT still applies. The list is then emptied so
+                // the next Begin starts fresh.
+                if (actor.StatusEngine == null || !actor.StatusEngine.HasStatusWithTag(StatusTag.BLOCK_MOVEMENT))
+                {
+                    actor.MovementEngine.BlockMovement = false;
+                }
                 if (actor.SkillEngine != null)
                 {
                     actor.SkillEngine.IsLocked = false;
