@@ -38,11 +38,12 @@ namespace Framework.Tasks
                         // With a delay, the graphic is hidden later by the tween instead of by
                         // Capture.
                         block.Capture(_target, false);
+                        var capturedTarget = _target;
                         LeanTween.delayedCall(_delayDisappear, () =>
                         {
-                            if (_target != null)
+                            if (capturedTarget != null)
                             {
-                                _target.SetActiveGraphic(false);
+                                capturedTarget.SetActiveGraphic(false);
                             }
                         });
                     }
