@@ -288,9 +288,9 @@ namespace Framework.Tasks
                         if (actor != null && _damageDealer != null)
                         {
                             bool isLastAttackSoFar;
-                            // Skill is dereferenced directly here even though the broadcasts
-                            // around it guard for null.
-                            var result = _damageDealer.DealDamage(Caster, actor, Skill.Id, out isLastAttackSoFar);
+                            // Skill is guarded for null here, as in the broadcasts
+                            // around it.
+                            var result = _damageDealer.DealDamage(Caster, actor, Skill != null ? Skill.Id : -999, out isLastAttackSoFar);
                             if (result)
                             {
                                 Messenger.Broadcast("hit", Caster, actor.gameObject.GetInstanceID(), Skill != null ? Skill.Id : -999);
