@@ -147,7 +147,7 @@ namespace Framework.Tasks
                 bullet2D.Target = Caster.TargetFinder.CurrentTargetEnemy != null
                     ? Caster.TargetFinder.CurrentTargetEnemy.CachedTransform
                     : null;
-                bullet2D.SourceSkillId = Skill.Id;
+                bullet2D.SourceSkillId = Skill != null ? Skill.Id : -999;
 
                 // Damage data is copied before StartBullet here, unlike in RangeAOE.
                 if (_damageDealer != null && bullet2D.DamageDealer != null)
