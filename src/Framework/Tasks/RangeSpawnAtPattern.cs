@@ -150,7 +150,7 @@ namespace Framework.Tasks
             bullet2D.Owner = Caster;
             // Each bullet is spawned at its child and also targets that same transform.
             bullet2D.Target = bulletSpawnAtTransform;
-            bullet2D.SourceSkillId = Skill.Id;
+            bullet2D.SourceSkillId = Skill != null ? Skill.Id : -999;
 
             if (_damageDealer != null && bullet2D.DamageDealer != null)
             {
