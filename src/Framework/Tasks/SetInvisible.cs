@@ -75,7 +75,7 @@ namespace Framework.Tasks
                 else
                 {
                     var oldSkeleonAlpha = Caster.AnimationEngine.Skeleton.Skeleton.A;
-                    _id = LeanTween.value(gameObject, oldSkeleonAlpha, _opacity, _duration).setOnUpdate((float value) =>
+                    _id = LeanTween.value(gameObject, oldSkeleonAlpha, 1f, _duration).setOnUpdate((float value) =>
                     {
                         Caster.AnimationEngine.Skeleton.Skeleton.A = value;
                     })
