@@ -29,6 +29,7 @@ namespace Framework.Tasks
         {
             base.Awake();
             _collider = GetComponent<Collider2D>();
+            _collider.enabled = false;
         }
 
         public override void Begin()
