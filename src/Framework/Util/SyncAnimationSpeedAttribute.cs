@@ -52,7 +52,7 @@ namespace Framework.Util
             {
                 return 1.2f + addSpeed * _movementSpeedScale;
             }
-            return 1.2f + (525f - addSpeed) * _movementSpeedScale;
+            return (1.2f + addSpeed * _movementSpeedScale) * (speed / 3.5f);
         }
 
         private float CalculateAttackAnimSpeed(float atkSpeed)
