@@ -22,6 +22,7 @@ public class SaveGameController : MonoBehaviour
         else if (this != Instance)
         {
             Destroy(this.gameObject);
+            return;
         }
         GameLaunch();
     }
