@@ -434,9 +434,9 @@ public class SetDataHeroes : MonoBehaviour
         armor += heroQA.armor;
         hp += heroQA.hp;
         atkSpeed += heroQA.atkSpeed;
-        speed += heroQA.attack;
+        speed += heroQA.speed;
         crit += heroQA.crit;
-        dodge += heroQA.attack;
+        dodge += heroQA.dodge;
 
 
     }
