@@ -80,6 +80,7 @@ public class StageController : MonoBehaviour
         {
             GetComponent<Image>().sprite = sprite;
             GetComponent<Image>().SetNativeSize();
+            GetComponent<Image>().raycastTarget = true;
             Lock.SetActive(false);
             Stars.SetActive(true);
             checkStars();
