@@ -389,6 +389,7 @@ public class SystemHeroController : MonoBehaviour {
     /// </summary>
     public void OnclickHero(int idHero)
     {
+        if (isLevelUp) return;
         switch (idHero)
         {
             case 0:
