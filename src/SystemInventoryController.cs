@@ -670,6 +670,7 @@ public class SystemInventoryController : MonoBehaviour {
     /// <param name="_itemOld"></param>
     public void InstanceItemClose(ItemController _itemOld) {
         DataController.ItemBags[_itemOld.posList].isUse = -1;
+        Bg_IndexEquiped[_itemOld.type].GetComponent<IndexItem>().indexItem = -1;
         DeleteChild();
         SetItemNotEquipWhenRemove();
         HideSelectEquip();
