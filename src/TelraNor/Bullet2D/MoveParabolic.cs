@@ -22,6 +22,7 @@ namespace TelraNor.Bullet2D
         private Vector3 _targetPos;
         private Bullet2D _bullet;
         private bool _reachTarget;
+        private bool _needsInit;
 
         #region [Unity API]
 
@@ -32,8 +33,8 @@ namespace TelraNor.Bullet2D
         }
 
         /// <summary>
-        /// The target is read in Start, which runs once per object. Pooled reuse keeps the first
-        /// target and the first start position.
+        /// The target is read in Start, which runs once per object. After a pooled object is
+        /// disabled, Update calls Start again to read the new target and start position.
         /// </summary>
         private void Start()
         {
@@ -50,17 +51,34 @@ namespace TelraNor.Bullet2D
             }
         }
 
+        private void OnDisable()
+        {
+            _needsInit = true;
+        }
+
         private void Update()
         {
+            if (_needsInit)
+            {
+                _needsInit = false;
+                Start();
+            }
+
             if (!_reachTarget)
             {
                 var x0 = _startPos.x;
                 var x1 = _targetPos.x;
                 var dist = x1 - x0;
-                // A zero horizontal distance would divide by zero below, so 0.1 is used instead.
+                // A zero horizontal distance would divide by zero below, so the bullet moves
+                // straight to the target instead.
                 if (dist == 0)
                 {
-                    dist = 0.1f;
+                    var straightPos = Vector3.MoveTowards(_trans.position,
+                        new Vector3(x1, _targetPos.y, _trans.position.z), speed * Time.deltaTime);
+                    _trans.position = straightPos;
+                    if (straightPos == _targetPos)
+                        Arrived();
+                    return;
                 }
 
                 var nextX = Mathf.MoveTowards(_trans.position.x, x1, speed * Time.deltaTime);
