@@ -77,6 +77,7 @@ namespace TelraNor.Bullet2D
             var v0x = v0 * cos;
             var v0y = v0 * Mathf.Sin(angle);
 
+            _rigidbody2D.isKinematic = false;
             _rigidbody2D.velocity = new Vector2(v0x, v0y);
         }
 
