@@ -31,6 +31,7 @@ namespace TelraNor.Bullet2D
         private float _flightDuration;
         private float _elapseTime;
         private bool _throw;
+        private Quaternion _throwRotation;
 
         #region [Unity API]
 
@@ -85,6 +86,7 @@ namespace TelraNor.Bullet2D
                 }
             }
 
+            _throwRotation = CachedTransform.rotation;
             _throw = true;
         }
 
@@ -97,7 +99,7 @@ namespace TelraNor.Bullet2D
 
             if (_elapseTime < _flightDuration)
             {
-                // Translate works in local space, so the arc follows the transform's rotation.
+                // Translate works in the space of the rotation at throw time, so the arc follows the launch rotation.
                 var throwX = _vHorizontal * Time.deltaTime;
                 // The vertical speed is taken at the start of the frame, so the height comes out
                 // slightly off the exact arc at large time steps.
@@ -105,13 +107,13 @@ namespace TelraNor.Bullet2D
 
                 if (_yZ)
                 {
-                    _trans.Translate(0, throwY, throwX);
-                    _trans.Rotate(_trans.forward, _rotationSpeed * Time.deltaTime);
+                    _trans.Translate(_throwRotation * new Vector3(0, throwY, throwX), Space.World);
+                    _trans.Rotate(Vector3.forward, _rotationSpeed * Time.deltaTime);
                 }
                 else
                 {
-                    _trans.Translate(throwX, throwY, 0);
-                    _trans.Rotate(_trans.forward, _rotationSpeed * Time.deltaTime);
+                    _trans.Translate(_throwRotation * new Vector3(throwX, throwY, 0), Space.World);
+                    _trans.Rotate(Vector3.forward, _rotationSpeed * Time.deltaTime);
                 }
 
                 _elapseTime += Time.deltaTime;
