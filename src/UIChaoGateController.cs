@@ -544,12 +544,12 @@ public class UIChaoGateController : MonoBehaviour
     public void ChangeControl()
     {
         // idHrControl only increases, so control moves forward through the slots and never returns
-        // to an earlier hero. When a slot is empty the method calls itself to skip to the next
-        // one.
-        if (idHrControl < 3)
+        // to an earlier hero. When a slot is empty or its hero is dead the method calls itself to
+        // skip to the next one.
+        if (idHrControl < 2)
         {
             idHrControl++;
-            if (_allheroes[idHrControl] != null)
+            if (_allheroes[idHrControl] != null && !_allheroes[idHrControl].GetComponent<Actor>().Die)
             {
                 idHrUse = _allheroes[idHrControl].GetComponent<Actor>().Id;
                 checkWhenChangePlayer(idHrControl);
@@ -559,7 +559,7 @@ public class UIChaoGateController : MonoBehaviour
             }
             else
             {
-                // Each call raises idHrControl by one, and the idHrControl < 3 check stops the
+                // Each call raises idHrControl by one, and the idHrControl < 2 check stops the
                 // recursion after at most three steps.
                 ChangeControl();
             }
