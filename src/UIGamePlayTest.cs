@@ -143,6 +143,10 @@ public class UIGamePlayTest : MonoBehaviour
 
  private bool isCrit;
 
+ private bool isChallengeSilent;
+
+ private int percentDesSilent;
+
  private StageInfo _stageInfo;
 
  private List<GameObject> abc = new List<GameObject>();
@@ -383,6 +387,10 @@ public class UIGamePlayTest : MonoBehaviour
    {
     InstanceDragon(new Vector3(-5.5f, posY[maxHeroesBattle], 0f));
    }
+  }
+  if (isChallengeSilent)
+  {
+   Silent(percentDesSilent);
   }
   // SetTalent runs before the talent copies are refreshed below. It therefore sees whatever
   // SetChallenge or earlier code left in them.
@@ -1535,6 +1543,8 @@ public class UIGamePlayTest : MonoBehaviour
    percentDesSpd = percentDes;
    break;
   case 4:
+   isChallengeSilent = true;
+   percentDesSilent = percentDes;
    Silent(percentDes);
    break;
   case 5:
@@ -1919,10 +1929,10 @@ public class UIGamePlayTest : MonoBehaviour
 
  private void CheckLevel(Actor _ac)
  {
-  // maxExpLevelHero is indexed by level - 1, so this assumes a level of at least 1. When a
+  // maxExpLevelHero is indexed by level - 1, so a hero at level 0 (not owned) does not level up. When a
   // level-up happens, exp is reset to 0 and any overflow is dropped. For example, with a cap of
   // 100, 95 + 10 becomes level +1 with 0 exp.
-  if ((float)GameManager.expHero[_ac.Id] >= (float)GameManager.maxExpLevelHero[GameManager.levelHero[_ac.Id] - 1])
+  if (GameManager.levelHero[_ac.Id] > 0 && (float)GameManager.expHero[_ac.Id] >= (float)GameManager.maxExpLevelHero[GameManager.levelHero[_ac.Id] - 1])
   {
    GameManager.expHero[_ac.Id] = 0;
    GameManager.levelHero[_ac.Id]++;
@@ -1972,12 +1982,12 @@ public class UIGamePlayTest : MonoBehaviour
 
  public void ChangeControl()
  {
-  // idHrControl only moves forward. The method recurses past empty slots, and once past slot 2 the
-  // camera goes to the spawner.
-  if (idHrControl < 3)
+  // idHrControl only moves forward. The method recurses past empty or dead slots, and once no slot
+  // is left the camera goes to the spawner.
+  if (idHrControl < 2)
   {
    idHrControl++;
-   if (_allheroes[idHrControl] != null)
+   if (_allheroes[idHrControl] != null && !_allheroes[idHrControl].GetComponent<Actor>().Die)
    {
     idHrUse = _allheroes[idHrControl].GetComponent<Actor>().Id;
     checkWhenChangePlayer(idHrControl);
