@@ -138,7 +138,7 @@ namespace Framework.Tasks
                     // Both a target transform and its position at fire time are set, so the bullet
                     // can follow either one.
                     bullet2D.TargetPosition = _aimTrans.GetChild(i).position;
-                    bullet2D.SourceSkillId = Skill.Id;
+                    bullet2D.SourceSkillId = Skill != null ? Skill.Id : -999;
 
                     if (_damageDealer != null && bullet2D.DamageDealer != null)
                     {
@@ -163,7 +163,7 @@ namespace Framework.Tasks
                 bullet2D.Target = Caster.TargetFinder.CurrentTargetEnemy != null
                     ? Caster.TargetFinder.CurrentTargetEnemy.CachedTransform
                     : null;
-                bullet2D.SourceSkillId = Skill.Id;
+                bullet2D.SourceSkillId = Skill != null ? Skill.Id : -999;
 
                 if (_damageDealer != null && bullet2D.DamageDealer != null)
                 {
