@@ -55,14 +55,14 @@ namespace Framework.Skill
             // With no focus target the skill ends on its first executing frame.
             if (_currentTarget == null)
             {
-                IsExecuting = true;
+                IsExecuting = false;
             }
             else
             {
                 _durationTimer += Time.deltaTime;
                 if (_durationTimer >= _duration)
                 {
-                    IsExecuting = true;
+                    IsExecuting = false;
                 }
                 else
                 {
