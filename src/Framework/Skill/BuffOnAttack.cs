@@ -76,7 +76,7 @@ namespace Framework.Skill
                 }
             }
             // The modifier is temporary, applied for this one damage calculation.
-            attacker.DamageCalculator.AddAttackerTemporaryModifier(_buff.AttributeName, _buff.Modifier);
+            defender.DamageCalculator.AddAttackerTemporaryModifier(_buff.AttributeName, _buff.Modifier);
         }
     }
 }
