@@ -378,6 +378,7 @@ public class SystemInventoryController : MonoBehaviour {
     }
     #endregion
     public void OnclickHero(int idHero) {
+        if (isLevelUp) return;
         idHr = idHero;
         _InfoHero = DataController.GetHeroByID(idHr);
         _HrStat = DataController.GetStatHeroByID(idHr);
