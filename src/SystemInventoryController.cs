@@ -851,9 +851,11 @@ public class SystemInventoryController : MonoBehaviour {
     /// </summary>
     /// <param name="_typeUp">0-coin/1-gem.</param>
     public void OnclickUpgrade(int _typeUp) {
+        if (_isUpgrading) return;
         StartCoroutine(UpgradeItem(_typeUp));
     }
     int rdPercentSucess;
+    bool _isUpgrading;
     ///HS UPgrade**************/
     /// 10%- US - ES - Item Magic
     /// 
@@ -863,6 +865,7 @@ public class SystemInventoryController : MonoBehaviour {
     /// 
     /// /**************/
     IEnumerator UpgradeItem(int _typeUp) {
+        _isUpgrading = true;
 
         // SetLvMax must run first, because it sets hs and copies the prices from DetailItem that
         // are checked below.
@@ -929,6 +932,7 @@ public class SystemInventoryController : MonoBehaviour {
             _effectCraftBG2.SetActive(false);
         });
         _effectCraftBG.SetActive(false);
+        _isUpgrading = false;
     }
 
     public void ShowNoti(int type, int typeNoti = 0) {
