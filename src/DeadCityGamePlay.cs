@@ -530,7 +530,7 @@ public class DeadCityGamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves to the next non-null slot after idHrControl, recursing past empty slots. Control never
+    /// Moves to the next slot after idHrControl that holds a living hero, recursing past empty or dead slots. Control never
     /// moves back to an earlier slot; past the last one, the camera falls back to the spawner.
     /// </summary>
     public void ChangeControl()
@@ -538,7 +538,7 @@ public class DeadCityGamePlay : MonoBehaviour
         if (idHrControl < _allheroes.Length - 1)
         {
             idHrControl++;
-            if (_allheroes[idHrControl] != null)
+            if (_allheroes[idHrControl] != null && !_allheroes[idHrControl].GetComponent<Actor>().Die)
             {
                 idHrUse = _allheroes[idHrControl].GetComponent<Actor>().Id;
                 checkWhenChangePlayer(idHrControl);
