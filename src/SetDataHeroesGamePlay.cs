@@ -448,15 +448,14 @@ public class SetDataHeroesGamePlay : MonoBehaviour
     private void CongAwekening(int idHr, int _quality, int _levelquality)
     {
         Debug.Log(idHr + " - " + _quality + " - " + _levelquality);
-        // Speed and dodge take the awakening attack value here, not their own fields.
         HeroQualityAttribute _itemAw = DataController.GetQualityAttributeHeroByID(idHr, _quality, _levelquality);
         atk += _itemAw.attack;
         armor += _itemAw.armor;
         hp += _itemAw.hp;
         atkSpeed += _itemAw.atkSpeed;
-        speed += _itemAw.attack;
+        speed += _itemAw.speed;
         crit += _itemAw.crit;
-        dodge += _itemAw.attack;
+        dodge += _itemAw.dodge;
     }
     void SetRedItem(int _levelRedItem)
     {
