@@ -66,6 +66,7 @@ namespace Framework.Character
 
                 foreach (var actor in machine.TargetFinder.InSightAllies)
                 {
+                    if (actor == null) { continue; }
                     var sqrDistance = (actor.CachedTransform.position - machine.CachedTransform.position).sqrMagnitude;
 
                     if (sqrDistance <= machine.LOS * machine.LOS)
