@@ -36,6 +36,7 @@ namespace Framework.Skill
 
             foreach (var crtTarget in Caster.TargetFinder.InSightAllies)
             {
+                if (crtTarget == null) { continue; }
                 var sqrDist = Vector3.SqrMagnitude(crtTarget.CachedTransform.position - Caster.CachedTransform.position);
                 // The comparison uses squares. For example, a range of 3 heals allies within a
                 // squared distance of 9.
