@@ -80,6 +80,7 @@ namespace Framework.Skill
             var allies = Caster.TargetFinder.InSightAllies;
             foreach (var ally in allies)
             {
+                if (ally == null) { continue; }
                 if (ally.StatusEngine != null)
                 {
                     // Allies immune to both kinds are skipped.
