@@ -34,6 +34,7 @@ namespace Framework.Tasks
             var allies = Caster.TargetFinder.InSightAllies;
             foreach (var target in allies)
             {
+                if (target == null) { continue; }
                 var bullet = PoolFactory.Spawn<Bullet2D>(_bulletPrefab, _spawnPoint.position, Quaternion.identity);
                 bullet.Target = target.CachedTransform;
                 bullet.StartBullet();
