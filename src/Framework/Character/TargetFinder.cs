@@ -128,7 +128,7 @@ namespace Framework.Character
         {
             get
             {
-                return _inSightEnemies.Count;
+                return _inSightEnemies == null ? 0 : _inSightEnemies.Count;
             }
         }
 
