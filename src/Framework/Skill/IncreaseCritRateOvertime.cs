@@ -75,5 +75,11 @@ namespace Framework.Skill
 
             _mod.Value = 0;
         }
+
+        protected override void OnExit()
+        {
+            base.OnExit();
+            Caster.Attribute.RemoveModifier("crit", _mod);
+        }
     }
 }
