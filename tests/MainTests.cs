@@ -134,6 +134,7 @@ namespace Game.Tests
             EnhanceController enhance = Open<EnhanceController>(8);
             Object.FindObjectOfType<ItemEnhance>().OnclickMySelf();
             enhance.OnclickUpgrade(0);
+            enhance.OnclickUpgrade(0); // a second tap during the first one's animation is not charged
             Commands.Wait(2f);
             Assert.Equal(900, (int)GameManager.totalCoin);
             Assert.Equal(0, item.levelItem);
@@ -189,6 +190,17 @@ namespace Game.Tests
             Object.FindObjectsOfType<NotificeController>().Single(n => n.type == 1).OnclickYes();
             Assert.Empty(DataController.ItemBags);
             Assert.Equal(5, (int)GameManager.totalCoin);
+
+            // An item at its top level, picked after another one, sells at its own price.
+            DataController.ItemBags.Add(new ItemController { levelID = 1, isUse = -1, nameImage = "Weapon_0_1" });
+            DataController.ItemBags.Add(new ItemController { levelID = 1, isUse = -1, nameImage = "Weapon_0_1", levelItem = 10 });
+            inventory = Open<SystemInventoryController>(3);
+            Object.FindObjectsOfType<ItemNotEquip>()[0].OnclickMyseft();
+            Object.FindObjectsOfType<ItemNotEquip>()[1].OnclickMyseft();
+            inventory.OnclickSell();
+            Engine.Tick(Commands.FrameTime);
+            Object.FindObjectsOfType<NotificeController>().Single(n => n.type == 1).OnclickYes();
+            Assert.Equal(5 + 31, (int)GameManager.totalCoin);
         }
 
         [Fact]
