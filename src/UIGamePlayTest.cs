@@ -149,7 +149,7 @@ public class UIGamePlayTest : MonoBehaviour
 
  private StageInfo _stageInfo;
 
- private List<GameObject> abc = new List<GameObject>();
+ private List<GameObject> allEnemies = new List<GameObject>();
 
  public ETCJoystick _joystick;
 
@@ -454,7 +454,7 @@ public class UIGamePlayTest : MonoBehaviour
     EndWaitNextWave();
    }
   }
-  abc = GameManager.AllEnemies;
+  allEnemies = GameManager.AllEnemies;
  }
 
  private void SetSound(string nameSound)
