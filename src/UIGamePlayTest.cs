@@ -310,7 +310,7 @@ public class UIGamePlayTest : MonoBehaviour
 
  private void OnBuffHealth(GameObject actorGO, float diff)
  {
-  if (!(actorGO == null))
+  if (actorGO != null)
   {
    Actor component = actorGO.GetComponent<Actor>();
    component.StatusEngine.AddStatus(base.gameObject, base.gameObject.GetInstanceID(), _prefab.StatusBuffHp);
@@ -633,7 +633,7 @@ public class UIGamePlayTest : MonoBehaviour
   }
   for (int j = 0; j < _allheroes.Length; j++)
   {
-   if (!(_allheroes[j] != null))
+   if (_allheroes[j] == null)
    {
     continue;
    }
@@ -1291,7 +1291,7 @@ public class UIGamePlayTest : MonoBehaviour
  {
   // Skill events count only for the hero in the first team slot. Skill ids 0 to 2 count as skill
   // use.
-  if (!(_act == null) && _act.TeamId == 0 && _act.Id == GameManager.heroesBattle[0])
+  if (_act != null && _act.TeamId == 0 && _act.Id == GameManager.heroesBattle[0])
   {
    if (_baseSkill.Id < 3 && _baseSkill.Id > -1)
    {
@@ -1308,7 +1308,7 @@ public class UIGamePlayTest : MonoBehaviour
 
  private void OnCrit(Actor _attacker, Actor _def)
  {
-  if (!(_def == null) && !(_attacker == null))
+  if (_def != null && _attacker != null)
   {
    isCrit = true;
   }
@@ -1316,7 +1316,7 @@ public class UIGamePlayTest : MonoBehaviour
 
  private void OnEvade(Actor _attacker, Actor _def)
  {
-  if (!(_def == null) && !(_attacker == null))
+  if (_def != null && _attacker != null)
   {
    GameObject evadeText = PoolFactory.Spawn(_prefab.textEvade, _def.CachedTransform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.2f), UnityEngine.Random.Range(0.5f, 0.8f), 0f), Quaternion.identity);
    evadeText.transform.DOMoveY(evadeText.transform.position.y + 0.8f, 0.5f).SetEase(Ease.Linear);
@@ -1328,7 +1328,7 @@ public class UIGamePlayTest : MonoBehaviour
  private void OnGetHit(Actor _attacker, Actor _def, float dmg, int idSkill)
  {
   // Hits of 1 or less and hits on invincible targets show no floating text.
-  if (!(_def == null) && !(dmg <= 1f) && !_def.Health.Invincible)
+  if (_def != null && !(dmg <= 1f) && !_def.Health.Invincible)
   {
    if (_def.TeamId == 0)
    {
@@ -1370,7 +1370,7 @@ public class UIGamePlayTest : MonoBehaviour
  private void TryAttack(Actor _attacker, int idSkill)
  {
   // Only the controlled hero's attacks shake the camera.
-  if (_attacker == null || !(_PlayerMain != null) || _attacker.TeamId != 0 || _attacker.Id != _PlayerMain.GetComponent<Actor>().Id)
+  if (_attacker == null || _PlayerMain == null || _attacker.TeamId != 0 || _attacker.Id != _PlayerMain.GetComponent<Actor>().Id)
   {
    return;
   }
@@ -2096,7 +2096,7 @@ public class UIGamePlayTest : MonoBehaviour
    _SpawnEnemy.StopSpawn();
    for (int i = 0; i < GameManager.AllEnemies.Count; i++)
    {
-    if (!(GameManager.AllEnemies[i] == null) && !(GameManager.AllEnemies[i].GetComponent<Actor>() == null))
+    if (GameManager.AllEnemies[i] != null && GameManager.AllEnemies[i].GetComponent<Actor>() != null)
     {
      Actor component = GameManager.AllEnemies[i].GetComponent<Actor>();
      if (!component.Die)
@@ -2107,7 +2107,7 @@ public class UIGamePlayTest : MonoBehaviour
    }
    for (int j = 0; j < GameManager.AllHeroes.Count; j++)
    {
-    if (!(GameManager.AllHeroes[j] == null) && !(GameManager.AllHeroes[j].GetComponent<Actor>() == null))
+    if (GameManager.AllHeroes[j] != null && GameManager.AllHeroes[j].GetComponent<Actor>() != null)
     {
      Actor hero = GameManager.AllHeroes[j].GetComponent<Actor>();
      if (!hero.Die)
@@ -2154,7 +2154,7 @@ public class UIGamePlayTest : MonoBehaviour
   maxHpAll = 0f;
   for (int i = 0; i < maxHeroesBattle; i++)
   {
-   if (!(_allheroes[i] == null) && !(_allheroes[i].GetComponent<Actor>() == null))
+   if (_allheroes[i] != null && _allheroes[i].GetComponent<Actor>() != null)
    {
     Actor component = _allheroes[i].GetComponent<Actor>();
     if (!component.Die)
@@ -2205,7 +2205,7 @@ public class UIGamePlayTest : MonoBehaviour
  {
   for (int i = 0; i < _allheroes.Length; i++)
   {
-   if (!(_allheroes[i] == null) && !(_allheroes[i].GetComponent<Actor>() == null))
+   if (_allheroes[i] != null && _allheroes[i].GetComponent<Actor>() != null)
    {
     Actor component = _allheroes[i].GetComponent<Actor>();
     if (component.Id == GameManager.heroesBattle[0])
@@ -2244,7 +2244,7 @@ public class UIGamePlayTest : MonoBehaviour
  {
   for (int i = 0; i < maxHeroesBattle; i++)
   {
-   if (!(_allheroes[i] == null))
+   if (_allheroes[i] != null)
    {
     Actor component = _allheroes[i].GetComponent<Actor>();
     if (component.Die)
@@ -2441,7 +2441,7 @@ public class UIGamePlayTest : MonoBehaviour
   RuneController _Rune = param.data as RuneController;
   for (int i = 0; i < maxHeroesBattle; i++)
   {
-   if (!(_allheroes[i] == null))
+   if (_allheroes[i] != null)
    {
     Actor component = _allheroes[i].GetComponent<Actor>();
     if (!component.Die)
