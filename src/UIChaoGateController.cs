@@ -546,7 +546,7 @@ public class UIChaoGateController : MonoBehaviour
         // idHrControl only increases, so control moves forward through the slots and never returns
         // to an earlier hero. When a slot is empty or its hero is dead the method calls itself to
         // skip to the next one.
-        if (idHrControl < 2)
+        if (idHrControl < _allheroes.Length - 1)
         {
             idHrControl++;
             if (_allheroes[idHrControl] != null && !_allheroes[idHrControl].GetComponent<Actor>().Die)
@@ -559,7 +559,7 @@ public class UIChaoGateController : MonoBehaviour
             }
             else
             {
-                // Each call raises idHrControl by one, and the idHrControl < 2 check stops the
+                // Each call raises idHrControl by one, and the check against the last slot stops the
                 // recursion after at most three steps.
                 ChangeControl();
             }

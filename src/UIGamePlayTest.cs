@@ -1984,7 +1984,7 @@ public class UIGamePlayTest : MonoBehaviour
  {
   // idHrControl only moves forward. The method recurses past empty or dead slots, and once no slot
   // is left the camera goes to the spawner.
-  if (idHrControl < 2)
+  if (idHrControl < _allheroes.Length - 1)
   {
    idHrControl++;
    if (_allheroes[idHrControl] != null && !_allheroes[idHrControl].GetComponent<Actor>().Die)
