@@ -449,7 +449,7 @@ public class UIGamePlayTest : MonoBehaviour
    {
     InstanceGhost();
    }
-   else if (_PlayerMain != null && _PlayerMain.transform.position.x >= 5f + 9.2f * (float)(_SpawnEnemy.countWave - 1))
+   else if (_PlayerMain != null && _PlayerMain.transform.position.x >= 5f + 9.2f * (_SpawnEnemy.countWave - 1))
    {
     EndWaitNextWave();
    }
@@ -1145,8 +1145,8 @@ public class UIGamePlayTest : MonoBehaviour
    {
     // Obstacle actors are kept inside the arena of the current wave. For example, countWave 1
     // gives XLow 3.7 and XHigh 14.7, which is the start bound of ±5.5 shifted by 9.2.
-    _listObstacle[i].MovementEngine.MovementBound.XHigh = 5.5f + (float)_SpawnEnemy.countWave * 9.2f;
-    _listObstacle[i].MovementEngine.MovementBound.XLow = -5.5f + (float)_SpawnEnemy.countWave * 9.2f;
+    _listObstacle[i].MovementEngine.MovementBound.XHigh = 5.5f + _SpawnEnemy.countWave * 9.2f;
+    _listObstacle[i].MovementEngine.MovementBound.XLow = -5.5f + _SpawnEnemy.countWave * 9.2f;
     _listObstacle[i].MovementEngine.MovementBound.YHigh = 1.4f;
     _listObstacle[i].MovementEngine.MovementBound.YLow = -4.4f;
    }
@@ -1402,7 +1402,7 @@ public class UIGamePlayTest : MonoBehaviour
     {
      // The bar fill is exp divided by the threshold for the current level. For example, 30 exp at
      // level 3 uses maxExpLevelHero[2].
-     clipExpHero[i].fillAmount = (float)GameManager.expHero[component.Id] / (float)GameManager.maxExpLevelHero[GameManager.levelHero[component.Id] - 1];
+     clipExpHero[i].fillAmount = GameManager.expHero[component.Id] / GameManager.maxExpLevelHero[GameManager.levelHero[component.Id] - 1];
     }
     else
     {
@@ -1756,7 +1756,7 @@ public class UIGamePlayTest : MonoBehaviour
 
  private void ChangeViewCameraShake(int _countWave)
  {
-  _cam1.GetComponent<ProCamera2DShake>().SetValuePosCam(new Vector3(9.2f * (float)_countWave, 0f));
+  _cam1.GetComponent<ProCamera2DShake>().SetValuePosCam(new Vector3(9.2f * _countWave, 0f));
  }
 
  public void MovePlayer(int countWave)
@@ -1845,7 +1845,7 @@ public class UIGamePlayTest : MonoBehaviour
   {
    // Enemy exp is the monster level times 1.5, truncated. For example, level 7 gives 10 and level
    // 8 gives 12.
-   SetExpAllHeroes(idHr, (int)((float)(int)_SpawnEnemy.Monsterlevel * 1.5f));
+   SetExpAllHeroes(idHr, (int)(_SpawnEnemy.Monsterlevel * 1.5f));
   }
  }
 
@@ -1920,7 +1920,7 @@ public class UIGamePlayTest : MonoBehaviour
   {
    // Max(..., 0) keeps the index at 0 for a hero at level 0, such as tutorial slots with levelHero
    // set to 0.
-   clip.fillAmount = value / (float)GameManager.maxExpLevelHero[Mathf.Max(GameManager.levelHero[_ac.Id] - 1, 0)];
+   clip.fillAmount = value / GameManager.maxExpLevelHero[Mathf.Max(GameManager.levelHero[_ac.Id] - 1, 0)];
   }, start, end, 0.3f).SetEase(Ease.Linear).OnComplete(delegate
   {
    CheckLevel(_ac);
@@ -1932,7 +1932,7 @@ public class UIGamePlayTest : MonoBehaviour
   // maxExpLevelHero is indexed by level - 1, so a hero at level 0 (not owned) does not level up. When a
   // level-up happens, exp is reset to 0 and any overflow is dropped. For example, with a cap of
   // 100, 95 + 10 becomes level +1 with 0 exp.
-  if (GameManager.levelHero[_ac.Id] > 0 && (float)GameManager.expHero[_ac.Id] >= (float)GameManager.maxExpLevelHero[GameManager.levelHero[_ac.Id] - 1])
+  if (GameManager.levelHero[_ac.Id] > 0 && GameManager.expHero[_ac.Id] >= GameManager.maxExpLevelHero[GameManager.levelHero[_ac.Id] - 1])
   {
    GameManager.expHero[_ac.Id] = 0;
    GameManager.levelHero[_ac.Id]++;
@@ -2212,7 +2212,7 @@ public class UIGamePlayTest : MonoBehaviour
     {
      // perHP is the leader's threshold, set by checkHealthLeader. Both the below and above forms
      // are reported every time.
-     if (component.Health.CurrentHealthPercentage * 100f < (float)perHP)
+     if (component.Health.CurrentHealthPercentage * 100f < perHP)
      {
       EventManager.TriggerEvent("HealthHero", 0, (int)(component.Health.CurrentHealthPercentage * 100f));
      }
@@ -2220,7 +2220,7 @@ public class UIGamePlayTest : MonoBehaviour
      {
       EventManager.TriggerEvent("HealthHero", 1, (int)(component.Health.CurrentHealthPercentage * 100f));
      }
-     if (component.Health.CurrentHealthPercentage * 100f > (float)perHP)
+     if (component.Health.CurrentHealthPercentage * 100f > perHP)
      {
       EventManager.TriggerEvent("HealthHero2", 0, (int)(component.Health.CurrentHealthPercentage * 100f));
      }
@@ -2276,7 +2276,7 @@ public class UIGamePlayTest : MonoBehaviour
  {
   int hp = 0;
   // The percentage is truncated to whole HP. For example, 2% of 1234 gives 24.
-  hp = (int)(_ac.Health.MaxHealth * (float)percent / 100f);
+  hp = (int)(_ac.Health.MaxHealth * percent / 100f);
   BuffHP(_ac, hp, false);
  }
 
