@@ -193,15 +193,15 @@ public class ResetAllOldItem : MonoBehaviour {
 				hs = 35;
 				break;
 		}
-		_itemCurrent.ATK = (float)(_itemBase.ATK + _itemBase.ATK*hs/100f*(float)_itemCurrent.levelItem) ;
-		_itemCurrent.HP = (float)(_itemBase.HP + _itemBase.HP*hs/100f*(float)_itemCurrent.levelItem) ;
-		_itemCurrent.Armor = (float)(_itemBase.Armor + _itemBase.Armor*hs/100f*(float)_itemCurrent.levelItem) ;
-		_itemCurrent.AtkSpeed = (float)(_itemBase.AtkSpeed + _itemBase.AtkSpeed*hs/100f*(float)_itemCurrent.levelItem);
-		_itemCurrent.Speed = (float)(_itemBase.Speed + _itemBase.Speed*hs/100f*(float)_itemCurrent.levelItem);
-		_itemCurrent.AntiMagic = (float)(_itemBase.AntiMagic + _itemBase.AntiMagic*hs/100f*(float)_itemCurrent.levelItem) ;
+		_itemCurrent.ATK = _itemBase.ATK + _itemBase.ATK*hs/100f*_itemCurrent.levelItem ;
+		_itemCurrent.HP = _itemBase.HP + _itemBase.HP*hs/100f*_itemCurrent.levelItem ;
+		_itemCurrent.Armor = _itemBase.Armor + _itemBase.Armor*hs/100f*_itemCurrent.levelItem ;
+		_itemCurrent.AtkSpeed = _itemBase.AtkSpeed + _itemBase.AtkSpeed*hs/100f*_itemCurrent.levelItem;
+		_itemCurrent.Speed = _itemBase.Speed + _itemBase.Speed*hs/100f*_itemCurrent.levelItem;
+		_itemCurrent.AntiMagic = _itemBase.AntiMagic + _itemBase.AntiMagic*hs/100f*_itemCurrent.levelItem ;
 		if(_itemCurrent.type == 4)
 		{
-			_itemCurrent.CritDamage = (float)(_itemBase.CritDamage + _itemCurrent.levelItem);
+			_itemCurrent.CritDamage = _itemBase.CritDamage + _itemCurrent.levelItem;
 		}
 	}
 }

@@ -196,7 +196,7 @@ public class SystemHeroController : MonoBehaviour {
         {
             // maxExpLevelHero is indexed by level minus one. Levels of 30 and above show an empty
             // bar instead, matching the Max text in SettextLevelHero.
-            ClipExp.fillAmount = (float)GameManager.expHero[idHr] / (float)GameManager.maxExpLevelHero[_maxlv - 1];
+            ClipExp.fillAmount = GameManager.expHero[idHr] / GameManager.maxExpLevelHero[_maxlv - 1];
         }
         else
         {
@@ -618,7 +618,7 @@ public class SystemHeroController : MonoBehaviour {
             _exp = value;
             // Every tween step updates the fill bar against the current level's cap. Because the
             // level is read live, the cap changes as soon as checkLevelUp increments it.
-            ClipExp.fillAmount = _exp / (float)GameManager.maxExpLevelHero[GameManager.levelHero[idHr] - 1];
+            ClipExp.fillAmount = _exp / GameManager.maxExpLevelHero[GameManager.levelHero[idHr] - 1];
         }
     }
     private void checkLevel()
