@@ -331,12 +331,8 @@ namespace Framework.Character
 
 			if (IsMoving)
 			{
-				// While moving, the escape goes back against the movement direction: the point on
-				// the bounds closest to a spot 10 units behind, pushed 0.3 units further out.
+				// While moving, the escape goes back against the movement direction.
 				unstuckDirection = -CurrentDirection;
-
-				Vector3 temp1 = temp + unstuckDirection * 10;
-				escapePos = bounds.ClosestPoint(temp1) + unstuckDirection * 0.3f;
 			}
 			else
 			{
@@ -357,10 +353,12 @@ namespace Framework.Character
 				}
 
 				unstuckDirection = Vector3.Normalize(unstuckDirection);
-
-				Vector3 temp1 = temp + unstuckDirection * 10;
-				escapePos = bounds.ClosestPoint(temp1) + unstuckDirection * 0.3f;
 			}
+
+			// The escape is the point on the bounds closest to a spot 10 units along that
+			// direction, pushed 0.3 units further out.
+			Vector3 temp1 = temp + unstuckDirection * 10;
+			escapePos = bounds.ClosestPoint(temp1) + unstuckDirection * 0.3f;
 
 			if (_path != null)
 			{
