@@ -24,29 +24,22 @@ namespace UnityEngine
 
         public void GetPropertyBlock(MaterialPropertyBlock properties)
         {
-            properties.Floats.Clear();
-            foreach (KeyValuePair<string, float> pair in _blockFloats)
-            {
-                properties.Floats[pair.Key] = pair.Value;
-            }
-            properties.Colors.Clear();
-            foreach (KeyValuePair<string, Color> pair in _blockColors)
-            {
-                properties.Colors[pair.Key] = pair.Value;
-            }
+            Copy(_blockFloats, properties.Floats);
+            Copy(_blockColors, properties.Colors);
         }
 
         public void SetPropertyBlock(MaterialPropertyBlock properties)
         {
-            _blockFloats.Clear();
-            foreach (KeyValuePair<string, float> pair in properties.Floats)
+            Copy(properties.Floats, _blockFloats);
+            Copy(properties.Colors, _blockColors);
+        }
+
+        private static void Copy<T>(Dictionary<string, T> from, Dictionary<string, T> to)
+        {
+            to.Clear();
+            foreach (KeyValuePair<string, T> pair in from)
             {
-                _blockFloats[pair.Key] = pair.Value;
-            }
-            _blockColors.Clear();
-            foreach (KeyValuePair<string, Color> pair in properties.Colors)
-            {
-                _blockColors[pair.Key] = pair.Value;
+                to[pair.Key] = pair.Value;
             }
         }
     }
