@@ -1543,9 +1543,9 @@ public class UIGamePlayTest : MonoBehaviour
    percentDesSpd = percentDes;
    break;
   case 4:
+   // The heroes are not there yet: Start silences them once they have spawned.
    isChallengeSilent = true;
    percentDesSilent = percentDes;
-   Silent(percentDes);
    break;
   case 5:
    percentHurt = 100;
