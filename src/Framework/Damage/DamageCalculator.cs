@@ -117,9 +117,7 @@ namespace Framework.Damage
             {
                 Messenger.Broadcast(EventKey.EVADE, attacker, defender);
                 success = false;
-                _defenderTempMods.Clear(defenderAttribute);
-                if (attacker && attacker.Attribute)
-                    _attackerTempMods.Clear(attacker.Attribute);
+                ClearTemporaryModifiers(defenderAttribute, attacker);
                 return 0f;
             }
 
@@ -129,9 +127,7 @@ namespace Framework.Damage
             {
                 if (defender.Health.GetType().Equals(typeof(HealthHit)))
                 {
-                    _defenderTempMods.Clear(defenderAttribute);
-                    if (attacker && attacker.Attribute)
-                        _attackerTempMods.Clear(attacker.Attribute);
+                    ClearTemporaryModifiers(defenderAttribute, attacker);
                     return 0f;
                 }
             }
@@ -260,9 +256,7 @@ namespace Framework.Damage
             {
                 if (defender.Health.GetType().Equals(typeof(HealthHit)))
                 {
-                    _defenderTempMods.Clear(defenderAttribute);
-                    if (attacker && attacker.Attribute)
-                        _attackerTempMods.Clear(attacker.Attribute);
+                    ClearTemporaryModifiers(defenderAttribute, attacker);
                     return 0f;
                 }
             }
@@ -314,6 +308,17 @@ namespace Framework.Damage
         public void AddDefenderTemporaryModifier(string name, AttributeModifier mod)
         {
             _defenderTempMods.AddTemporaryModifier(name, mod);
+        }
+
+        /// <summary>
+        /// Drops the modifiers queued for this hit when a calculation returns early, so they do
+        /// not carry into the next one.
+        /// </summary>
+        void ClearTemporaryModifiers(AttributeGroup defenderAttribute, Actor attacker)
+        {
+            _defenderTempMods.Clear(defenderAttribute);
+            if (attacker && attacker.Attribute)
+                _attackerTempMods.Clear(attacker.Attribute);
         }
 
         /// <summary>
