@@ -335,7 +335,7 @@ public class InfoCharacterController : MonoBehaviour
         Loading.transform.localPosition = Vector3.zero;
         Loading.transform.localScale = Vector3.one;
 
-        string uploadUrl = "http://savegame.example/SaveDataUser.php?GetUserData&" + "userID=" + userID;
+        string uploadUrl = "https://savegame.example/SaveDataUser.php?GetUserData&" + "userID=" + userID;
         //WWW class can be created for GET function too.
         WWW w = new WWW(uploadUrl);
         yield return w;
@@ -442,7 +442,7 @@ public class InfoCharacterController : MonoBehaviour
         form.AddField("newMonster", newMonster);
         form.AddField("isBlock", isBlock);
 
-        string uploadUrl = "http://savegame.example/SaveDataUser.php";
+        string uploadUrl = "https://savegame.example/SaveDataUser.php";
 
         WWW w = new WWW(uploadUrl, form);
         yield return w;
@@ -504,7 +504,7 @@ public class InfoCharacterController : MonoBehaviour
         form.AddField("itemRefresh", itemRefresh);
         form.AddField("newMonster", newMonster);
 
-        string uploadUrl = "http://savegame.example/SaveDataUser.php";
+        string uploadUrl = "https://savegame.example/SaveDataUser.php";
 
         WWW w = new WWW(uploadUrl, form);
         yield return w;

@@ -79,7 +79,7 @@ public class LoginDialog : MonoBehaviour
         loading.transform.SetParent(transform);
         loading.transform.localPosition = Vector3.zero;
         loading.transform.localScale = Vector3.one;
-        string uploadUrl = "http://game-api.example/SaveDataUser.php?GetUserData&userID=" + WWW.EscapeURL(userID ?? string.Empty);
+        string uploadUrl = "https://game-api.example/SaveDataUser.php?GetUserData&userID=" + WWW.EscapeURL(userID ?? string.Empty);
         WWW w = new WWW(uploadUrl);
         yield return w;
         if (w.error != null)
@@ -139,7 +139,7 @@ public class LoginDialog : MonoBehaviour
         form.AddField("missionDaily", missionDaily);
         form.AddField("itemRefresh", itemRefresh);
         form.AddField("newMonster", newMonster);
-        string uploadUrl = "http://game-api.example/SaveDataUser.php";
+        string uploadUrl = "https://game-api.example/SaveDataUser.php";
         WWW w = new WWW(uploadUrl, form);
         yield return w;
         if (w.error != null)

@@ -604,7 +604,7 @@ public class SaveGameController : MonoBehaviour
         form.AddField("itemRefresh", itemRefresh);
         form.AddField("newMonster", newMonster);
         form.AddField("isBlock", isBlock);
-        string uploadUrl = "http://gameserver.example/SaveDataUser.php";
+        string uploadUrl = "https://gameserver.example/SaveDataUser.php";
         WWW w = new WWW(uploadUrl, form);
         yield return w;
         if (w.error != null)
@@ -640,7 +640,7 @@ public class SaveGameController : MonoBehaviour
         form.AddField("idCommentUnlike", JsonUtility.ToJson(new DataLikeComment(CommentListController._listUnlike.ToArray())));
         form.AddField("idCommentDislike", JsonUtility.ToJson(new DataLikeComment(CommentListController._listDislike.ToArray())));
         form.AddField("idCommentUndislike", JsonUtility.ToJson(new DataLikeComment(CommentListController._listUndislike.ToArray())));
-        string uploadUrl = "http://gameserver.example/HeroComment.php";
+        string uploadUrl = "https://gameserver.example/HeroComment.php";
         WWW w = new WWW(uploadUrl, form);
         yield return w;
      
