@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Unity component that parses bundled CSV tables once in Awake and publishes them through static
@@ -120,7 +121,7 @@ public class CSVReader : MonoBehaviour
                 // The columns map positionally onto the Items constructor, so inserting a column
                 // in the sheet shifts every later field. int.Parse on a column holding a decimal
                 // throws.
-                Items item = new Items(int.Parse(gridDataItems[0, i]), int.Parse(gridDataItems[1, i]), int.Parse(gridDataItems[2, i]), int.Parse(gridDataItems[3, i]), (gridDataItems[4, i]), int.Parse(gridDataItems[5, i]), int.Parse(gridDataItems[6, i]), float.Parse(gridDataItems[7, i]), float.Parse(gridDataItems[8, i]), int.Parse(gridDataItems[9, i]), int.Parse(gridDataItems[10, i]), int.Parse(gridDataItems[11, i]), float.Parse(gridDataItems[12, i]), float.Parse(gridDataItems[13, i]), int.Parse(gridDataItems[14, i]), (gridDataItems[15, i]), (gridDataItems[16, i]), (gridDataItems[17, i]), (gridDataItems[18, i]), (gridDataItems[19, i]), (gridDataItems[20, i]), (gridDataItems[21, i]), (gridDataItems[22, i]), int.Parse(gridDataItems[23, i]), (gridDataItems[24, i]), (gridDataItems[25, i]), int.Parse(gridDataItems[26, i]), (gridDataItems[27, i]), (gridDataItems[28, i]), int.Parse(gridDataItems[29, i]));
+                Items item = new Items(int.Parse(gridDataItems[0, i]), int.Parse(gridDataItems[1, i]), int.Parse(gridDataItems[2, i]), int.Parse(gridDataItems[3, i]), (gridDataItems[4, i]), int.Parse(gridDataItems[5, i]), int.Parse(gridDataItems[6, i]), float.Parse(gridDataItems[7, i], CultureInfo.InvariantCulture), float.Parse(gridDataItems[8, i], CultureInfo.InvariantCulture), int.Parse(gridDataItems[9, i]), int.Parse(gridDataItems[10, i]), int.Parse(gridDataItems[11, i]), float.Parse(gridDataItems[12, i], CultureInfo.InvariantCulture), float.Parse(gridDataItems[13, i], CultureInfo.InvariantCulture), int.Parse(gridDataItems[14, i]), (gridDataItems[15, i]), (gridDataItems[16, i]), (gridDataItems[17, i]), (gridDataItems[18, i]), (gridDataItems[19, i]), (gridDataItems[20, i]), (gridDataItems[21, i]), (gridDataItems[22, i]), int.Parse(gridDataItems[23, i]), (gridDataItems[24, i]), (gridDataItems[25, i]), int.Parse(gridDataItems[26, i]), (gridDataItems[27, i]), (gridDataItems[28, i]), int.Parse(gridDataItems[29, i]));
 
                 result.Add(item);
             }
@@ -170,7 +171,7 @@ public class CSVReader : MonoBehaviour
         {
             if (gridDataStatHero[0, i] != null && gridDataStatHero[0, i] != string.Empty)
             {
-                StatHeroes item = new StatHeroes(int.Parse(gridDataStatHero[0, i]), int.Parse(gridDataStatHero[1, i]), float.Parse(gridDataStatHero[2, i]), float.Parse(gridDataStatHero[3, i]), float.Parse(gridDataStatHero[4, i]), float.Parse(gridDataStatHero[5, i]), float.Parse(gridDataStatHero[6, i]), float.Parse(gridDataStatHero[7, i]), float.Parse(gridDataStatHero[8, i]), float.Parse(gridDataStatHero[9, i]), float.Parse(gridDataStatHero[10, i]), float.Parse(gridDataStatHero[11, i]), float.Parse(gridDataStatHero[12, i]), float.Parse(gridDataStatHero[13, i]), float.Parse(gridDataStatHero[14, i]), float.Parse(gridDataStatHero[15, i]), float.Parse(gridDataStatHero[16, i]), float.Parse(gridDataStatHero[17, i]), float.Parse(gridDataStatHero[18, i]), float.Parse(gridDataStatHero[19, i]), float.Parse(gridDataStatHero[20, i]), float.Parse(gridDataStatHero[21, i]));
+                StatHeroes item = new StatHeroes(int.Parse(gridDataStatHero[0, i]), int.Parse(gridDataStatHero[1, i]), float.Parse(gridDataStatHero[2, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[3, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[4, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[5, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[6, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[7, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[8, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[9, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[10, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[11, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[12, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[13, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[14, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[15, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[16, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[17, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[18, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[19, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[20, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatHero[21, i], CultureInfo.InvariantCulture));
                 result.Add(item);
             }
         }
@@ -185,9 +186,9 @@ public class CSVReader : MonoBehaviour
             if (gridDataStatEnemies[0, i] != null && gridDataStatEnemies[0, i] != string.Empty)
             {
                 // Column 2 is kept as a string; every column after 3 must parse as a float.
-                // float.Parse uses the current culture, so decimal separators follow the device
-                // locale.
-                StatEnemies item = new StatEnemies(int.Parse(gridDataStatEnemies[0, i]), int.Parse(gridDataStatEnemies[1, i]), (gridDataStatEnemies[2, i]), int.Parse(gridDataStatEnemies[3, i]), float.Parse(gridDataStatEnemies[4, i]), float.Parse(gridDataStatEnemies[5, i]), float.Parse(gridDataStatEnemies[6, i]), float.Parse(gridDataStatEnemies[7, i]), float.Parse(gridDataStatEnemies[8, i]), float.Parse(gridDataStatEnemies[9, i]), float.Parse(gridDataStatEnemies[10, i]), float.Parse(gridDataStatEnemies[11, i]), float.Parse(gridDataStatEnemies[12, i]), float.Parse(gridDataStatEnemies[13, i]), float.Parse(gridDataStatEnemies[14, i]), float.Parse(gridDataStatEnemies[15, i]), float.Parse(gridDataStatEnemies[16, i]), float.Parse(gridDataStatEnemies[17, i]), float.Parse(gridDataStatEnemies[18, i]), float.Parse(gridDataStatEnemies[19, i]), float.Parse(gridDataStatEnemies[20, i]), float.Parse(gridDataStatEnemies[21, i]), float.Parse(gridDataStatEnemies[22, i]), float.Parse(gridDataStatEnemies[23, i]));
+                // float.Parse uses the invariant culture, so the tables' dot decimals read the same
+                // on every device locale.
+                StatEnemies item = new StatEnemies(int.Parse(gridDataStatEnemies[0, i]), int.Parse(gridDataStatEnemies[1, i]), (gridDataStatEnemies[2, i]), int.Parse(gridDataStatEnemies[3, i]), float.Parse(gridDataStatEnemies[4, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[5, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[6, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[7, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[8, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[9, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[10, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[11, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[12, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[13, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[14, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[15, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[16, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[17, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[18, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[19, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[20, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[21, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[22, i], CultureInfo.InvariantCulture), float.Parse(gridDataStatEnemies[23, i], CultureInfo.InvariantCulture));
                 result.Add(item);
             }
         }
@@ -201,7 +202,7 @@ public class CSVReader : MonoBehaviour
         {
             if (gridDataAttributeHeroes[0, i] != null && gridDataAttributeHeroes[0, i] != string.Empty)
             {
-                AttributeHeroes item = new AttributeHeroes(int.Parse(gridDataAttributeHeroes[0, i]), float.Parse(gridDataAttributeHeroes[1, i]), float.Parse(gridDataAttributeHeroes[2, i]), float.Parse(gridDataAttributeHeroes[3, i]), float.Parse(gridDataAttributeHeroes[4, i]), float.Parse(gridDataAttributeHeroes[5, i]), float.Parse(gridDataAttributeHeroes[6, i]), float.Parse(gridDataAttributeHeroes[7, i]), float.Parse(gridDataAttributeHeroes[8, i]), float.Parse(gridDataAttributeHeroes[9, i]));
+                AttributeHeroes item = new AttributeHeroes(int.Parse(gridDataAttributeHeroes[0, i]), float.Parse(gridDataAttributeHeroes[1, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[2, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[3, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[4, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[5, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[6, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[7, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[8, i], CultureInfo.InvariantCulture), float.Parse(gridDataAttributeHeroes[9, i], CultureInfo.InvariantCulture));
                 result.Add(item);
             }
         }
@@ -215,7 +216,7 @@ public class CSVReader : MonoBehaviour
         {
             if (gridDataQualityAttribute[0, i] != null && gridDataQualityAttribute[0, i] != string.Empty)
             {
-                QualityAttributeHeroes item = new QualityAttributeHeroes(int.Parse(gridDataQualityAttribute[0, i]), int.Parse(gridDataQualityAttribute[1, i]), int.Parse(gridDataQualityAttribute[2, i]), float.Parse(gridDataQualityAttribute[3, i]), float.Parse(gridDataQualityAttribute[4, i]), float.Parse(gridDataQualityAttribute[5, i]), float.Parse(gridDataQualityAttribute[6, i]), float.Parse(gridDataQualityAttribute[7, i]), float.Parse(gridDataQualityAttribute[8, i]), float.Parse(gridDataQualityAttribute[9, i]));
+                QualityAttributeHeroes item = new QualityAttributeHeroes(int.Parse(gridDataQualityAttribute[0, i]), int.Parse(gridDataQualityAttribute[1, i]), int.Parse(gridDataQualityAttribute[2, i]), float.Parse(gridDataQualityAttribute[3, i], CultureInfo.InvariantCulture), float.Parse(gridDataQualityAttribute[4, i], CultureInfo.InvariantCulture), float.Parse(gridDataQualityAttribute[5, i], CultureInfo.InvariantCulture), float.Parse(gridDataQualityAttribute[6, i], CultureInfo.InvariantCulture), float.Parse(gridDataQualityAttribute[7, i], CultureInfo.InvariantCulture), float.Parse(gridDataQualityAttribute[8, i], CultureInfo.InvariantCulture), float.Parse(gridDataQualityAttribute[9, i], CultureInfo.InvariantCulture));
                 result.Add(item);
             }
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +28,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CsvSkipsHeaderAndBlankRowsAndKeepsQuotedCommas()
+        public void CsvSkipsHeaderAndBlankRowsKeepsQuotedCommasAndReadsDotDecimalsInAnyLocale()
         {
             Harness.Start();
             CSVReader reader = Object.FindObjectOfType<CSVReader>();
@@ -44,6 +45,20 @@ namespace Game.Tests
             Assert.Equal("Icon, \"big\"", rows[0].nameicon);
             Assert.Equal(6, rows[1].id);
             Assert.Equal("Daily", rows[1].nameicon);
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                reader.gridDataAttributeHeroes = CSVReader.SplitCsvGrid(
+                    "id,iatkB,iatkA,iatkS,ihpB,ihpA,ihpS,iarmorB,iarmorA,iarmorS\n" +
+                    "0,5,6,7,50,60,70,1,1.2,1.4\n");
+                Assert.Equal(1.2f, reader.GetDataAttributeHeroes()[0].iarmorA);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
