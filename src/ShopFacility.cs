@@ -222,7 +222,10 @@ public class ShopFacility : MonoBehaviour {
 	}
 	IEnumerator CheckTimeCheat()
 	{
-		if (TimeCheatingDetector.Instance != null && !TimeCheatingDetector.Instance.IsCheckingForCheat) {
+		// A check already running (a second tap) counts as cheating, so only the tap that started it is paid.
+		if (TimeCheatingDetector.Instance != null && TimeCheatingDetector.Instance.IsCheckingForCheat) {
+			isTimeCheating = true;
+		} else if (TimeCheatingDetector.Instance != null) {
 			yield return TimeCheatingDetector.Instance.ForceCheckEnumerator ();
 			if (TimeCheatingDetector.Instance != null) {
 				if (TimeCheatingDetector.Instance.LastError != TimeCheatingDetector.ErrorKind.NoError) {

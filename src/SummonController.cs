@@ -233,7 +233,7 @@ public class SummonController : MonoBehaviour
         // current clock only when no cheat is reported.
         yield return CheckTimeCheat();
         // isTimeCheating keeps its last value when CheckTimeCheat skips the check because the
-        // detector is missing or already busy.
+        // detector is missing; a check already running (a second tap) refuses this pull.
         if(isTimeCheating == false)
         {
             countSummon = 0;
@@ -254,9 +254,13 @@ public class SummonController : MonoBehaviour
 
     IEnumerator CheckTimeCheat()
     {
-        // With no detector instance, or a check already running, nothing is forced and
-        // isTimeCheating is left unchanged.
-        if (TimeCheatingDetector.Instance != null && !TimeCheatingDetector.Instance.IsCheckingForCheat)
+        // With no detector instance nothing is forced and isTimeCheating is left unchanged; a
+        // check already running counts as cheating, so only the tap that started it is granted.
+        if (TimeCheatingDetector.Instance != null && TimeCheatingDetector.Instance.IsCheckingForCheat)
+        {
+            isTimeCheating = true;
+        }
+        else if (TimeCheatingDetector.Instance != null)
         {
   
             yield return TimeCheatingDetector.Instance.ForceCheckEnumerator();

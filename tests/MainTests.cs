@@ -62,6 +62,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFreePullTappedTwiceDuringItsTimeCheckIsGrantedOnce()
+        {
+            MainController main = Main();
+            GameManager._saveTimeSummon = DateTime.Now.AddDays(-3).ToBinary().ToString();
+            foreach (HeroInfo hero in DataController.ListHeroInfo)
+            {
+                hero.quality = 2;
+                GameManager.levelHero[hero.id] = Math.Max(1, GameManager.levelHero[hero.id]);
+            }
+            main.BtnBack(6);
+            Commands.Wait(2f);
+            SummonController summon = Object.FindObjectOfType<SummonController>();
+            int souls = DataController.ListHeroInfo.Sum(h => h.soul);
+
+            // Two taps within one time check (the stand-in's lasts a frame). Owned heroes at the top
+            // quality only gain souls: 1, 3 or 30 a pull.
+            summon.OnclickSummonHeroOne();
+            summon.OnclickSummonHeroOne();
+            Commands.Wait(1f);
+            Assert.Contains(DataController.ListHeroInfo.Sum(h => h.soul) - souls, new[] { 1, 3, 30 });
+        }
+
+        [Fact]
         public void SummonFollowsTheOddsTableAndTenPullsEndInAGrantedGoldCard()
         {
             SummonController summon = Open<SummonController>(6);

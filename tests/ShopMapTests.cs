@@ -85,7 +85,11 @@ namespace Game.Tests
 
             Run("call SystemShopController.OnclickBack", "wait 1");
             GameManager._saveTimeGoldMine = DateTime.Now.AddHours(-5).ToBinary().ToString();
-            Run("call MainController.BtnBack 2", "wait 1", "call ShopFacility.OnclickReceiveGold", "wait 1", "call ShopFacility.OnclickReceiveGold", "wait 1");
+            Run("call MainController.BtnBack 2", "wait 1");
+            // Two taps within one time check (the stand-in's lasts a frame) are paid once.
+            Find<ShopFacility>().OnclickReceiveGold();
+            Find<ShopFacility>().OnclickReceiveGold();
+            Run("wait 1", "call ShopFacility.OnclickReceiveGold", "wait 1");
             Assert.Equal(1000, (int)GameManager.totalCoin);
         }
 
