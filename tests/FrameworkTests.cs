@@ -92,7 +92,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MagicDamageIgnoresArmorAndImmunityBlocksIt()
+        public void MagicDamageIgnoresArmorFallsWithAntiMagicAndImmunityBlocksIt()
         {
             Actor hero = Hero(30f);
             Actor enemy = Enemy();
@@ -104,9 +104,13 @@ namespace Game.Tests
             Assert.True(wand.DealDamage(hero, enemy, -1));
             Assert.Equal(70f, enemy.Health.CurrentHealth);
 
+            enemy.Attribute.SetBaseValue("antimagic", 0.5f);
+            Assert.True(wand.DealDamage(hero, enemy, -1));
+            Assert.Equal(55f, enemy.Health.CurrentHealth);
+
             enemy.DamageCalculator.SetImmuneDamageType(DamageType.MAGIC, true);
             Assert.True(wand.DealDamage(hero, enemy, -1));
-            Assert.Equal(70f, enemy.Health.CurrentHealth);
+            Assert.Equal(55f, enemy.Health.CurrentHealth);
         }
 
         [Fact]

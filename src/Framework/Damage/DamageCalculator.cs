@@ -263,7 +263,7 @@ namespace Framework.Damage
 
             AttributeGroup attackerAttribute = null;
             float bleedRange = 0f;
-            float antiMagicEffect = 0f;
+            float antiMagicEffect = 1f;
 
             if (attacker)
             {
