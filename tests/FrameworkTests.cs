@@ -6,6 +6,7 @@ using Framework.Attributes;
 using Framework.Character;
 using Framework.Damage;
 using Framework.PathFinding;
+using Framework.Skill;
 using Framework.Status;
 using Framework.Talent;
 using Framework.UAI;
@@ -111,6 +112,29 @@ namespace Game.Tests
             enemy.DamageCalculator.SetImmuneDamageType(DamageType.MAGIC, true);
             Assert.True(wand.DealDamage(hero, enemy, -1));
             Assert.Equal(55f, enemy.Health.CurrentHealth);
+        }
+
+        [Fact]
+        public void AutoCastWithoutAnEngineSpendsItsUsesOnPaidCastsOnly()
+        {
+            Actor hero = Hero();
+            GameObject lone = new GameObject("Lone");
+            BaseSkill skill = lone.AddComponent<BaseSkill>();
+            foreach (string unityEvent in new[] { "_onCasting", "_onExit", "_onInterrupt" })
+            {
+                Scenes.SetField(skill, unityEvent, new UnityEngine.Events.UnityEvent());
+            }
+            BloodMagicCost cost = lone.AddComponent<BloodMagicCost>();
+            Scenes.SetField(cost, "_health", hero.Health);
+            cost.HealthFlatCost = 1000f;
+            Scenes.SetField(skill, "_skillCost", cost);
+            Scenes.SetField(lone.AddComponent<AutoCast>(), "_numberOfUse", 1);
+
+            Commands.Wait(0.2f);
+            Assert.False(skill.IsExecuting);
+            cost.HealthFlatCost = 10f;
+            Commands.Wait(0.1f);
+            Assert.True(skill.IsExecuting);
         }
 
         [Fact]

@@ -64,7 +64,8 @@ namespace Framework.Skill
             else
             {
                 // Through the engine, a use counts only when the cast is accepted. Without an
-                // engine, cooldown and execution are checked here instead.
+                // engine, cooldown and execution are checked here instead, and a use counts only
+                // when the cast went through (a cost that cannot be paid leaves both unset).
                 if (_skillEngine != null)
                 {
                     if (_skillEngine.CastSkillById(_skill.Id))
@@ -77,7 +78,10 @@ namespace Framework.Skill
                     if (!_skill.IsCooldowning && !_skill.IsExecuting)
                     {
                         _skill.Cast();
-                        _useCount++;
+                        if (_skill.IsCooldowning || _skill.IsExecuting)
+                        {
+                            _useCount++;
+                        }
                     }
                 }
             }
