@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using EpPathFinding.cs;
 using Framework.AI;
 using Framework.Attributes;
@@ -9,10 +10,12 @@ using Framework.PathFinding;
 using Framework.Skill;
 using Framework.Status;
 using Framework.Talent;
+using Framework.Tasks;
 using Framework.UAI;
 using Host;
 using TelraNor.AI;
 using TelraNor.Attributes;
+using TelraNor.Bullet2D;
 using TelraNor.EventSystem;
 using TelraNor.StateMachine;
 using TypeReferences;
@@ -112,6 +115,26 @@ namespace Game.Tests
             enemy.DamageCalculator.SetImmuneDamageType(DamageType.MAGIC, true);
             Assert.True(wand.DealDamage(hero, enemy, -1));
             Assert.Equal(55f, enemy.Health.CurrentHealth);
+        }
+
+        [Fact]
+        public void AnAICasterTurnsToItsTargetBeforeItsImmediateShot()
+        {
+            Engine.Reset();
+            Actors.World();
+            Actor archer = Actors.Spawn(Scenes.ActorPrefab("Archer", 1, 0, true), new Vector3(1f, 1f, 0f));
+            Enemy().MovementEngine.Teleport(archer.CachedTransform.position + new Vector3(2f, 0f, 0f));
+            RangeTask shot = archer.GetComponentInChildren<RangeTask>();
+            Transform firePoint = new GameObject("FirePoint").transform;
+            firePoint.SetParent(archer.MovementEngine.GraphicTransform);
+            firePoint.localPosition = new Vector3(-0.5f, 0f, 0f);
+            Scenes.SetField(shot, "_firePoint", firePoint);
+            Scenes.SetField(shot, "_animation", null);
+            archer.MovementEngine.LookAt(new Vector3(-10f, 1f, 0f));
+
+            shot.Begin();
+
+            Assert.True(UnityEngine.Object.FindObjectsOfType<Bullet2D>().Last().transform.position.x > archer.CachedTransform.position.x);
         }
 
         [Fact]

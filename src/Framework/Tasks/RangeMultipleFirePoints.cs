@@ -72,17 +72,17 @@ namespace Framework.Tasks
         {
             base.Begin();
 
+            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
+            {
+                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
+            }
+
             // Without both an animation and an event name there is nothing to sync to, so the
             // volley fires at once and the task completes.
             if (!_animation.IsNotEmpty() || !_eventName.IsNotEmpty())
             {
                 Attack();
                 IsCompleted = true;
-            }
-
-            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
-            {
-                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
             }
         }
 

@@ -77,17 +77,17 @@ namespace Framework.Tasks
         {
             base.Begin();
 
+            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
+            {
+                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
+            }
+
             // With no animation or no event name the shot fires immediately and the task completes
             // in Begin.
             if (!_animation.IsNotEmpty() || !_eventName.IsNotEmpty())
             {
                 Attack();
                 IsCompleted = true;
-            }
-
-            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
-            {
-                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
             }
         }
 

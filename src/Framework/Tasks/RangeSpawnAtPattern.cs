@@ -73,6 +73,11 @@ namespace Framework.Tasks
         {
             base.Begin();
 
+            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
+            {
+                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
+            }
+
             if (!_animation.IsNotEmpty() || !_eventName.IsNotEmpty())
             {
                 // Without animation syncing, every child of _aimTrans gets a bullet in the same
@@ -81,11 +86,6 @@ namespace Framework.Tasks
                     Attack(i);
 
                 IsCompleted = true;
-            }
-
-            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
-            {
-                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
             }
 
             // The reset comes after the immediate volley, which uses its own loop index and not

@@ -72,19 +72,19 @@ namespace Framework.Tasks
         {
             base.Begin();
 
+            // Only AI casters turn toward their target here, while player casters are turned by
+            // the joystick in Run.
+            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
+            {
+                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
+            }
+
             // Without both an animation and an event name the attack fires at once and the task
             // completes.
             if (!_animation.IsNotEmpty() || !_eventName.IsNotEmpty())
             {
                 Attack();
                 IsCompleted = true;
-            }
-
-            // Only AI casters turn toward their target here, while player casters are turned by
-            // the joystick in Run.
-            if (Caster.EnableAI && Caster.TargetFinder.CurrentTargetEnemy != null)
-            {
-                Caster.MovementEngine.LookAt(Caster.TargetFinder.CurrentTargetEnemy.CachedTransform.position);
             }
         }
 
