@@ -118,6 +118,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TasksThatTakeHoldOfATargetEndWithoutAnAnimationAndReachTheirRadius()
+        {
+            Actor hero = Hero();
+            Actor enemy = Enemy();
+            PullTask pull = Under<PullTask>(hero);
+            Scenes.SetField(pull, "_radius", 5f);
+            Scenes.SetField(pull, "_angleMax", 180f);
+            Scenes.SetField(pull, "_pullPoint", hero.transform);
+
+            pull.Begin();
+            Assert.True(enemy.SkillEngine.IsLocked);
+            for (int i = 0; i < 300 && !pull.IsCompleted; i++)
+            {
+                pull.Run();
+                Engine.Tick(Commands.FrameTime);
+            }
+            Assert.True(pull.IsCompleted);
+            pull.End();
+            Assert.False(enemy.SkillEngine.IsLocked);
+
+            CaptureTargetTask capture = Under<CaptureTargetTask>(hero);
+            GameObject block = new GameObject("Block");
+            Scenes.SetField(block.AddComponent<CaptureTarget>(), "_status", null);
+            Scenes.SetField(capture, "_blockObjectPrefab", block);
+            Scenes.SetField(capture, "_checkingRadius", 3f);
+            enemy.MovementEngine.Teleport(hero.CachedTransform.position + new Vector3(2.5f, 0f, 0f));
+
+            capture.Begin();
+            Assert.Equal(hero.FrontPosition, enemy.CachedTransform.position);
+        }
+
+        [Fact]
         public void AnAICasterTurnsToItsTargetBeforeItsImmediateShot()
         {
             Engine.Reset();
@@ -158,6 +190,13 @@ namespace Game.Tests
             cost.HealthFlatCost = 10f;
             Commands.Wait(0.1f);
             Assert.True(skill.IsExecuting);
+        }
+
+        private static T Under<T>(Actor actor) where T : Component
+        {
+            GameObject holder = new GameObject(typeof(T).Name);
+            holder.transform.SetParent(actor.transform);
+            return holder.AddComponent<T>();
         }
 
         [Fact]

@@ -26,9 +26,8 @@ namespace Framework.Tasks
             if (_target != null)
             {
                 var dist = (_target.CachedTransform.position - Caster.CachedTransform.position).sqrMagnitude;
-                // Compared against a squared distance, so _checkingRadius acts as a squared
-                // radius: a value of 4 means a reach of 2 units.
-                if (dist <= _checkingRadius)
+                // Squared lengths are compared: a radius of 3 reaches a target 3 units away.
+                if (dist <= _checkingRadius * _checkingRadius)
                 {
                     _target.MovementEngine.Teleport(Caster.FrontPosition);
                     var block = PoolFactory.Spawn<CaptureTarget>(_blockObjectPrefab, _target.CachedTransform.position, Quaternion.identity);

@@ -54,7 +54,7 @@ namespace Framework.Tasks
             _pull = false;
 
             // Without an animation the targets are gathered immediately; the task then runs until
-            // no target was found.
+            // the pulled targets have arrived, or ends at once when no target was found.
             if (!_animation.IsNotEmpty())
             {
                 QueryTargets();
@@ -96,10 +96,16 @@ namespace Framework.Tasks
 
             if (_pull)
             {
+                // A target is done once it stands on the pull point or cannot be moved.
+                bool moving = false;
                 foreach (var target in _pullActors)
                 {
-                    target.MovementEngine.MoveTo(_pullPoint.position, _pullSpeed);
+                    moving |= target.MovementEngine.MoveTo(_pullPoint.position, _pullSpeed) && !target.CachedTransform.position.Compare(_pullPoint.position);
                    
+                }
+                if (!moving && !_animation.IsNotEmpty())
+                {
+                    IsCompleted = true;
                 }
             }
 	}
